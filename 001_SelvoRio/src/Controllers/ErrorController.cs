@@ -1,0 +1,12 @@
+using Microsoft.AspNetCore.Mvc;
+
+namespace SelvoRio.Controllers
+{
+    public class ErrorController : Controller
+    {
+        public ActionResult Page404()
+        {
+            return View();
+        }
+    }
+}

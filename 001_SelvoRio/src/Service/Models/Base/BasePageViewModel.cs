@@ -1,0 +1,11 @@
+/*
+ * Holds the header and footer that every page model in these files inherits.
+ */
+namespace SelvoRio.Service.Models.Base
+{
+    public class BasePageViewModel
+    {
+        public HeaderViewModel Header { get; set; }
+        public FooterViewModel Footer { get; set; }
+    }
+}

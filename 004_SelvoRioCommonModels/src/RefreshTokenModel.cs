@@ -1,0 +1,7 @@
+namespace SelvoRio.Common.Models
+{
+    public class RefreshTokenModel
+    {
+        public string RefreshToken { get; set; }
+    }
+}

@@ -1,0 +1,50 @@
+using System;
+using System.Linq;
+using SelvoRio.Domain.Base;
+using SelvoRio.Domain.Bussiness.Interfaces;
+using SelvoRio.Common.Helpers;
+using SelvoRio.EntityFramework.Models;
+using SelvoRio.EntityFramework.ViewModels;
+using SelvoRio.Repository;
+using Microsoft.EntityFrameworkCore;
+
+namespace SelvoRio.Domain.Bussiness.Implementations
+{
+    public sealed class DoSinglePageDm : BaseDomain<DoSinglePage>, IDoSinglePageDm
+    {
+        public DoSinglePageDm(IRepository<DoSinglePage> rep) : base(rep)
+        {
+        }
+
+        public override int Insert(DoSinglePage entity)
+        {
+            var slug = UrlHelper.GenerateSlug(entity.Title, 80);
+
+            var c = _rep.Table.Count(p => p.Slug.Contains(slug));
+            if (c > 0)
+            {
+                slug = $"{slug}-{c}";
+            }
+            entity.Slug = slug;
+            return base.Insert(entity);
+        }
+
+        public override int Update(DoSinglePage entity)
+        {
+            var slug = UrlHelper.GenerateSlug(entity.Title, 80);
+
+            var c = _rep.Table.Count(p => p.Slug.Contains(slug) && p.Id != entity.Id);
+            if (c > 0)
+            {
+                slug = $"{slug}-{c}";
+            }
+            entity.Slug = slug;
+            return base.Update(entity);
+        }
+
+        public DoSinglePage GetBySlug(string slug)
+        {
+            return _rep.SingleOrDefault(s => s.Slug == slug);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using SelvoRio.EntityFramework.Models;
+
+
+
+namespace SelvoRio.EntityFramework.ViewModels
+{
+    public class OrderSaveVm
+    {
+        public DoOrder Order { get; set; }
+        public DoCustomer Customer { get; set; }
+    }
+}

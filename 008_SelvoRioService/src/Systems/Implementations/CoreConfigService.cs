@@ -1,0 +1,66 @@
+using System.Collections.Generic;
+using SelvoRio.Domain.Systems.Interfaces;
+using SelvoRio.EntityFramework.Models;
+using SelvoRio.Service.Systems.Interfaces;
+using SelvoRio.Service.Base;
+using SelvoRio.EntityFramework.ViewModels;
+using SelvoRio.Common.Helpers;
+using SelvoRio.Common.Models;
+using SelvoRio.Common.Enums;
+using System.Linq;
+using SelvoRio.Authentication.Jwt;
+
+namespace SelvoRio.Service.Systems.Implementations
+{
+    public sealed class CoreConfigService : BaseService<CoreConfig>, ICoreConfigService
+    {
+        #region Constructor
+        private readonly ICoreConfigDm _dm;
+
+        public CoreConfigService(ICoreConfigDm dm,
+            IUserManager userManager) : base(dm, userManager)
+        {
+            this._dm = dm;
+        }
+        #endregion
+
+        public ConfigData GetAppConfig()
+        {
+            var coreConfigs = this._dm.GetAll();
+            var configData = new ConfigData();
+            foreach (var item in coreConfigs)
+            {
+                if (item.IsNeedEncrypt)
+                {
+                    ObjectBuilder.SetValueForObject(configData, EncryptHelper.StringDecrypt(item.Value), item.Name);
+                }
+                else
+                {
+                    ObjectBuilder.SetValueForObject(configData, item.Value, item.Name);
+                }
+            }
+            return configData;
+        }
+
+        public override ResultModel Update(IList<CoreConfig> entities)
+        {
+            var result = new ResultModel();
+
+            foreach (var item in entities.Where(p => p.IsNeedEncrypt))
+            {
+                item.Value = item.Value.Length >= 64 ? item.Value : EncryptHelper.StringEncrypt(item.Value);
+            }
+
+            int recordAffected = this._dm.Update(entities);
+
+            if (recordAffected == 0)
+            {
+                result.Status = ResultStatus.ERROR;
+                return result;
+            }
+            result.Messages = new string[] { "COMMON.MESSAGE_UPDATE_SUCCESS" };
+            result.Status = ResultStatus.SUCCESS;
+            return result;
+        }
+    }
+}

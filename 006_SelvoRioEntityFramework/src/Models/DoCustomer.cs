@@ -100,5 +100,27 @@ namespace SelvoRio.EntityFramework.Models
         public virtual ICollection<DoSaleOrder> DoSaleOrders { get; set; }
         [NotMapped]
         public string NameDisplay => this.OrganizationName + " - " + this.TaxExemptNumber;
+
+        // Website account (public sign-up, login and shop orders)
+        public string Password { get; set; }
+
+        public string FullName { get; set; }
+
+        public Guid? ProvinceId { get; set; }
+
+        public Guid? DistrictId { get; set; }
+
+        public Guid? WardId { get; set; }
+
+        [NotMapped]
+        public string ProvinceName { get; set; }
+        [NotMapped]
+        public string DistrictName { get; set; }
+        [NotMapped]
+        public string WardName { get; set; }
+        [NotMapped]
+        public string CaptchaCode { get; set; }
+        [NotMapped]
+        public string NewPassword { get; set; }
     }
 }

@@ -1,0 +1,7 @@
+namespace SelvoRio.Common.Specification
+{
+    public interface IEntity<T>
+    {
+        T Id { get; set; }
+    }
+}

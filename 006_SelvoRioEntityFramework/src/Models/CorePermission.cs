@@ -1,0 +1,40 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Collections.Generic;
+using Microsoft.EntityFrameworkCore;
+using SelvoRio.Common.Specification;
+
+namespace SelvoRio.EntityFramework.Models
+{
+    public class CorePermission : IEntity<Guid>
+    {
+        public CorePermission()
+        {
+            CoreRoleModulePermissions = new HashSet<CoreRoleModulePermission>();
+        }
+
+        [Key]
+        public Guid Id { get; set; }
+
+        [StringLength(50)]
+        [Unicode(false)]
+        public string Code { get; set; }
+
+        [StringLength(250)]
+        public string Name { get; set; }
+
+        public Guid? CreatedBy { get; set; }
+
+        [Column(TypeName = "datetime")]
+        public DateTime? CreatedDate { get; set; }
+
+        public Guid? UpdatedBy { get; set; }
+
+        [Column(TypeName = "datetime")]
+        public DateTime? UpdatedDate { get; set; }
+
+        [InverseProperty("Permission")]
+        public virtual ICollection<CoreRoleModulePermission> CoreRoleModulePermissions { get; set; }
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+
+namespace SelvoRio.EntityFramework.Models
+{
+    public partial class DoRecruitment
+    {
+        public Guid Id { get; set; }
+        public string Title { get; set; }
+        public string Slug { get; set; }
+        public string ShortDescription { get; set; }
+        public string Content { get; set; }
+        public int? Sort { get; set; }
+        public bool IsVisible { get; set; }
+        public DateTime? CreatedDate { get; set; }
+        public Guid? CreatedBy { get; set; }
+        public DateTime? UpdatedDate { get; set; }
+        public Guid? UpdatedBy { get; set; }
+    }
+}

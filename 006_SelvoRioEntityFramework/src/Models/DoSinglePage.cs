@@ -1,0 +1,16 @@
+using System;
+
+namespace SelvoRio.EntityFramework.Models
+{
+    public partial class DoSinglePage
+    {
+        public Guid Id { get; set; }
+        public string Title { get; set; }
+        public string Slug { get; set; }
+        public string Content { get; set; }
+        public DateTime? CreatedDate { get; set; }
+        public Guid? CreatedBy { get; set; }
+        public DateTime? UpdatedDate { get; set; }
+        public Guid? UpdatedBy { get; set; }
+    }
+}

@@ -5,11 +5,12 @@ using Xunit;
 
 namespace SelvoRio.Tests
 {
-    // A fresh test database on the local PostgreSQL, built and seeded as the programs do.
+    // A fresh test database on the local PostgreSQL, built and seeded as the programs do; one per
+    // test project, since dotnet test runs the projects side by side.
     public class TestDatabase
     {
         public static readonly string ConnectionString =
-            Environment.GetEnvironmentVariable("SELVORIO_TEST_DB") ?? "Host=localhost;Database=selvorio_test;Username=selvorio;Password=selvorio";
+            $"Host=localhost;Database=selvorio_{typeof(TestDatabase).Assembly.GetName().Name.Replace('.', '_').ToLowerInvariant()};Username=selvorio;Password=selvorio";
 
         public TestDatabase()
         {

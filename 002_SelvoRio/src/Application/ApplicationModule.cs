@@ -21,7 +21,9 @@ public class ApplicationModule : Module
 
         //Systems
         builder.RegisterType<CoreUserService>().As<ICoreUserService>().InstancePerLifetimeScope();
+#if CORE_VIEW_SERVICE
         builder.RegisterType<CoreViewService>().As<ICoreViewService>().InstancePerLifetimeScope();
+#endif
         builder.RegisterType<CoreMenuService>().As<ICoreMenuService>().InstancePerLifetimeScope();
         builder.RegisterType<CoreModuleService>().As<ICoreModuleService>().InstancePerLifetimeScope();
         builder.RegisterType<CoreTableService>().As<ICoreTableService>().InstancePerLifetimeScope();
@@ -34,10 +36,16 @@ public class ApplicationModule : Module
         builder.RegisterType<DoBlogCategoryService>().As<IDoBlogCategoryService>().InstancePerLifetimeScope();
         builder.RegisterType<DoCustomerService>().As<IDoCustomerService>().InstancePerLifetimeScope();
         builder.RegisterType<DoProductItemService>().As<IDoProductItemService>().InstancePerLifetimeScope();
+#if SALE_ORDER_SERVICE
         builder.RegisterType<DoSaleOrderService>().As<IDoSaleOrderService>().InstancePerLifetimeScope();
+#endif
+#if REFUND_REQUEST_SERVICE
         builder.RegisterType<DoRefundRequestService>().As<IDoRefundRequestService>().InstancePerLifetimeScope();
+#endif
         builder.RegisterType<DoReceiptService>().As<IDoReceiptService>().InstancePerLifetimeScope();
+#if PAYMENT_TRANSACTION_SERVICE
         builder.RegisterType<DoPaymentTransactionService>().As<IDoPaymentTransactionService>().InstancePerLifetimeScope();
+#endif
         builder.RegisterType<DoMailTemplateService>().As<IDoMailTemplateService>().InstancePerLifetimeScope();
         builder.RegisterType<DoSystemLogService>().As<IDoSystemLogService>().InstancePerLifetimeScope();
         builder.RegisterType<DoPublicHolidayService>().As<IDoPublicHolidayService>().InstancePerLifetimeScope();

@@ -9,5 +9,5 @@ namespace SelvoRio.Application.Contracts.Base;
 
 public interface IMailService
 {
-    Task<bool> SendAsync(MailData mailData, CancellationToken ct);
+    Task<bool> SendAsync(MailData mailData, CancellationToken ct = default);
 }

@@ -81,7 +81,7 @@ public class DoCustomerService : BaseApplicationService<DoCustomer>, IDoCustomer
         {
             if(_uow.Repository<DoSaleOrder>().TableNoTracking.Any(x=>x.CustomerId == entity.Id))
             {
-                return new ResultModel(Common.Enums.ResultStatus.WARNING, null, "This data already using in SO, so we cannot delete this record!");
+                return new ResultModel(Common.Enums.ResultStatus.WARNING, null, new string[] { "This data already using in SO, so we cannot delete this record!" });
             }
 
             result = Delete(entity);

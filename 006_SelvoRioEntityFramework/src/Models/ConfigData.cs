@@ -1,0 +1,15 @@
+namespace SelvoRio.EntityFramework.Models
+{
+    /// <summary>
+    ///     The application settings kept in CoreConfig: each property is filled from the row whose Name is
+    ///     the property's name.
+    /// </summary>
+    public class ConfigData
+    {
+        public string SMTP_SERVER { get; set; }
+        public string SMTP_EMAIL { get; set; }
+        public string SMTP_PASSWORD { get; set; }
+        public string EMAIL_SENDER { get; set; }
+        public string EMAIL_CC { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+using SelvoRio.Application.Contracts.Base;
+using SelvoRio.EntityFramework.Models;
+
+namespace SelvoRio.Application.Contracts.Bussiness;
+
+public interface IDoReceiptService : IBaseApplicationService<DoSaleOrderReceiption>
+{
+}

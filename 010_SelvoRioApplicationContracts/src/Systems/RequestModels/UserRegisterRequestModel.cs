@@ -1,0 +1,7 @@
+namespace SelvoRio.Application.Contracts.Systems.RequestModels
+{
+    /// <summary>A sign-up request; registration reads none of its fields yet.</summary>
+    public class UserRegisterRequestModel
+    {
+    }
+}

@@ -6,11 +6,12 @@ using Xunit;
 namespace SelvoRio.Tests
 {
     // A fresh test database on the local PostgreSQL, built and seeded as the programs do; one per
-    // test project, since dotnet test runs the projects side by side.
+    // test project, since dotnet test runs the projects side by side (SELVORIO_TEST_DB_SUFFIX sets
+    // one apart for a second checkout on the same server).
     public class TestDatabase
     {
         public static readonly string ConnectionString =
-            $"Host=localhost;Database=selvorio_{typeof(TestDatabase).Assembly.GetName().Name.Replace('.', '_').ToLowerInvariant()};Username=selvorio;Password=selvorio";
+            $"Host=localhost;Database=selvorio_{typeof(TestDatabase).Assembly.GetName().Name.Replace('.', '_').ToLowerInvariant()}{Environment.GetEnvironmentVariable("SELVORIO_TEST_DB_SUFFIX")};Username=selvorio;Password=selvorio";
 
         public TestDatabase()
         {

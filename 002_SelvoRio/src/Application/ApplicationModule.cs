@@ -39,9 +39,7 @@ public class ApplicationModule : Module
 #if SALE_ORDER_SERVICE
         builder.RegisterType<DoSaleOrderService>().As<IDoSaleOrderService>().InstancePerLifetimeScope();
 #endif
-#if REFUND_REQUEST_SERVICE
         builder.RegisterType<DoRefundRequestService>().As<IDoRefundRequestService>().InstancePerLifetimeScope();
-#endif
         builder.RegisterType<DoReceiptService>().As<IDoReceiptService>().InstancePerLifetimeScope();
 #if PAYMENT_TRANSACTION_SERVICE
         builder.RegisterType<DoPaymentTransactionService>().As<IDoPaymentTransactionService>().InstancePerLifetimeScope();

@@ -29,6 +29,8 @@ namespace SelvoRio.Common.Enums
         [Description("Số UN (IMO)")]
         IMOUNNumber,
         [Description("Loại dịch vụ cắt/bấm seal")]
-        CutAndPressServiceType
+        CutAndPressServiceType,
+        [Description("Trạng thái yêu cầu hoàn tiền")]
+        RefundRequestStatus
     }
 }

@@ -9,6 +9,7 @@ namespace SelvoRio.Common.Enums
         System = 1,
         SALEORDER = 2,
         SaleOrder = SALEORDER,
-        Payonline = 3
+        Payonline = 3,
+        RefundRequest = 4
     }
 }

@@ -226,3 +226,24 @@ INSERT INTO "CoreUserRoles" ("UserId", "RoleId") VALUES
     ('00000000-0000-0000-0000-000000000001', '00000000-0000-0000-0001-000000000001'),
     ('00000000-0000-0000-0000-000000000002', '00000000-0000-0000-0001-000000000002')
 ON CONFLICT DO NOTHING;
+
+-- Refund requests: the statuses (MasterDataTypeEnum.RefundRequestStatus, Code = the numeric value of
+-- RefundRequestStatusEnum) and the mail templates of MailTemplateConstants that the refund service
+-- sends.
+INSERT INTO "CoreEnums" ("Id", "Code", "Name", "IsActive", "IsAllowDeleteValue", "CreatedDate") VALUES
+    ('00000000-0000-0000-0006-000000000101', 'RefundRequestStatus', 'Trạng thái yêu cầu hoàn tiền', true, false, '2024-01-01')
+ON CONFLICT ("Id") DO NOTHING;
+
+INSERT INTO "CoreEnumValues" ("Id", "EnumId", "Code", "Name", "NameEng", "IsActive", "CreatedDate") VALUES
+    ('00000000-0000-0000-0007-000000000101', '00000000-0000-0000-0006-000000000101', '1', 'Chờ xác nhận', 'New', true, '2024-01-01'),
+    ('00000000-0000-0000-0007-000000000102', '00000000-0000-0000-0006-000000000101', '2', 'Đã xác nhận', 'Verified', true, '2024-01-01'),
+    ('00000000-0000-0000-0007-000000000103', '00000000-0000-0000-0006-000000000101', '3', 'Đã duyệt', 'Approved', true, '2024-01-01'),
+    ('00000000-0000-0000-0007-000000000104', '00000000-0000-0000-0006-000000000101', '4', 'Đã hoàn tiền', 'Paid', true, '2024-01-01'),
+    ('00000000-0000-0000-0007-000000000105', '00000000-0000-0000-0006-000000000101', '5', 'Bị từ chối', 'Rejected', true, '2024-01-01')
+ON CONFLICT ("Id") DO NOTHING;
+
+INSERT INTO "DoMailTemplates" ("Id", "Code", "Name", "MailSubject", "MailContent", "BRILADEXEmail", "CreatedDate") VALUES
+    ('00000000-0000-0000-000c-000000000101', 'CreateRefundRequestToCustomer', 'Yêu cầu hoàn tiền - gửi khách hàng', 'Yêu cầu hoàn tiền cho đơn dịch vụ @@SONumberSubject@@ đã được gửi', '<p>Yêu cầu hoàn tiền @@RefundAmount@@ cho đơn dịch vụ @@SONumber@@ (hóa đơn @@InvoiceNumber@@) đã được gửi lúc @@CurrentFullDateTime@@.</p>@@SODetailTable@@', NULL, '2024-01-01'),
+    ('00000000-0000-0000-000c-000000000102', 'CreateRefundRequestToBriladex', 'Yêu cầu hoàn tiền - gửi cảng', 'Yêu cầu hoàn tiền mới cho đơn dịch vụ @@SONumberSubject@@', '<p>Khách hàng yêu cầu hoàn tiền @@RefundAmount@@ cho đơn dịch vụ @@SONumber@@ (hóa đơn @@InvoiceNumber@@) lúc @@CurrentFullDateTime@@.</p>@@SODetailTable@@', 'operations@example.com', '2024-01-01'),
+    ('00000000-0000-0000-000c-000000000103', 'RejectRefundRequest', 'Yêu cầu hoàn tiền - bị từ chối', 'Yêu cầu hoàn tiền cho đơn dịch vụ @@SONumberSubject@@ bị từ chối', '<p>Yêu cầu hoàn tiền @@RefundAmount@@ cho đơn dịch vụ @@SONumber@@ bị từ chối lúc @@CurrentFullDateTime@@.</p>@@SODetailTable@@', NULL, '2024-01-01')
+ON CONFLICT ("Id") DO NOTHING;

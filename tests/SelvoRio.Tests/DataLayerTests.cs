@@ -21,7 +21,7 @@ namespace SelvoRio.Tests
         public void EntityWithNavigationIsWrittenAndReadBack()
         {
             var customer = new DoCustomer { Id = Guid.NewGuid(), OrganizationName = "Harbour Trading", CreatedDate = DateTime.Now };
-            customer.DoCustomerInvoiceAccounts.Add(new DoCustomerInvoiceAccount { Id = Guid.NewGuid(), CompanyName = "Harbour Trading Ltd", TaxCode = "0101" });
+            customer.DoCustomerInvoiceAccounts.Add(new DoCustomerInvoiceAccount { Id = Guid.NewGuid(), CompanyName = "Harbour Trading Ltd", TaxCode = "0101", CreatedDate = DateTime.UtcNow });
             var writer = new UnitOfWork(_database.NewContext());
             writer.Repository<DoCustomer>().Insert(customer);
             Assert.Equal(2, writer.SaveChange());

@@ -1,4 +1,5 @@
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
 
 namespace SelvoRio.EntityFramework.Models
 {
@@ -130,9 +131,16 @@ namespace SelvoRio.EntityFramework.Models
                 if (property.ClrType == typeof(string))
                     property.SetColumnType("citext");
                 else if (property.ClrType == typeof(DateTime) || property.ClrType == typeof(DateTime?))
+                {
+                    // Local time, as DateTime.Now writes it; a date a client sends with a Z is turned to local time.
                     property.SetColumnType("timestamp without time zone");
+                    property.SetValueConverter(property.ClrType == typeof(DateTime) ? LocalTime : NullableLocalTime);
+                }
             }
         }
+
+        private static readonly ValueConverter<DateTime, DateTime> LocalTime = new(v => v.Kind == DateTimeKind.Utc ? v.ToLocalTime() : v, v => v);
+        private static readonly ValueConverter<DateTime?, DateTime?> NullableLocalTime = new(v => v.HasValue && v.Value.Kind == DateTimeKind.Utc ? v.Value.ToLocalTime() : v, v => v);
 
         // SQL Server keeps rowversion columns itself; here every save of a row gives it a new version.
         public override int SaveChanges(bool acceptAllChangesOnSuccess)

@@ -1,8 +1,40 @@
 using Microsoft.EntityFrameworkCore;
+using SelvoRio.Authentication.Jwt;
+using SelvoRio.Common.Helpers;
+using SelvoRio.Common.MemoryCache;
+using SelvoRio.Domain.Bussiness.Implementations;
+using SelvoRio.Domain.Helper;
+using SelvoRio.Domain.Uow;
 using SelvoRio.EntityFramework.Models;
+using SelvoRio.Repository;
+using SelvoRio.Service.Bussiness.Implementations;
+using SelvoRio.WebApi.Mapper;
 
 var builder = WebApplication.CreateBuilder(args);
 builder.Services.AddDbContext<SelvoRioDbContext>(options => options.UseNpgsql(builder.Configuration.GetConnectionString("DefaultConnection")));
+
+builder.Services.AddControllersWithViews();
+builder.Services.AddRazorPages(options => options.RootDirectory = "/src/Pages");
+builder.Services.AddMemoryCache();
+builder.Services.AddSingleton<IReponseOutputMemoryCache, ReponseOutputMemoryCache>();
+builder.Services.AddDistributedMemoryCache();
+builder.Services.AddSession();
+builder.Services.AddAutoMapper(typeof(WebsiteMappingProfile));
+UserManager.AddJwtAuthentication(builder.Services, builder.Configuration);
+builder.Services.AddAuthorization();
+
+// Data access, and every domain class (005) and service (008) under the interface named after it
+// (DoBlogDm as IDoBlogDm, CoreConfigService as ICoreConfigService ...).
+builder.Services.AddScoped(typeof(IRepository<>), typeof(Repository<>));
+builder.Services.AddScoped<IUnitOfWork, UnitOfWork>();
+builder.Services.AddSingleton<IEmailSender, EmailSender>();
+foreach (var type in typeof(DoBlogDm).Assembly.GetTypes().Concat(typeof(DoBlogService).Assembly.GetTypes())
+             .Where(t => t.IsClass && !t.IsAbstract && !t.IsGenericType && (t.Name.EndsWith("Dm") || t.Name.EndsWith("Service"))))
+{
+    foreach (var contract in type.GetInterfaces().Where(i => i.Name == "I" + type.Name))
+        builder.Services.AddScoped(contract, type);
+}
+GeoLocationHelper.ServiceUrl = builder.Configuration["Geocoder:Url"];
 
 var app = builder.Build();
 using (var scope = app.Services.CreateScope())
@@ -12,4 +44,27 @@ using (var scope = app.Services.CreateScope())
 if (args.Contains("--init-db"))
     return;
 
+app.UseStatusCodePagesWithReExecute("/Error/Page404");
+app.UseStaticFiles();
+app.UseRouting();
+app.UseSession();
+app.UseAuthentication();
+app.UseAuthorization();
+
+app.MapControllers();
+app.MapRazorPages();
+// The pages whose actions take a slug, a category slug or an order number carry it in the path.
+app.MapControllerRoute("blog", "Blog/Index/{slug}", new { controller = "Blog", action = "Index" });
+app.MapControllerRoute("blogDetail", "Blog/Detail/{typeSlug}/{slug}", new { controller = "Blog", action = "Detail" });
+app.MapControllerRoute("dataServiceDetail", "DataService/Detail/{slug}", new { controller = "DataService", action = "Detail" });
+app.MapControllerRoute("productDetail", "Product/Detail/{slug}", new { controller = "Product", action = "Detail" });
+app.MapControllerRoute("techServiceDetail", "TechService/Detail/{slug}", new { controller = "TechService", action = "Detail" });
+app.MapControllerRoute("singlePage", "SinglePage/Index/{slug}", new { controller = "SinglePage", action = "Index" });
+app.MapControllerRoute("orderDetail", "Order/Detail/{orderNo}", new { controller = "Order", action = "Detail" });
+app.MapControllerRoute("default", "{controller=Home}/{action=Index}/{id?}");
+
 app.Run();
+
+public partial class Program
+{
+}

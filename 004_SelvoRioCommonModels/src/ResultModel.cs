@@ -60,5 +60,10 @@ namespace SelvoRio.Common.Models
             Messages = message;
             StatusName = status.ToString();
         }
+
+        public ResultModel(Guid recordId, ResultStatus status, string[] message, object data) : this(status, data, message)
+        {
+            RecordId = recordId;
+        }
     }
 }

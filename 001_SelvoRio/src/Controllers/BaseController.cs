@@ -129,6 +129,7 @@ namespace SelvoRio.Controllers
         /// </summary>
         protected ActionResult PageNotFound()
         {
+            Response.StatusCode = StatusCodes.Status404NotFound;
             return View("~/Views/Error/Page404.cshtml");
         }
     }

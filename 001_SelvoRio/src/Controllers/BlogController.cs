@@ -3,8 +3,8 @@
  * served from the shared memory cache. On a miss the category is looked up by slug and its id
  * picks the header banner. Header and footer come from BaseController, and the blog service
  * supplies either the first page of posts or one post with its related posts. A missing category
- * or post makes the builder return null; that result is not cached and the view is rendered with a
- * null model.
+ * or post makes the builder return null; that result is not cached and the visitor gets the 404
+ * page.
  */
 using AutoMapper;
 using SelvoRio.Common.Constants;
@@ -65,6 +65,7 @@ namespace SelvoRio.Controllers
                 // rebuilds and queries again.
                 if (pageData != null) _reponseOutputMemoryCache.Set(cacheKey, pageData);
             }
+            if (pageData == null) return PageNotFound();
             return View(pageData);
         }
 
@@ -80,6 +81,7 @@ namespace SelvoRio.Controllers
                 pageData = GetDetailPageData(typeSlug, slug);
                 if (pageData != null) _reponseOutputMemoryCache.Set(CacheKeys.BlogDetailPage + slug, pageData);
             }
+            if (pageData == null) return PageNotFound();
             return View(pageData);
 
         }

@@ -63,6 +63,7 @@ namespace SelvoRio.Controllers
                 _reponseOutputMemoryCache.Set(CacheKeys.DataServiceDetailPage + slug, p);
             }
             
+            if (p.Detail == null) return PageNotFound();
             return View(p);
         }
 

@@ -26,6 +26,7 @@ namespace SelvoRio.Controllers
         {
             var p = GetDetailPageData(orderNo);
             
+            if (p.Detail == null) return PageNotFound();
             return View(p);
         }
 

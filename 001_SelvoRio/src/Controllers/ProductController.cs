@@ -61,6 +61,7 @@ namespace SelvoRio.Controllers
                 _reponseOutputMemoryCache.Set(CacheKeys.ProductDetailPage + slug, p);
             }
             
+            if (p.Detail == null) return PageNotFound();
             return View(p);
         }
 

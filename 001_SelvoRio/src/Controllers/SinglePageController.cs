@@ -45,6 +45,7 @@ namespace SelvoRio.Controllers
         {
             var pageVm = GetPageData(slug);
 
+            if (pageVm == null) return PageNotFound();
             return View(pageVm);
         }
 

@@ -69,6 +69,7 @@ namespace SelvoRio.Controllers
                 _reponseOutputMemoryCache.Set(CacheKeys.TechServiceDetailPage + slug, detailVm);
             }
 
+            if (detailVm.Detail == null) return PageNotFound();
             return View(detailVm);
         }
 

@@ -101,7 +101,7 @@ namespace SelvoRio.Domain.Bussiness.Implementations
 
         public DoDataService GetBySlug(string slug)
         {
-            return _rep.SingleOrDefault(s => s.Slug == slug);
+            return _rep.Include(i => i.DoDataServiceDetails).SingleOrDefault(s => s.Slug == slug);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using SelvoRio.Domain.Base;
+using SelvoRio.Domain.Uow;
 using SelvoRio.EntityFramework.Models;
 using SelvoRio.Repository;
 using Microsoft.EntityFrameworkCore;

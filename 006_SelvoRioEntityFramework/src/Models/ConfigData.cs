@@ -11,5 +11,13 @@ namespace SelvoRio.EntityFramework.Models
         public string SMTP_PASSWORD { get; set; }
         public string EMAIL_SENDER { get; set; }
         public string EMAIL_CC { get; set; }
+        public string FACEBOOK_ANALYSIS { get; set; }
+        public string GOOGLE_ANALYSIS { get; set; }
+        public string MAIL_CHIMP { get; set; }
+        public string REGISTER_FORM_TEXT { get; set; }
+        public string REGISTER_FORM_TITLE { get; set; }
+        public string ORDER_NOTIFY_EMAIL_SUBJECT { get; set; }
+        public string FORGOT_PASSWORD_EMAIL_SUBJECT { get; set; }
+        public string FORGOT_PASSWORD_EMAIL_BODY { get; set; }
     }
 }

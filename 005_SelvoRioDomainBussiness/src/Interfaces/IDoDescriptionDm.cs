@@ -1,0 +1,9 @@
+using SelvoRio.Domain.Base;
+using SelvoRio.EntityFramework.Models;
+
+namespace SelvoRio.Domain.Bussiness.Interfaces
+{
+    public interface IDoDescriptionDm : IBaseDomain<DoDescription>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using SelvoRio.Domain.Base;
+using SelvoRio.EntityFramework.Models;
+
+namespace SelvoRio.Domain.Systems.Interfaces
+{
+    public interface ICoreUserDm : IBaseDomain<CoreUser>
+    {
+        /// <summary>The staff users who are told of new website orders.</summary>
+        IList<CoreUser> GetReciversForNotification();
+    }
+}

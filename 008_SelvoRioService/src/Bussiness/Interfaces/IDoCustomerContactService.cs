@@ -1,0 +1,9 @@
+using SelvoRio.EntityFramework.Models;
+using SelvoRio.Service.Base;
+
+namespace SelvoRio.Service.Bussiness.Interfaces
+{
+    public interface IDoCustomerContactService : IBaseService<DoCustomerContact>
+    {
+    }
+}

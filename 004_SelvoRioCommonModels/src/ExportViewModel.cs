@@ -18,6 +18,8 @@ namespace SelvoRio.Common.Models
     {
         public string Name { get; set; }
         public Type Type { get; set; }
+        public bool IsFormatter { get; set; }
+        public string FormatPattern { get; set; }
         public ColumnViewModel(string name, Type type)
         {
             Name = name;

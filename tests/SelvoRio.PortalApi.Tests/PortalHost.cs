@@ -1,25 +1,35 @@
+extern alias stubs;
+
 using System.Net;
 using System.Net.Http.Headers;
 using System.Text;
 using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.AspNetCore.TestHost;
+using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using stubs::SelvoRio.Stubs.D365;
 using SelvoRio.Tests;
 using Xunit;
 
 namespace SelvoRio.PortalApi.Tests
 {
     // The portal API in-process on its own test database; callers sign in through
-    // api/authentication/getaccesstoken as D365 does.
+    // api/authentication/getaccesstoken as D365 does. The stand-ins (D365, Payoo) run in-process
+    // too, and every HttpClient of the portal reaches them.
     public class PortalHost : IDisposable
     {
         public TestDatabase Database { get; } = new();
+        public WebApplicationFactory<D365State> Stubs { get; } = new();
         public WebApplicationFactory<Program> Factory { get; }
 
         public PortalHost()
         {
             Factory = new WebApplicationFactory<Program>()
-                .WithWebHostBuilder(b => b.UseSetting("ConnectionStrings:DefaultConnection", TestDatabase.ConnectionString));
+                .WithWebHostBuilder(b => b
+                    .UseSetting("ConnectionStrings:DefaultConnection", TestDatabase.ConnectionString)
+                    .ConfigureTestServices(services => services.ConfigureHttpClientDefaults(client =>
+                        client.ConfigurePrimaryHttpMessageHandler(() => Stubs.Server.CreateHandler()))));
         }
 
         public async Task<HttpResponseMessage> GetToken(string identifier, string secret) =>
@@ -54,7 +64,11 @@ namespace SelvoRio.PortalApi.Tests
 
         public static StringContent Json(object body) => new(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
 
-        public void Dispose() => Factory.Dispose();
+        public void Dispose()
+        {
+            Factory.Dispose();
+            Stubs.Dispose();
+        }
     }
 
     public class Api

@@ -36,14 +36,10 @@ public class ApplicationModule : Module
         builder.RegisterType<DoBlogCategoryService>().As<IDoBlogCategoryService>().InstancePerLifetimeScope();
         builder.RegisterType<DoCustomerService>().As<IDoCustomerService>().InstancePerLifetimeScope();
         builder.RegisterType<DoProductItemService>().As<IDoProductItemService>().InstancePerLifetimeScope();
-#if SALE_ORDER_SERVICE
         builder.RegisterType<DoSaleOrderService>().As<IDoSaleOrderService>().InstancePerLifetimeScope();
-#endif
         builder.RegisterType<DoRefundRequestService>().As<IDoRefundRequestService>().InstancePerLifetimeScope();
         builder.RegisterType<DoReceiptService>().As<IDoReceiptService>().InstancePerLifetimeScope();
-#if PAYMENT_TRANSACTION_SERVICE
         builder.RegisterType<DoPaymentTransactionService>().As<IDoPaymentTransactionService>().InstancePerLifetimeScope();
-#endif
         builder.RegisterType<DoMailTemplateService>().As<IDoMailTemplateService>().InstancePerLifetimeScope();
         builder.RegisterType<DoSystemLogService>().As<IDoSystemLogService>().InstancePerLifetimeScope();
         builder.RegisterType<DoPublicHolidayService>().As<IDoPublicHolidayService>().InstancePerLifetimeScope();

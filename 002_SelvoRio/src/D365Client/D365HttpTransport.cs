@@ -4,7 +4,6 @@
  * answer is read as the response model. Property names are the models' own (PascalCase).
  */
 using System;
-using System.IO;
 using System.Net.Http;
 using System.Text;
 using System.Text.Json;
@@ -55,13 +54,13 @@ namespace SelvoRio.D365Client
             return Read<TResponse>(response, path, body);
         }
 
+        /// <summary>
+        /// The synchronous call waits for the asynchronous one: not every handler sends synchronously
+        /// (the in-process test server does not).
+        /// </summary>
         public static TResponse Post<TRequest, TResponse>(HttpClient httpClient, string path, TRequest request)
         {
-            using var message = CreateMessage(path, request);
-            using var response = httpClient.Send(message);
-            using var reader = new StreamReader(response.Content.ReadAsStream(), Encoding.UTF8);
-            var body = reader.ReadToEnd();
-            return Read<TResponse>(response, path, body);
+            return PostAsync<TRequest, TResponse>(httpClient, path, request).GetAwaiter().GetResult();
         }
 
         private static HttpRequestMessage CreateMessage<TRequest>(string path, TRequest request)

@@ -11,5 +11,9 @@ namespace SelvoRio.EntityFramework.Models
         public string SMTP_PASSWORD { get; set; }
         public string EMAIL_SENDER { get; set; }
         public string EMAIL_CC { get; set; }
+        public string BRILADEX_BANK_ACCOUNT_RECEIPT { get; set; }
+        public string BRILADEX_BANK_ACCOUNT_RECEIPT_IS_LEDGER { get; set; }
+        public string BRILADEX_BANK_ACCOUNT_RECEIPT_CASH { get; set; }
+        public string BRILADEX_BANK_ACCOUNT_RECEIPT_CASH_IS_LEDGER { get; set; }
     }
 }

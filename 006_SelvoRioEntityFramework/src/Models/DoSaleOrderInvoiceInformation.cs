@@ -29,6 +29,7 @@ namespace SelvoRio.EntityFramework.Models
 
         [ForeignKey(nameof(SaleOrderId))]
         [InverseProperty("DoSaleOrderInvoiceInformations")]
+        [DeleteBehavior(DeleteBehavior.Cascade)]
         public virtual DoSaleOrder SaleOrder { get; set; }
     }
 }

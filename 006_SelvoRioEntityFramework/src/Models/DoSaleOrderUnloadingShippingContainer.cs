@@ -44,6 +44,7 @@ public class DoSaleOrderUnloadingShippingContainer : IEntity<Guid>
 
     [ForeignKey("SaleOrderId")]
     [InverseProperty("DoSaleOrderUnloadingShippingContainers")]
+    [DeleteBehavior(DeleteBehavior.Cascade)]
     public virtual DoSaleOrder? SaleOrder { get; set; }
     [InverseProperty("SaleOrderUnloadingShippingContainer")]
     public virtual ICollection<DoSaleOrderUnloadingShippingContainerDetailColdContainer> DoSaleOrderUnloadingShippingContainerDetailColdContainers { get; set; }

@@ -59,5 +59,13 @@ namespace SelvoRio.HttpApi.Base
         {
             return _baseService.Update(entities.ToList());
         }
+
+        // Deleting is for staff only: the service may delete any record of the entity.
+        [Authorize(Policy = "InternalUserAuthen")]
+        [HttpPost]
+        public virtual ResultModel Delete(T entity)
+        {
+            return _baseService.Delete(entity);
+        }
     }
 }

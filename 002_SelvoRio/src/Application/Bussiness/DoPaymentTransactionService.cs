@@ -11,8 +11,6 @@ using SelvoRio.Common.Models;
 using SelvoRio.D365Client.CoreData;
 using SelvoRio.Domain.Uow;
 using SelvoRio.EntityFramework.Models;
-using SelvoRio.PaymentOnlineClient.CoreData;
-using SelvoRio.PaymentOnlineClient.Responses;
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

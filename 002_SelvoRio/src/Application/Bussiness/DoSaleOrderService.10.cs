@@ -3,7 +3,6 @@ using SelvoRio.Application.Base;
 using SelvoRio.Application.Contracts.Bussiness;
 using SelvoRio.Application.Contracts.Bussiness.Dtos;
 using SelvoRio.Application.Contracts.Bussiness.Request;
-using SelvoRio.Authentication.Contracts;
 using SelvoRio.Common.Constants;
 using SelvoRio.Common.Enums;
 using SelvoRio.Common.Extentions;
@@ -11,8 +10,6 @@ using SelvoRio.Common.Helpers;
 using SelvoRio.Common.Models;
 using SelvoRio.Common.Specification;
 using SelvoRio.EntityFramework.Models;
-using SelvoRio.PaymentOnlineClient.Contracts;
-using SelvoRio.PaymentOnlineClient.Contracts.Dtos;
 using Microsoft.AspNetCore.Http;
 using Microsoft.EntityFrameworkCore;
 using MimeKit;
@@ -53,8 +50,8 @@ namespace SelvoRio.Application.Bussiness
 
             }
             // Loads the sale-order status values once per call into the statues field; First
-            // throws if no enum row has the SaleOrder code.
-            var enumId = _uow.Repository<CoreEnum>().TableNoTracking.First(x => x.Code == MasterDataTypeEnum.SaleOrder.ToString()).Id;
+            // throws if no enum row has the SOStatus code.
+            var enumId = _uow.Repository<CoreEnum>().TableNoTracking.First(x => x.Code == MasterDataTypeEnum.SOStatus.ToString()).Id;
             this.statues = _uow.Repository<CoreEnumValue>().TableNoTracking.Where(x => x.EnumId == enumId).ToList();
             // Newest orders come first; lines of the same order share a CreatedDate, so their
             // order among themselves is not fixed.

@@ -2,17 +2,11 @@ using Autofac;
 using SelvoRio.Application.Base;
 using SelvoRio.Application.Contracts.Bussiness;
 using SelvoRio.Application.Contracts.Bussiness.Request;
-using SelvoRio.Application.Contracts.Bussiness.Response;
-using SelvoRio.Application.Contracts.Constants;
-using SelvoRio.Application.Contracts.Events;
-using SelvoRio.Application.Infrastructure.EventBus;
-using SelvoRio.Application.Infrastructure.SignalRWebSocket;
 using SelvoRio.Authentication;
-using SelvoRio.Common.Constants.DataConstants;
+using SelvoRio.Common.Constants;
 using SelvoRio.Common.Enums;
 using SelvoRio.Common.Extentions;
 using SelvoRio.Common.Models;
-using SelvoRio.Common.Models.Options;
 using SelvoRio.Common.Specification;
 using SelvoRio.D365Client;
 using SelvoRio.EntityFramework;
@@ -300,8 +294,7 @@ namespace SelvoRio.Application.Bussiness
                 {
                     string axleCode = "";
                     // Dangerous cargo is billed per entry, not per quantity field. The reefer
-                    // variant is chosen by the RF or RH fragment for 20' and 40', but only by RH
-                    // for 45'.
+                    // variant is chosen by the RF or RH fragment for every size.
                     if (item.ISOName.Contains(CommonConstants.Container20))
                     {
                         if (item.ISOName.Contains("20RH") || item.ISOName.Contains("20RF"))
@@ -326,7 +319,7 @@ namespace SelvoRio.Application.Bussiness
                     }
                     else if (item.ISOName.Contains(CommonConstants.Container45))
                     {
-                        if (item.ISOName.Contains("45RH"))
+                        if (item.ISOName.Contains("45RF") || item.ISOName.Contains("45RH"))
                         {
                             axleCode = "SC_LOLO45RF_DG";
                         }
@@ -336,8 +329,8 @@ namespace SelvoRio.Application.Bussiness
                         }
                     }
 
-                    // The code is added even when no size matched, and then it stays empty.
-                    dgContainerProducts.Add(axleCode);
+                    // An entry whose size matched none of the three adds no code.
+                    if (!string.IsNullOrEmpty(axleCode)) dgContainerProducts.Add(axleCode);
                 }
                 // Each dangerous cargo code becomes one line whose quantity is the number of
                 // entries that resolved to it.
@@ -634,7 +627,7 @@ namespace SelvoRio.Application.Bussiness
                     }
                     else if (item.ISOName.Contains(CommonConstants.Container45))
                     {
-                        if (item.ISOName.Contains("45RH"))
+                        if (item.ISOName.Contains("45RF") || item.ISOName.Contains("45RH"))
                         {
                             axleCode = "SC_LOLO45RF_DG";
                         }
@@ -644,7 +637,7 @@ namespace SelvoRio.Application.Bussiness
                         }
                     }
 
-                    dgContainerProducts.Add(axleCode);
+                    if (!string.IsNullOrEmpty(axleCode)) dgContainerProducts.Add(axleCode);
                 }
                 foreach (var group in dgContainerProducts.GroupBy(x => x))
                 {

@@ -1,22 +1,13 @@
 using AutoMapper;
 using SelvoRio.Application.Base;
 using SelvoRio.Application.Contracts.Bussiness;
-using SelvoRio.Application.Dtos.Bussiness.DoSaleOrderDtos;
-using SelvoRio.Application.ProjectManager;
-using SelvoRio.Application.ProjectManager.Core.Constants;
-using SelvoRio.Application.ProjectManager.Email.Models;
-using SelvoRio.Application.ProjectManager.Email.Services;
-using SelvoRio.Authentication.Constants;
-using SelvoRio.Common.Base;
 using SelvoRio.Common.Constants;
 using SelvoRio.Common.Enums;
 using SelvoRio.Common.Extentions;
 using SelvoRio.Common.Helpers;
 using SelvoRio.Common.Models;
 using SelvoRio.D365Client;
-using SelvoRio.D365Client.Enums;
 using SelvoRio.Domain;
-using SelvoRio.Domain.Bussiness;
 using SelvoRio.EntityFramework.Models;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Options;
@@ -25,8 +16,6 @@ using QRCoder;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static SelvoRio.Application.Dtos.Bussiness.SupplierDtos.SupplierGetDto;
-using EmailHelper = SelvoRio.Application.ProjectManager.Email.Services.EmailHelper;
 
 namespace SelvoRio.Application.Bussiness
 {

@@ -10,7 +10,6 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static SelvoRio.Common.Constants.CommonConstant;
 
 namespace SelvoRio.Application.Bussiness
 {
@@ -20,7 +19,8 @@ namespace SelvoRio.Application.Bussiness
         {
             var saleOrders = _uow.Repository<DoSaleOrder>().Table.Where(x => x.BookingNumber == null && x.BillOfLadingNumber == null);
             saleOrders.Include(x => x.DoSaleOrderReceivingShippingContainers).Load();
-            saleOrders.Include(x => x.DoSaleOrderReceivingShippingContainers).Load();
+            saleOrders.Include(x => x.DoSaleOrderForkliftServiceRegistrations).Load();
+            saleOrders.Include(x => x.DoSaleOrderUnloadingEmptyContainers).Load();
             saleOrders.Include(x => x.DoSaleOrderReceivingEmptyContainers).Load();
             saleOrders.Include(x => x.DoSaleOrderSealServiceRegistrations).Load();
             saleOrders.Include(x => x.DoSaleOrderUnloadingShippingContainers).Load();

@@ -11,14 +11,10 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Microsoft.Data.SqlClient;
 using SelvoRio.Common.Enums;
-using static SelvoRio.Common.Constants.NotificationConstants;
 using SelvoRio.Common.Helpers;
 using SelvoRio.Application.Contracts.Bussiness.Request;
-using SelvoRio.Common.Models.BussinessModel;
 using SelvoRio.Common.Models.D365Model;
 using SelvoRio.Application.Contracts.Base;
-using SelvoRio.Authentication.Models;
-using SelvoRio.Common.Models.GeneralCodeModels;
 using QRCoder;
 using System.Drawing.Imaging;
 
@@ -284,7 +280,7 @@ namespace SelvoRio.Application.Bussiness
             // Only orders still in CREATE are taken. Ids in any other status are skipped without
             // an error.
             var createStatus = GetSOStatusId(Status.CREATE);
-            var records = _uow.Repository<DoSaleOrder>().TableNoTracking
+            var records = _uow.Repository<DoSaleOrder>().Table
                                                         .Include(x => x.DoSaleOrderServices)
                                                         .ThenInclude(x => x.Service)
                                                         .Where(x => model.RecordIds.Contains(x.Id)

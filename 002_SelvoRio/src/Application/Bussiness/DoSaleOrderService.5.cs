@@ -13,19 +13,13 @@ using SelvoRio.Application.Base;
 using SelvoRio.Application.Contracts.Bussiness;
 using SelvoRio.Application.Contracts.Bussiness.Dtos;
 using SelvoRio.Application.Contracts.Bussiness.Request;
-using SelvoRio.Authorization;
-using SelvoRio.Common.Base;
 using SelvoRio.Common.Enums;
 using SelvoRio.Common.Extentions;
 using SelvoRio.Common.Helpers;
-using SelvoRio.Common.Mail.PaymentMail;
 using SelvoRio.Common.Models;
-using SelvoRio.Common.Models.DoSaleOrder;
 using SelvoRio.Common.Models.PaymentModels;
 using SelvoRio.D365Client.Interfaces;
-using SelvoRio.EntityFramework.Common.UnitOfWork;
 using SelvoRio.EntityFramework.Models;
-using SelvoRio.Models;
 using SelvoRio.PaymentOnlineClient;
 using SelvoRio.PaymentOnlineClient.Interfaces;
 using SelvoRio.SignalR.Hubs;
@@ -92,7 +86,7 @@ public sealed partial class DoSaleOrderService : BaseApplicationService<DoSaleOr
         {
             string by = $"{CurrentUser.Name} đã tạo hóa đơn";
             string cr = GetSOStatusName(saleOrder.StatusId);
-            SytemLog(saleOrder.Id, SytemLogTypeEnum.SaleOrder, SytemLogActionEnum.Update, cr, by);
+            SytemLog(saleOrder.Id, SytemLogTypeEnum.SALEORDER, SytemLogActionEnum.Update, cr, by);
             if (!SOIsNeedApproval(saleOrder.Id))
             {
                 SendMailForSONoNeedApprovalCreateInvoiceSuccess(saleOrder.Id).GetAwaiter().GetResult();
@@ -131,7 +125,7 @@ public sealed partial class DoSaleOrderService : BaseApplicationService<DoSaleOr
 
             string by = $"{CurrentUser.Name} đã tạo hóa đơn";
             string cr = GetSOStatusName(saleOrder.StatusId);
-            SytemLog(saleOrder.Id, SytemLogTypeEnum.SaleOrder, SytemLogActionEnum.Update, cr, by);
+            SytemLog(saleOrder.Id, SytemLogTypeEnum.SALEORDER, SytemLogActionEnum.Update, cr, by);
 
             if (!SOIsNeedApproval(saleOrder.Id))
             {
@@ -281,7 +275,7 @@ public sealed partial class DoSaleOrderService : BaseApplicationService<DoSaleOr
                     var userName = $"{user.Name} đã thanh toán SO qua Payoo";
 
                     var status = GetSOStatusName(saleOrder.StatusId);
-                    SytemLog(saleOrder.Id, SytemLogTypeEnum.SaleOrder, SytemLogActionEnum.Update, status, userName);
+                    SytemLog(saleOrder.Id, SytemLogTypeEnum.SALEORDER, SytemLogActionEnum.Update, status, userName);
                     SendMailForSONoNeedApprovalPaidSuccess(saleOrder.Id).GetAwaiter().GetResult();
                 }
                 catch (Exception ex)

@@ -5,10 +5,8 @@ using SelvoRio.Application.Contracts.Bussiness.Request;
 using SelvoRio.Common.Enums;
 using SelvoRio.Common.Helpers;
 using SelvoRio.Common.Models;
-using SelvoRio.Domain.Helpers;
 using SelvoRio.EntityFramework.Models;
 using SelvoRio.OracleDB;
-using SelvoRio.OracleDB.Helpers;
 using SelvoRio.OracleDB.Models;
 using Oracle.ManagedDataAccess.Client;
 using System;
@@ -16,8 +14,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Security.Cryptography;
-using static SelvoRio.Domain.ConstantCommon;
-using static SelvoRio.Domain.ConstantRoleUser;
 
 
 namespace SelvoRio.Application.Bussiness
@@ -195,6 +191,11 @@ namespace SelvoRio.Application.Bussiness
         public ResultModel<double> CalculateContainerTime(CalculateContainerTimeRequest model)
         {
             List<SearchContainerView> result = new List<SearchContainerView>();
+            // An empty container number returns 0 without opening a connection.
+            if (string.IsNullOrEmpty(model.ContainerNumber))
+            {
+                return ReturnResultModel(0d);
+            }
        
             using (var con = _oracleDbContext.GetConn())
             {
@@ -357,7 +358,7 @@ namespace SelvoRio.Application.Bussiness
                 ETD = x.ETD,
                 COTAtGate = x.NOTES?.Contains("|") == true ? Convert.ToDateTime(x.NOTES?.Split('|')[0]) : null,
                 COTAtBRILADEX = x.NOTES?.Contains("|") == true ? Convert.ToDateTime(x.NOTES?.Split('|')[1]) : null,
-                COTAtICD = x.NOTES?.Contains("|") == true ? Convert.ToDateTime(x.NOTES?.Split('|')[2]) : null,
+                COTAtICD = x.NOTES?.Split('|').Length > 2 ? Convert.ToDateTime(x.NOTES?.Split('|')[2]) : null,
                 Name = x.NAME,
                 InboundVoyage = x.IN_VOY_NBR,
                 OutboundVoyage = x.OUT_VOY_NBR
@@ -431,10 +432,10 @@ namespace SelvoRio.Application.Bussiness
 
         private Guid GetSOStatusId(Status status)
         {
-            // Status ids are resolved through the master-data enum for doSaleOrder. Its value rows
+            // Status ids are resolved through the master-data enum SOStatus. Its value rows
             // are keyed by the numeric enum value as a string, for example status 2 has code "2".
             // First() throws if the enum or the value row is missing.
-            var enumId = _uow.Repository<CoreEnum>().TableNoTracking.First(x => x.Code == MasterDataTypeEnum.doSaleOrder.ToString()).Id;
+            var enumId = _uow.Repository<CoreEnum>().TableNoTracking.First(x => x.Code == MasterDataTypeEnum.SOStatus.ToString()).Id;
             int statusInt = (int)status;
             return _uow.Repository<CoreEnumValue>().TableNoTracking.First(x => x.Code == statusInt.ToString() && x.EnumId == enumId).Id;
         }
@@ -442,7 +443,7 @@ namespace SelvoRio.Application.Bussiness
         {
             // Unlike the single-status lookup, statuses with no matching row are silently left out
             // of the returned list.
-            var enumId = _uow.Repository<CoreEnum>().TableNoTracking.First(x => x.Code == MasterDataTypeEnum.doSaleOrder.ToString()).Id;
+            var enumId = _uow.Repository<CoreEnum>().TableNoTracking.First(x => x.Code == MasterDataTypeEnum.SOStatus.ToString()).Id;
             var statusInts = statuses.Select(x => ((int)x).ToString()).ToList();
             return _uow.Repository<CoreEnumValue>().TableNoTracking.Where(x => statusInts.Contains(x.Code) && x.EnumId == enumId).Select(x => x.Id).ToList();
         }

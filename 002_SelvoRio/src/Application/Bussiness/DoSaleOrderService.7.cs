@@ -1,20 +1,13 @@
 using Autofac;
 using SelvoRio.Application.Base;
 using SelvoRio.Application.Contracts.Systems;
-using SelvoRio.Application.Exceptions;
-using SelvoRio.Authentication.Model;
 using SelvoRio.Common.Constants;
 using SelvoRio.Common.Enums;
 using SelvoRio.Common.Helpers;
 using SelvoRio.Common.Models;
 using SelvoRio.D365Client.Interfaces;
-using SelvoRio.EntityFramework.Enums;
 using SelvoRio.EntityFramework.Models;
-using SelvoRio.OracleDB.Interfaces;
 using SelvoRio.PaymentOnlineClient.Interfaces;
-using SelvoRio.SignalR.Constants;
-using SelvoRio.SignalR.Interfaces;
-using SelvoRio.SignalR.Messages.SaleOrderDetailLine;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
 
@@ -27,17 +20,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 
-using SelvoRio.Common.Models.OracleDTO;
 using SelvoRio.Common.Models.D365Model;
 using Microsoft.Extensions.Configuration;
-using SelvoRio.Common.Models.PaymentOnline;
 using SelvoRio.Common.Extentions;
 using SelvoRio.Application.Contracts.Bussiness;
 using SelvoRio.Application.Contracts.Bussiness.Dtos;
 using Microsoft.AspNetCore.Http;
-using SelvoRio.Application.Contracts.Authenticates;
 using SelvoRio.Common.Specification;
-using SelvoRio.Common.Enums.MailSettings;
 using SelvoRio.Application.Contracts.Base;
 
 namespace SelvoRio.Application.Bussiness

@@ -1,24 +1,14 @@
 using AutoMapper;
 using AutoMapper.QueryableExtensions;
 using SelvoRio.Application.Base;
-using SelvoRio.Application.Common.Services;
 using SelvoRio.Application.Contracts.Bussiness;
 using SelvoRio.Application.Contracts.Bussiness.Dtos;
 using SelvoRio.Application.Contracts.Bussiness.Request;
-using SelvoRio.Boilerplate.Utilities;
 using SelvoRio.Common.Constants;
 using SelvoRio.Common.Enums;
 using SelvoRio.Common.Models;
-using SelvoRio.D365Client.Infrastructure.Settings;
-using SelvoRio.D365Client.Services;
-using SelvoRio.D365Client.Services.DoSystemParameters;
 using SelvoRio.Domain;
 using SelvoRio.EntityFramework.Models;
-using SelvoRio.EntityFramework.UnitOfWork;
-using SelvoRio.OracleDB.Contracts;
-using SelvoRio.PaymentOnlineClient.Requests;
-using SelvoRio.PaymentOnlineClient.Responses;
-using SelvoRio.PaymentOnlineClient.Services;
 using SelvoRio.SignalR;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
@@ -78,7 +68,7 @@ namespace SelvoRio.Application.Bussiness
             }
             // First throws if the sale-order status enum is not present in master data, so the
             // report fails instead of returning rows without a status.
-            var statusEnumId = _uow.Repository<CoreEnum>().TableNoTracking.First(x => x.Code == MasterDataTypeEnum.DoSoStatus.ToString()).Id;
+            var statusEnumId = _uow.Repository<CoreEnum>().TableNoTracking.First(x => x.Code == MasterDataTypeEnum.SOStatus.ToString()).Id;
             var statues = _uow.Repository<CoreEnumValue>().TableNoTracking.Where(x => x.EnumId == statusEnumId).ToList();
             var soDbs = query.OrderByDescending(x => x.CreatedDate).ToList();
             // Order creators and invoice creators are gathered together, so all names are fetched

@@ -13,7 +13,6 @@ using Oracle.ManagedDataAccess.Client;
 using QRCoder;
 using SelvoRio.Application.Contracts.Base;
 using SelvoRio.Application.Contracts.Bussiness;
-using SelvoRio.Application.Contracts.Common;
 using SelvoRio.Application.Base;
 using SelvoRio.Authentication.Jwt;
 using SelvoRio.Common.Constants;
@@ -22,7 +21,6 @@ using SelvoRio.Common.Exceptions;
 using SelvoRio.Common.Extentions;
 using SelvoRio.Common.Helpers;
 using SelvoRio.Common.Models;
-using SelvoRio.D365Client.Entities;
 using SelvoRio.D365Client.Interfaces;
 using SelvoRio.Domain.Uow;
 using SelvoRio.EntityFramework.Models;
@@ -33,10 +31,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using SelvoRio.Application.Contracts.Systems;
-using SelvoRio.Application.Bussiness.Common;
-using SelvoRio.Common.Base;
-using SelvoRio.PaymentOnlineClient.Entities.Requests;
-using SelvoRio.PaymentOnlineClient.Entities.Responses;
 using Microsoft.Extensions.Configuration;
 
 namespace SelvoRio.Application.Bussiness

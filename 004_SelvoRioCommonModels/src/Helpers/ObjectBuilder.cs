@@ -1,14 +1,32 @@
 using System.Reflection;
+using System.Text.Json;
+using System.Text.Json.Serialization;
 
 namespace SelvoRio.Common.Helpers
 {
-    /// <summary>Reads and writes a public property of an object by its name.</summary>
+    /// <summary>Copies of objects, and public properties read and written by name.</summary>
     public static class ObjectBuilder
     {
-        /// <summary>Sets the named property, converting the value to its type; an unknown name is ignored.</summary>
+        private static readonly JsonSerializerOptions CloneOptions = new JsonSerializerOptions
+        {
+            ReferenceHandler = ReferenceHandler.IgnoreCycles
+        };
+
+        /// <summary>
+        ///     A deep copy of the object with its collections and the objects they hold; a reference back to an
+        ///     object already being copied (e.g. a line's order) is left null in the copy.
+        /// </summary>
+        public static T Clone<T>(T source)
+        {
+            if (source == null)
+                return default;
+            return JsonSerializer.Deserialize<T>(JsonSerializer.Serialize(source, CloneOptions), CloneOptions);
+        }
+
+        /// <summary>Sets the target's public property of that name (case ignored), converting the value to its type; an unknown name is ignored.</summary>
         public static void SetValueForObject(object target, object value, string propertyName)
         {
-            var property = target?.GetType().GetProperty(propertyName ?? string.Empty, BindingFlags.Public | BindingFlags.Instance);
+            var property = target?.GetType().GetProperty(propertyName ?? string.Empty, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
             if (property == null || !property.CanWrite)
                 return;
             var type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;

@@ -19,5 +19,9 @@ namespace SelvoRio.EntityFramework.Models
         public string ORDER_NOTIFY_EMAIL_SUBJECT { get; set; }
         public string FORGOT_PASSWORD_EMAIL_SUBJECT { get; set; }
         public string FORGOT_PASSWORD_EMAIL_BODY { get; set; }
+        public string BRILADEX_BANK_ACCOUNT_RECEIPT { get; set; }
+        public string BRILADEX_BANK_ACCOUNT_RECEIPT_IS_LEDGER { get; set; }
+        public string BRILADEX_BANK_ACCOUNT_RECEIPT_CASH { get; set; }
+        public string BRILADEX_BANK_ACCOUNT_RECEIPT_CASH_IS_LEDGER { get; set; }
     }
 }

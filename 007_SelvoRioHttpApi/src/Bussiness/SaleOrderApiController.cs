@@ -262,6 +262,8 @@ namespace SelvoRio.HttpApi.Bussiness
         {
             return _service.UpdateBillOfLadingNumberAndBookingNumber();
         }
+        [Authorize(Policy = "InternalUserAuthen")]
+        [HttpPost]
         public Task<ResultModel<DoSaleOrderReceiption>> ReCreateReceiptOnD365Async(CommonRequestModel model)
         {
             return _service.ReCreateReceiptOnD365Async(model.Id);

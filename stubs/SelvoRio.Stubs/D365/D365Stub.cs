@@ -8,8 +8,11 @@
  *     prices their lines from its product items (10% tax for TaxCode "10");
  *   - invoices a sale order it holds (POST /d365/invoice/create) for the order's total, giving an
  *     invoice id, an e-invoice number and a link to the e-invoice (GET /d365/einvoice/{invoiceId});
+ *     an invoice naming an original document (OrgWebDocument/OrgSalesId) is a credit note: it
+ *     credits the order's invoiced total, and is refused for an order not invoiced;
  *   - answers e-invoice look-ups for the invoices it holds (POST /d365/einvoice/get);
- *   - posts receipts (POST /d365/receipt/create) into a journal and gives the journal number;
+ *   - posts receipts of the sale orders it holds (POST /d365/receipt/create) into a journal and
+ *     gives the journal number;
  *   - prices product items on request (POST /d365/productitem/saleprices).
  * Requests come in the JsonRequestModel envelope ({"_jsonRequest": ...}). A refusal (unknown sale
  * order or item, bad quantity or amount, ...) is answered 200 with the reason in IntegrationLog and
@@ -60,6 +63,7 @@ namespace SelvoRio.Stubs.D365
         public string TaxCompanyName { get; set; }
         public string TaxRegNum { get; set; }
         public string InvoiceAddress { get; set; }
+        public bool IsCreditNote { get; set; }
         public string EInvoiceNum { get; set; }
         public string URL { get; set; }
     }
@@ -428,8 +432,13 @@ namespace SelvoRio.Stubs.D365
                 {
                     return Finish(response, 1, 0, $"Sale order '{(string.IsNullOrEmpty(request.SalesId) ? request.WebDocument : request.SalesId)}' does not exist.");
                 }
-                var earlier = state.Invoices.FirstOrDefault(x => x.SalesId == order.SalesId);
-                if (earlier != null && !request.CancelOrgInvoice && !request.ReplaceOrgInvoice)
+                var earlier = state.Invoices.FirstOrDefault(x => x.SalesId == order.SalesId && !x.IsCreditNote);
+                var isCreditNote = !string.IsNullOrEmpty(request.OrgWebDocument) || !string.IsNullOrEmpty(request.OrgSalesId);
+                if (isCreditNote && earlier == null)
+                {
+                    return Finish(response, 1, 0, $"Sale order {order.SalesId} is not invoiced; nothing to credit.");
+                }
+                if (earlier != null && !isCreditNote && !request.CancelOrgInvoice && !request.ReplaceOrgInvoice)
                 {
                     return Finish(response, 1, 0, $"Sale order {order.SalesId} is already invoiced ({earlier.InvoiceId}).");
                 }
@@ -446,8 +455,9 @@ namespace SelvoRio.Stubs.D365
                     SalesId = order.SalesId,
                     WebDocument = order.WebDocument,
                     InvoiceDate = string.IsNullOrEmpty(request.InvoiceDate) ? DateTime.Now.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) : request.InvoiceDate,
-                    InvoiceAmount = order.Header.TotalAmountIncTax,
-                    TaxAmount = order.Header.TaxAmount,
+                    InvoiceAmount = isCreditNote ? -order.Header.TotalAmountIncTax : order.Header.TotalAmountIncTax,
+                    TaxAmount = isCreditNote ? -order.Header.TaxAmount : order.Header.TaxAmount,
+                    IsCreditNote = isCreditNote,
                     InvoiceAccount = string.IsNullOrEmpty(request.InvoiceAccount) ? order.Header.CustInvoiceAccount ?? order.Header.CustAccount : request.InvoiceAccount,
                     TaxCompanyName = request.TaxCompanyName,
                     TaxRegNum = request.TaxRegNum,
@@ -506,8 +516,8 @@ namespace SelvoRio.Stubs.D365
         }
 
         /// <summary>
-        /// Posts all lines of the request into one journal, or none: a line naming a sale order
-        /// it does not hold, without a customer account, or with an amount not above zero, or a
+        /// Posts all lines of the request into one journal, or none: a line naming no sale order or
+        /// one it does not hold, without a customer account, or with an amount not above zero, or a
         /// voucher already posted, refuses the whole request.
         /// </summary>
         private static ReceiptResponseModel CreateReceipt(CreateReceiptRequestModel request, D365State state)
@@ -531,7 +541,7 @@ namespace SelvoRio.Stubs.D365
                 foreach (var line in lines)
                 {
                     var voucher = string.IsNullOrEmpty(line.WebPortalVoucher) ? "(no voucher)" : line.WebPortalVoucher;
-                    if (!string.IsNullOrEmpty(line.Sonumber) && state.FindSalesOrder(line.Sonumber, null) == null)
+                    if (string.IsNullOrEmpty(line.Sonumber) || state.FindSalesOrder(line.Sonumber, null) == null)
                     {
                         refusals.Add($"{voucher}: sale order '{line.Sonumber}' does not exist.");
                     }

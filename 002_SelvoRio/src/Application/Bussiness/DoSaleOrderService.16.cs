@@ -57,7 +57,8 @@ namespace SelvoRio.Application.Bussiness
 
         /// <summary>
         /// Stores a credit note with its detail lines against its sale order, once its invoice has been
-        /// created on D365 (CreateInvoiceForCreditNoteAsync); the note keeps that invoice's id.
+        /// created on D365 (CreateInvoiceForCreditNoteAsync); the note keeps that invoice's id. Lines
+        /// sent as the order's detail lines (DoSaleOrderDetail) are copied into the note's lines.
         /// </summary>
         public async Task<ResultModel<DoSaleOrderCreditNote>> CreateCreditNoteAsync(DoSaleOrderCreditNote model)
         {
@@ -75,6 +76,19 @@ namespace SelvoRio.Application.Bussiness
             model.StatusId = saleOrder.StatusId;
             model.OrganizationId = saleOrder.CustomerId;
             SetAuditFields(model);
+            foreach (var x in model.DoSaleOrderDetail ?? new List<DoSaleOrderDetailLine>())
+            {
+                model.DoSaleOrderCreditNoteDetails.Add(new DoSaleOrderCreditNoteDetail
+                {
+                    CurrencyId = x.CurrencyId,
+                    ItemNumber = x.ItemNumber,
+                    NetAmount = x.NetAmount,
+                    ProductId = x.ProductId,
+                    Quantity = x.Quantity,
+                    TotalAmount = x.TotalAmount,
+                    UnitPrice = x.UnitPrice
+                });
+            }
             foreach (var detail in model.DoSaleOrderCreditNoteDetails)
             {
                 SetAuditFields(detail);

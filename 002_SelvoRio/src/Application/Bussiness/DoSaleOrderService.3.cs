@@ -78,7 +78,7 @@ namespace SelvoRio.Application.Bussiness
 
         public ResultModel<List<InvoiceDto>> GetInvoices(Guid saleOrderId)
         {
-            var invoices = _uow.Repository<DoSaleOrderInvoice>().TableNoTracking.Where(x => x.SaleOrderId == saleOrderId).Include(x => x.SaleOrder).ThenInclude(x => x.DoSaleOrderInvoiceInformations).ToList();
+            var invoices = _uow.Repository<DoSaleOrderInvoice>().Table.Where(x => x.SaleOrderId == saleOrderId).Include(x => x.SaleOrder).ThenInclude(x => x.DoSaleOrderInvoiceInformations).ToList();
             var userIds = invoices.Select(x => x.CreatedBy).ToList();
             var users = _uow.Repository<CoreUser>().TableNoTracking.Where(x => userIds.Contains(x.Id)).ToList();
             var result = new List<InvoiceDto>();
@@ -147,7 +147,7 @@ namespace SelvoRio.Application.Bussiness
             var result = new ResultModel<DoSaleOrder>();
 
             //Lấy thông tin SO
-            var saleOrder = this._uow.Repository<DoSaleOrder>().Table.Include(x => x.DoSaleOrderDetailLines).Single(x => x.Id == id);
+            var saleOrder = this._uow.Repository<DoSaleOrder>().Table.Include(x => x.DoSaleOrderDetailLines).Include(x => x.DoSaleOrderInvoiceInformations).Single(x => x.Id == id);
             saleOrder.IntegrationKey = Guid.NewGuid().ToString().ToLower();
             var customer = this._uow.Repository<DoCustomer>().GetById(saleOrder.CustomerId);
 
@@ -159,6 +159,7 @@ namespace SelvoRio.Application.Bussiness
             {
                 //Cập nhật lại đơn giá và tổng giá trị line vào trong bảng DO_SaleOrderLine
                 saleOrder.IsCreatedOnD365 = soResponse.SuccessRows > 0;
+                saleOrder.SaleId = soResponse.Header.First().SalesId;
                 foreach (var item in saleOrder.DoSaleOrderDetailLines)
                 {
                     var d365Line = soResponse.Header.First().Lines.First(x => x.ItemId == item.ItemNumber && x.LineNum == item.LineNum);

@@ -105,8 +105,8 @@ namespace SelvoRio.Application.Bussiness
 
             var customer = _uow.Repository<DoCustomer>().Table.First(x => x.Id == saleOrder.CustomerId);
 
-            // On a retry both EWALLET and CASH set the flag passed to D365.
-            var isEwalletOrQRMethod = entity.PaymentMethod == (int)PaymentMethodEnum.EWALLET || entity.PaymentMethod == (int)PaymentMethodEnum.CASH;
+            // As on first creation, only EWALLET sets the flag passed to D365.
+            var isEwalletOrQRMethod = entity.PaymentMethod == (int)PaymentMethodEnum.EWALLET;
             var receiptResponse = await CreateReceiptOnD365Async(entity.IntegrationKey, new List<DoSaleOrderReceiption>() { entity }, customer, saleOrder, isEwalletOrQRMethod);
             entity.IsCreatedOnD365 = receiptResponse.Lines.Any(x => !string.IsNullOrEmpty(x.JournalNum));
 

@@ -246,7 +246,7 @@ namespace SelvoRio.Application.Bussiness
                     WebPortalVoucher = x.ReceiptCode,
                     Sonumber = saleOrder.SaleId,
                     CustomerAccount = customerAccount,
-                    Date = isPaymentOnline ? x.ReceiptDate.ToString("dd/MM/yyyy") : DateTime.Now.ToString("dd/MM/yyyy"),
+                    Date = x.ReceiptDate.ToString("dd/MM/yyyy"),
                     Description = $"Payment receipt for SO No: {saleOrder.SaleId}./Thu tiền dịch vụ SO số: {saleOrder.SaleId}.",
                     ExchangeRate = 23000,
                     Amount = x.Amount,

@@ -1,0 +1,210 @@
+using System.Net;
+using Microsoft.Extensions.DependencyInjection;
+using MimeKit;
+using Newtonsoft.Json.Linq;
+using SelvoRio.Application.Contracts.Bussiness;
+using SelvoRio.EntityFramework.Models;
+using Xunit;
+
+namespace SelvoRio.PortalApi.Tests
+{
+    // The money side of api/SaleOrderApi on D365 (the stand-in in-process): invoices, receipts and
+    // credit notes of orders each test makes, the re-create actions after a refusal, the mails.
+    [Collection("portal")]
+    public class SaleOrderD365ApiTests
+    {
+        private const string So = "api/SaleOrderApi/";
+        private const int Cash = 2, Ewallet = 1;
+        private readonly PortalHost _host;
+
+        public SaleOrderD365ApiTests(PortalHost host)
+        {
+            _host = host;
+        }
+
+        private static Guid StatusId(int code) => new($"00000000-0000-0000-0007-{code:D12}");
+
+        private static string Key() => Guid.NewGuid().ToString("N")[..8];
+
+        // A customer with a D365 account, its external user, and a service needing no approval.
+        private async Task<(Api Api, Guid CustomerId, string Email, Guid ServiceId)> Customer()
+        {
+            var email = Key() + "@example.com";
+            var (api, customerId, _) = await _host.NewExternalUser(email);
+            using var db = _host.Database.NewContext();
+            db.Set<DoCustomer>().Single(x => x.Id == customerId).CustomerAccount = "ACC-" + Key();
+            var service = new DoService { Id = Guid.NewGuid(), Name = "UEC " + Key(), Type = "UEC", Order = 1 };
+            db.Add(service);
+            if (!db.Set<DoProductItem>().Any(p => p.ItemNumber == "LOLO20F"))
+                db.Add(new DoProductItem { Id = Guid.NewGuid(), ItemNumber = "LOLO20F", ProductDescription = "Item LOLO20F", SalesUnit = "Cont", SalesTaxItemGroupCode = "VAT10" });
+            db.SaveChanges();
+            return (api, customerId, email, service.Id);
+        }
+
+        // An order of two LOLO20F (500,000 each on D365: 1,100,000 with tax); pushed to D365 unless told not to.
+        private async Task<(Guid Id, string Code)> Order(Api api, Guid customerId, Guid serviceId, bool push = true)
+        {
+            Guid product;
+            using (var db = _host.Database.NewContext())
+                product = db.Set<DoProductItem>().First(p => p.ItemNumber == "LOLO20F").Id;
+            var data = (await api.Post(So + "Insert", new
+            {
+                CustomerId = customerId,
+                TotalAmountIncTax = 1100000m,
+                DoSaleOrderServices = new[] { new { ServiceId = serviceId } },
+                DoSaleOrderDetailLines = new[] { new { ProductId = product, ItemNumber = "LOLO20F", Quantity = 2m, Description = "LOLO20F" } },
+                DoSaleOrderInvoiceInformations = new[] { new { CompanyName = "Invoice Co", CustomerAccount = "INV-ACC", TaxCode = "TAX1", Address = "Quay 1" } }
+            }))["Data"];
+            if (push)
+                Push((Guid)data["Id"]);
+            return ((Guid)data["Id"], (string)data["Code"]);
+        }
+
+        // Orders reach D365 through the service only (no action of their own).
+        private void Push(Guid id)
+        {
+            using var scope = _host.Factory.Services.CreateScope();
+            Assert.Equal(1, (int)scope.ServiceProvider.GetRequiredService<IDoSaleOrderService>().CreateSaleOrderOnD365(id).Status);
+        }
+
+        private static Task<JToken> Invoice(Api api, Guid id) => api.Post(So + "CreateInvoiceForSO", new { SaleOrderId = id, InvoiceDate = DateTime.Today, InvoiceReason = "Services" });
+
+        private static Task<JToken> Receipt(Api api, Guid id, decimal amount, int method, DateTime? date = null) =>
+            api.Post(So + "CreateReceipt", new { SaleOrderId = id, Amount = amount, PaymentMethod = method, ReceiptDate = date ?? DateTime.Today });
+
+        private Guid StatusOf(Guid id)
+        {
+            using var db = _host.Database.NewContext();
+            return db.Set<DoSaleOrder>().Single(x => x.Id == id).StatusId;
+        }
+
+        private async Task<JObject> State() => JObject.Parse(await _host.Stubs.CreateClient().GetStringAsync("d365/state"));
+
+        private static List<MimeMessage> Mails(string code, string email)
+        {
+            var folder = "/tmp/selvorio-mail/new";
+            return !Directory.Exists(folder) ? new List<MimeMessage>() : Directory.GetFiles(folder).Select(f => MimeMessage.Load(f))
+                .Where(m => m.Subject?.Contains(code) == true && m.To.Mailboxes.Any(x => x.Address == email)).ToList();
+        }
+
+        [Fact]
+        public async Task AnInvoiceRefusedByD365IsCreatedAgainAndListedWithItsEInvoiceLinkAndMail()
+        {
+            var admin = await _host.Admin();
+            var (external, customerId, email, service) = await Customer();
+            var other = (await _host.NewExternalUser()).Api;
+            var first = await Order(external, customerId, service, push: false);
+            var second = await Order(external, customerId, service);
+
+            Assert.Equal(HttpStatusCode.Forbidden, await external.Code(HttpMethod.Post, So + "CreateInvoiceForSO", new { SaleOrderId = second.Id }));
+            var refused = (await Invoice(admin, first.Id))["Data"];
+            Assert.Equal((false, StatusId(1)), ((bool)refused["IsCreatedOnD365"], StatusOf(first.Id)));
+            Assert.Matches(@"^INV\d{9}$", (string)refused["InvoiceNo"]);
+            Assert.Equal(2, (int)(await admin.Post(So + "ReCreateInvoiceOnD365", new { Id = refused["Id"] }))["Status"]);
+            Push(first.Id);
+            Assert.Equal(HttpStatusCode.Forbidden, await external.Code(HttpMethod.Post, So + "ReCreateInvoiceOnD365", new { Id = refused["Id"] }));
+            Assert.Equal(1, (int)(await admin.Post(So + "ReCreateInvoiceOnD365", new { Id = refused["Id"] }))["Status"]);
+            var created = (await Invoice(admin, second.Id))["Data"];
+            Assert.Equal((true, 1100000m), ((bool)created["IsCreatedOnD365"], (decimal)created["Amount"]));
+            Assert.Equal((StatusId(9), StatusId(9)), (StatusOf(first.Id), StatusOf(second.Id)));
+
+            foreach (var order in new[] { first, second })
+            {
+                var invoice = (await external.Get(So + "GetInvoices?saleOrderId=" + order.Id))["Data"].Single();
+                Assert.Equal(("Invoice Co", 1100000m, true), ((string)invoice["CompanyName"], (decimal)invoice["InvoiceAmount"], (bool)invoice["IsCreatedOnD365"]));
+                var link = (string)invoice["PDFFile"];
+                Assert.EndsWith("/d365/einvoice/" + invoice["InvoiceId"], link);
+                Assert.Contains((string)invoice["EInvoiceNum"], await _host.Stubs.CreateClient().GetStringAsync(new Uri(link).PathAndQuery));
+                Assert.Equal(6, (int)(await other.Get(So + "GetInvoices?saleOrderId=" + order.Id))["Status"]);
+                var mail = Mails(order.Code, email).Single(m => m.Subject.Contains("hóa đơn"));
+                Assert.Contains($"href=\"{link}\"", mail.HtmlBody);
+                Assert.Contains(mail.BodyParts, p => p.ContentId == "SOBarcode" && p.ContentType.MimeType == "image/png");
+            }
+            using var db = _host.Database.NewContext();
+            Assert.NotNull(db.Set<DoSaleOrderInvoice>().Single(x => x.SaleOrderId == first.Id).EinvoiceFileUrl);
+            var log = await admin.Get($"api/SystemLogApi/GetSystemLogByType?objectId={first.Id}&type=SALEORDER");
+            Assert.Contains(log, l => ((string)l["Content"]).Contains("đã tạo hóa đơn"));
+        }
+
+        [Fact]
+        public async Task ReceiptsOfBothMethodsAreBookedAndTheOrderTurnsPaidOnlyWhenCovered()
+        {
+            var admin = await _host.Admin();
+            var (external, customerId, email, service) = await Customer();
+            var paid = await Order(external, customerId, service);
+            var unpaid = await Order(admin, customerId, service);
+            await Invoice(admin, paid.Id);
+
+            Assert.Equal(HttpStatusCode.Forbidden, await external.Code(HttpMethod.Post, So + "CreateReceipt", new { SaleOrderId = paid.Id, Amount = 1m }));
+            var cashDay = DateTime.Today.AddDays(-3);
+            var cash = (await Receipt(admin, paid.Id, 400000m, Cash, cashDay))["Data"];
+            Assert.True((bool)cash["IsCreatedOnD365"]);
+            Assert.Equal(StatusId(9), StatusOf(paid.Id));
+            var online = (await Receipt(admin, paid.Id, 700000m, Ewallet, cashDay))["Data"];
+            Assert.True((bool)online["IsCreatedOnD365"]);
+            Assert.Equal(StatusId(8), StatusOf(paid.Id));
+            await Receipt(admin, unpaid.Id, 100000m, Cash);
+            Assert.Equal(StatusId(1), StatusOf(unpaid.Id));
+
+            var booked = (await State())["Receipts"].Where(r => (string)r["WebPortalVoucher"] == (string)cash["ReceiptCode"] || (string)r["WebPortalVoucher"] == (string)online["ReceiptCode"]).ToList();
+            Assert.Equal(new[] { ("TM", "CASH", cashDay.ToString("dd/MM/yyyy"), "INV-ACC"), ("CK", "BANK-ONLINE", DateTime.Today.ToString("dd/MM/yyyy"), "INV-ACC") },
+                booked.Select(r => ((string)r["Paymethod"], (string)r["BankAccountId"], (string)r["Date"], (string)r["CustomerAccount"])));
+            Assert.All(booked, r => Assert.StartsWith("JNL-", (string)r["JournalNum"]));
+            Assert.StartsWith((string)booked[0]["SalesId"] + "-RC", (string)cash["ReceiptCode"]);
+            var paidMail = Mails(paid.Code, email).Single(m => m.Subject.Contains("thanh toán"));
+            Assert.Contains(paidMail.BodyParts, p => p.ContentId == "SOBarcode");
+            Assert.DoesNotContain(Mails(unpaid.Code, email), m => m.Subject.Contains("thanh toán"));
+        }
+
+        [Fact]
+        public async Task AReceiptRefusedByD365IsBookedAgainWithItsMethodAndDate()
+        {
+            var admin = await _host.Admin();
+            var (external, customerId, _, service) = await Customer();
+            var order = await Order(external, customerId, service, push: false);
+            var day = DateTime.Today.AddDays(-1);
+            var refused = (await Receipt(admin, order.Id, 1100000m, Cash, day))["Data"];
+            Assert.False((bool)refused["IsCreatedOnD365"]);
+            Assert.Equal(StatusId(8), StatusOf(order.Id));
+            Assert.Equal(HttpStatusCode.Forbidden, await external.Code(HttpMethod.Post, So + "ReCreateReceiptOnD365", new { Id = refused["Id"] }));
+
+            Push(order.Id);
+            var again = (await admin.Post(So + "ReCreateReceiptOnD365", new { Id = refused["Id"] }))["Data"];
+            Assert.True((bool)again["IsCreatedOnD365"]);
+            var booked = (await State())["Receipts"].Single(r => (string)r["WebPortalVoucher"] == (string)refused["ReceiptCode"]);
+            Assert.Equal(("TM", "CASH", day.ToString("dd/MM/yyyy")), ((string)booked["Paymethod"], (string)booked["BankAccountId"], (string)booked["Date"]));
+            Assert.Equal("INV-ACC", (string)(await State())["SalesOrders"].Single(s => (string)s["WebDocument"] == order.Code)["Header"]["CustAccount"]);
+        }
+
+        [Fact]
+        public async Task ACreditNoteIsCreatedOnD365AndListedWithItsEInvoiceLink()
+        {
+            var admin = await _host.Admin();
+            var (external, customerId, _, service) = await Customer();
+            var other = (await _host.NewExternalUser()).Api;
+            var invoiced = await Order(external, customerId, service);
+            var notInvoiced = await Order(external, customerId, service);
+            await Invoice(admin, invoiced.Id);
+
+            var lines = new[] { new { ItemNumber = "LOLO20F", ProductId = Guid.NewGuid(), Quantity = 1m, UnitPrice = 500000m, NetAmount = 500000m, TotalAmount = 550000m } };
+            var note = new { SaleOrderId = invoiced.Id, Code = "CN" + Key(), Reason = "One container not lifted", DoSaleOrderDetail = lines };
+            Assert.Equal(HttpStatusCode.Forbidden, await external.Code(HttpMethod.Post, So + "CreateCreditNote", note));
+            var created = await admin.Post(So + "CreateCreditNote", note);
+            Assert.Equal(1, (int)created["Status"]);
+            Assert.StartsWith("INV-", (string)created["Data"]["InvoiceId"]);
+            var refused = await admin.Post(So + "CreateCreditNote", new { SaleOrderId = notInvoiced.Id, Reason = "Nothing invoiced" });
+            Assert.Equal(3, (int)refused["Status"]);
+
+            var listed = (await external.Get(So + "GetCreditNotes?saleOrderId=" + invoiced.Id))["Data"].Single();
+            Assert.Equal(((string)created["Data"]["InvoiceId"], -1100000m, "Invoice Co"), ((string)listed["CreditNoteNumber"], (decimal)listed["InvoiceAmount"], (string)listed["CompanyName"]));
+            Assert.EndsWith("/d365/einvoice/" + listed["CreditNoteNumber"], (string)listed["PDFFile"]);
+            Assert.False(string.IsNullOrEmpty((string)listed["EInvoiceNum"]));
+            Assert.Equal(6, (int)(await other.Get(So + "GetCreditNotes?saleOrderId=" + invoiced.Id))["Status"]);
+            Assert.Empty((await admin.Get(So + "GetCreditNotes?saleOrderId=" + notInvoiced.Id))["Data"]);
+            // The order now has two invoices (its own and the credit note's), both listed.
+            Assert.Equal(2, (await admin.Get(So + "GetInvoices?saleOrderId=" + invoiced.Id))["Data"].Count(i => (string)i["PDFFile"] != null));
+            using var db = _host.Database.NewContext();
+            Assert.Equal(1m, db.Set<DoSaleOrderCreditNoteDetail>().Single(x => x.CreditNote.SaleOrderId == invoiced.Id).Quantity);
+        }
+    }
+}

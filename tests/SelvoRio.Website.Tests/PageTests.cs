@@ -72,5 +72,17 @@ namespace SelvoRio.Website.Tests
             Assert.Equal(HttpStatusCode.OK, status);
             Assert.Contains("Payment", html);
         }
+
+        // The gateway's return to the shop back URL: status 1 is paid, anything else is not.
+        [Theory]
+        [InlineData("?order_no=SO000000001&status=1", "Payment Successful")]
+        [InlineData("?order_no=SO000000001&status=0", "Payment Failed")]
+        [InlineData("?order_no=SO000000001&status=-1", "Payment Failed")]
+        public async Task PaymentResultShowsTheGatewaysReturn(string query, string card)
+        {
+            var (status, html) = await Get("/PaymentResult" + query);
+            Assert.Equal(HttpStatusCode.OK, status);
+            Assert.Contains(card, html);
+        }
     }
 }

@@ -205,7 +205,6 @@ public sealed partial class DoSaleOrderService : BaseApplicationService<DoSaleOr
             if (model.Status == (int)PaymentStatusEnum.Processing)
             {
                 var saleOrder = _uow.Repository<DoSaleOrder>().Table.Include(x => x.DoSaleOrderInvoiceInformations).First(x => x.Id == paymentTransaction.SaleOrderId);
-                saleOrder.StatusId = GetSOStatusId(Status.SOHadCreatedReceiepted);
 
                 var customer = _uow.Repository<DoCustomer>().Table.First(x => x.Id == saleOrder.CustomerId);
                 // An empty token leaves the customer's stored PaymentToken as it was.
@@ -247,11 +246,13 @@ public sealed partial class DoSaleOrderService : BaseApplicationService<DoSaleOr
                 // The receipt counts as created when any returned line carries a JournalNum.
                 receipt.IsCreatedOnD365 = receiptResult.Lines.Any(x => !string.IsNullOrEmpty(x.JournalNum));
 
-                // Example: TotalAmountIncTax 1,000,000 and payment 1,200,000 give -200,000, which
-                // flags a refund request of 200,000. A null TotalAmountIncTax makes the comparison
-                // false, so no refund is flagged.
-                decimal refundAmount = receipt.Amount;
+                // The order's earlier receipts count with this payment, as in CheckSaleOrderPaidAsync.
+                // Example: TotalAmountIncTax 1,000,000 and receipts of 1,200,000 give -200,000, which
+                // flags a refund request of 200,000. A balance of zero or less marks the order Paid. A
+                // null TotalAmountIncTax makes the comparisons false, so no refund is flagged.
+                decimal refundAmount = receipt.Amount + _uow.Repository<DoSaleOrderReceiption>().Table.Where(x => x.SaleOrderId == saleOrder.Id).Sum(x => x.Amount);
                 decimal? amountRemaining = saleOrder.TotalAmountIncTax - refundAmount;
+                saleOrder.StatusId = GetSOStatusId(amountRemaining <= 0 ? Status.Paid : Status.SOHadCreatedReceiepted);
                 if (amountRemaining < 0)
                 {
                     saleOrder.IsNeedCreateRefundRequest = true;
@@ -296,9 +297,16 @@ public sealed partial class DoSaleOrderService : BaseApplicationService<DoSaleOr
         }
         catch (Exception)
         {
-            // Called again with the Failed status, with its result ignored, before the original
-            // exception is rethrown.
-            _transactionService.GetPaymentTransactionByOrderNo(model.OrderNo, (int)PaymentStatusEnum.Failed, model.ResponseData);
+            // Nothing unsaved of the booking is kept; the transaction is recorded as Failed unless
+            // its receipt was saved before the error, and the original exception is rethrown.
+            _uow.DbContext.ChangeTracker.Clear();
+            var failed = _uow.Repository<DoPaymentTransaction>().Table.First(x => x.Id == paymentTransaction.Id);
+            if (!_uow.Repository<DoSaleOrderReceiption>().Table.Any(x => x.PaymentTransactionId == failed.Id))
+            {
+                failed.Status = (int)PaymentStatusEnum.Failed;
+                failed.StatusName = PaymentStatusEnum.Failed.ToString();
+                _uow.SaveChange();
+            }
             throw;
         }
     }

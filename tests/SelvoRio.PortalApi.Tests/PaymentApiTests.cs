@@ -12,6 +12,7 @@ using Microsoft.Extensions.DependencyInjection;
 using MimeKit;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using SelvoRio.Application.Contracts.Bussiness;
 using SelvoRio.EntityFramework.Models;
 using SelvoRio.SignalR.Models;
 using Xunit;
@@ -62,7 +63,7 @@ namespace SelvoRio.PortalApi.Tests
             await admin.Post("api/CoreUserApi/Insert", new { Name = "Payer", IsExternal = true, CustomerId = customerId, CoreCredentials = new[] { new { Identifier = login, Secret = "Secret@1" } } });
             var api = await SignIn(login, "Secret@1");
             var service = new DoService { Id = Guid.NewGuid(), Name = "UEC " + Key(), Type = "UEC", Order = 1 };
-            var item = new DoProductItem { Id = Guid.NewGuid(), ItemNumber = "PAY" + Key(), ProductDescription = "Lift", SalesUnit = "Cont", SalesTaxItemGroupCode = "VAT10" };
+            var item = new DoProductItem { Id = Guid.NewGuid(), ItemNumber = "LOLO20F", ProductDescription = "Lift", SalesUnit = "Cont", SalesTaxItemGroupCode = "VAT10" };
             using (var db = _host.Database.NewContext())
             {
                 db.AddRange(service, item);
@@ -122,6 +123,8 @@ namespace SelvoRio.PortalApi.Tests
         public async Task APaidNoticeBooksOneReceiptMarksTheOrderTellsThePageAndMails()
         {
             var (api, id, code, email) = await NewOrder();
+            using (var scope = _host.Factory.Services.CreateScope())
+                Assert.Equal(1, (int)scope.ServiceProvider.GetRequiredService<IDoSaleOrderService>().CreateSaleOrderOnD365(id).Status);
             using (var db = _host.Database.NewContext())
             {
                 db.Add(new DoSaleOrderReceiption { Id = Guid.NewGuid(), SaleOrderId = id, ReceiptCode = "RC" + Key(), Amount = 300m, PaymentMethod = 2, ReceiptDate = DateTime.Now });

@@ -1,4 +1,8 @@
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Mvc.Formatters;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.Options;
+using System.Text.Json.Serialization;
 using SelvoRio.Authentication.Jwt;
 using SelvoRio.Common.Helpers;
 using SelvoRio.Common.MemoryCache;
@@ -13,7 +17,11 @@ using SelvoRio.WebApi.Mapper;
 var builder = WebApplication.CreateBuilder(args);
 builder.Services.AddDbContext<SelvoRioDbContext>(options => options.UseNpgsql(builder.Configuration.GetConnectionString("DefaultConnection")));
 
-builder.Services.AddControllersWithViews();
+// JSON Patch bodies (application/json-patch+json) are read with Newtonsoft, which JsonPatchDocument needs;
+// every other body and answer stays with System.Text.Json. Entities answered as they are (an order with its
+// lines, each line naming its order) are written without going round their cycles.
+builder.Services.AddControllersWithViews(options => options.InputFormatters.Insert(0, JsonPatchInputFormatter()))
+    .AddJsonOptions(options => options.JsonSerializerOptions.ReferenceHandler = ReferenceHandler.IgnoreCycles);
 builder.Services.AddRazorPages(options => options.RootDirectory = "/src/Pages");
 builder.Services.AddMemoryCache();
 builder.Services.AddSingleton<IReponseOutputMemoryCache, ReponseOutputMemoryCache>();
@@ -22,6 +30,7 @@ builder.Services.AddSession();
 builder.Services.AddAutoMapper(typeof(WebsiteMappingProfile));
 UserManager.AddJwtAuthentication(builder.Services, builder.Configuration);
 builder.Services.AddAuthorization();
+builder.Services.AddHttpClient<ICustomerManager, CustomerManager>();
 
 // Data access, and every domain class (005) and service (008) under the interface named after it
 // (DoBlogDm as IDoBlogDm, CoreConfigService as ICoreConfigService ...).
@@ -67,4 +76,7 @@ app.Run();
 
 public partial class Program
 {
+    private static NewtonsoftJsonPatchInputFormatter JsonPatchInputFormatter() =>
+        new ServiceCollection().AddLogging().AddMvc().AddNewtonsoftJson().Services.BuildServiceProvider()
+            .GetRequiredService<IOptions<MvcOptions>>().Value.InputFormatters.OfType<NewtonsoftJsonPatchInputFormatter>().First();
 }

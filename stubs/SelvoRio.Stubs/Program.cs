@@ -3,11 +3,15 @@
  * has its own path prefix and its own file:
  *   /d365/...   D365 ERP (D365/D365Stub.cs)
  *   /payoo/...  Payoo payment gateway (Payoo/PayooStub.cs)
+ *   /geocoder/search  the geocoder of the website's store finder (Geocoder/GeocoderStub.cs)
+ *   /facebook/me, /google/tokeninfo  Facebook and Google sign-in token checks (SignIn/FacebookStub.cs, SignIn/GoogleStub.cs)
  * Listens on http://127.0.0.1:5100 unless --urls or the Urls setting says otherwise.
  * Start: dotnet run --project stubs/SelvoRio.Stubs
  */
 using SelvoRio.Stubs.D365;
+using SelvoRio.Stubs.Geocoder;
 using SelvoRio.Stubs.Payoo;
+using SelvoRio.Stubs.SignIn;
 
 var builder = WebApplication.CreateBuilder(args);
 
@@ -23,8 +27,11 @@ builder.Services.AddPayooStub(builder.Configuration);
 
 var app = builder.Build();
 
-app.MapGet("/", () => Results.Text("SelvoRio stand-ins: /d365 (D365 ERP), /payoo (Payoo payment gateway)\n"));
+app.MapGet("/", () => Results.Text("SelvoRio stand-ins: /d365 (D365 ERP), /payoo (Payoo payment gateway), /geocoder (geocoder), /facebook and /google (sign-in)\n"));
 app.MapD365Stub();
 app.MapPayooStub();
+app.MapGeocoderStub();
+app.MapFacebookStub();
+app.MapGoogleStub();
 
 app.Run();

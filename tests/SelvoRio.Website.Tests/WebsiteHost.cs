@@ -1,13 +1,24 @@
+extern alias stubs;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Hosting.Server;
+using Microsoft.AspNetCore.Hosting.Server.Features;
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.DependencyInjection;
+using SelvoRio.Common.Helpers;
 using SelvoRio.Domain.Uow;
 using SelvoRio.EntityFramework.Models;
 using SelvoRio.Tests;
+using Xunit;
 
 namespace SelvoRio.Website.Tests
 {
     // The website in-process on its own test database, with the content its pages show, written
     // once through the unit of work before any page is built (so none is in the page cache yet).
+    // The stand-ins (geocoder, Facebook, Google) run in-process too, on a port of this machine that
+    // the website's settings name.
     public class WebsiteHost : IDisposable
     {
         private static readonly Guid MainMenu = new("00000000-0000-0000-0009-000000000001");
@@ -17,12 +28,20 @@ namespace SelvoRio.Website.Tests
         private static readonly Guid Handbook = new("00000000-0000-0000-000b-000000000003");
 
         public TestDatabase Database { get; } = new();
+        public WebApplicationFactory<stubs::Program> Stubs { get; } = new();
         public WebApplicationFactory<Program> Factory { get; }
 
         public WebsiteHost()
         {
+            Stubs.UseKestrel(0);
+            Stubs.StartServer();
+            var stubsUrl = Stubs.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
             Factory = new WebApplicationFactory<Program>()
-                .WithWebHostBuilder(b => b.UseSetting("ConnectionStrings:DefaultConnection", TestDatabase.ConnectionString));
+                .WithWebHostBuilder(b => b.UseSetting("ConnectionStrings:DefaultConnection", TestDatabase.ConnectionString)
+                    .UseSetting("Geocoder:Url", stubsUrl + "/geocoder/search")
+                    .UseSetting("Authentication:Facebook:Url", stubsUrl + "/facebook")
+                    .UseSetting("Authentication:Google:Url", stubsUrl + "/google")
+                    .ConfigureTestServices(services => services.AddSingleton<IStartupFilter, CaptchaReader>()));
             using var scope = Factory.Services.CreateScope();
             var uow = scope.ServiceProvider.GetRequiredService<IUnitOfWork>();
             void Add<T>(T entity) where T : class => uow.Repository<T>().Insert(entity);
@@ -71,6 +90,25 @@ namespace SelvoRio.Website.Tests
             uow.SaveChanges();
         }
 
-        public void Dispose() => Factory.Dispose();
+        public void Dispose()
+        {
+            Factory.Dispose();
+            Stubs.Dispose();
+        }
+    }
+
+    // GET /test/captcha answers the captcha code kept in the caller's session: the tests' eyes on the image.
+    public class CaptchaReader : IStartupFilter
+    {
+        public Action<IApplicationBuilder> Configure(Action<IApplicationBuilder> next) => app =>
+        {
+            app.Map("/test/captcha", branch => branch.UseSession().Run(context => context.Response.WriteAsync(context.Session.GetString(CaptchaHelper.SessionKey) ?? "")));
+            next(app);
+        };
+    }
+
+    [CollectionDefinition("website")]
+    public class WebsiteCollection : ICollectionFixture<WebsiteHost>
+    {
     }
 }

@@ -43,7 +43,7 @@ namespace SelvoRio.Domain.Bussiness.Implementations
 
         public DoCustomer CheckLogon(string email, string password)
         {
-            return _rep.FirstOrDefault(f => f.Email.Equals(email, StringComparison.OrdinalIgnoreCase)
+            return _rep.FirstOrDefault(f => string.Equals(f.Email, email, StringComparison.OrdinalIgnoreCase)
                                             && EncryptHelper.ValidateHash(password, f.Password));
         }
 

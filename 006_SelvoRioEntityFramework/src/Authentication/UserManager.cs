@@ -49,11 +49,17 @@ namespace SelvoRio.Authentication.Jwt
                 new(IsExternalClaim, user.IsExternal.ToString())
             };
             claims.AddRange(user.CoreUserRoles.Select(r => new Claim(RoleCodeClaim, r.Role.Code ?? string.Empty)));
-            var settings = _configuration.GetSection("Jwt");
+            return new ResultModel<SignInResult>(ResultStatus.Succeeded, new SignInResult { Token = WriteToken(_configuration, claims, model.IsPersistent) }, null);
+        }
+
+        /// <summary>A bearer token of the settings section Jwt carrying the claims (staff and website customers alike).</summary>
+        public static string WriteToken(IConfiguration configuration, IEnumerable<Claim> claims, bool isPersistent)
+        {
+            var settings = configuration.GetSection("Jwt");
             var token = new JwtSecurityToken(settings["Issuer"], settings["Issuer"], claims,
-                expires: DateTime.UtcNow.AddMinutes(model.IsPersistent ? settings.GetValue("PersistentMinutes", 7 * 24 * 60) : settings.GetValue("Minutes", 8 * 60)),
-                signingCredentials: new SigningCredentials(SigningKey(_configuration), SecurityAlgorithms.HmacSha256));
-            return new ResultModel<SignInResult>(ResultStatus.Succeeded, new SignInResult { Token = new JwtSecurityTokenHandler().WriteToken(token) }, null);
+                expires: DateTime.UtcNow.AddMinutes(isPersistent ? settings.GetValue("PersistentMinutes", 7 * 24 * 60) : settings.GetValue("Minutes", 8 * 60)),
+                signingCredentials: new SigningCredentials(SigningKey(configuration), SecurityAlgorithms.HmacSha256));
+            return new JwtSecurityTokenHandler().WriteToken(token);
         }
 
         public Guid GetCurrentUserId()

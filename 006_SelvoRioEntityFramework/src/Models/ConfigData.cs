@@ -19,5 +19,6 @@ namespace SelvoRio.EntityFramework.Models
         public string ORDER_NOTIFY_EMAIL_SUBJECT { get; set; }
         public string FORGOT_PASSWORD_EMAIL_SUBJECT { get; set; }
         public string FORGOT_PASSWORD_EMAIL_BODY { get; set; }
+        public string ORDER_NOTIFY_EMAIL_BODY { get; set; }
     }
 }

@@ -81,6 +81,11 @@ INSERT INTO "CoreConfigs" ("Id", "Name", "Value", "IsNeedEncrypt", "Description"
     ('00000000-0000-0000-0008-000000000017', 'REGISTER_FORM_TITLE', 'Đăng ký tư vấn', false, 'Tiêu đề form đăng ký', '2024-01-01')
 ON CONFLICT ("Id") DO NOTHING;
 
+-- The body of the website's new-order mail to the staff (ConfigData.ORDER_NOTIFY_EMAIL_BODY).
+INSERT INTO "CoreConfigs" ("Id", "Name", "Value", "IsNeedEncrypt", "Description", "CreatedDate") VALUES
+    ('00000000-0000-0000-0008-000000000101', 'ORDER_NOTIFY_EMAIL_BODY', '<p>Chào @@USER_NAME@@,</p><p>Khách hàng @@CUSTOMER_NAME@@ vừa đặt đơn hàng @@ORDER_NO@@.</p>', false, 'Nội dung thư báo đơn hàng mới', '2024-01-01')
+ON CONFLICT ("Id") DO NOTHING;
+
 -- Enums looked up by code: the master data of the portal (MasterDataTypeEnum names) and the
 -- lists of the website.
 INSERT INTO "CoreEnums" ("Id", "Code", "Name", "IsActive", "IsAllowDeleteValue", "CreatedDate") VALUES

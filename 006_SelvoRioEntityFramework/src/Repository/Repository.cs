@@ -40,7 +40,14 @@ namespace SelvoRio.Repository
 
         public void Add(T entity) => Entities.Add(entity);
 
-        public void Update(T entity) => Entities.Update(entity);
+        // An instance sent by a client replaces the one of the same key read earlier in the request.
+        public void Update(T entity)
+        {
+            var tracked = Entities.Local.FindEntryUntyped(_context.Model.FindEntityType(typeof(T)).FindPrimaryKey().Properties.Select(p => p.PropertyInfo.GetValue(entity)));
+            if (tracked != null && tracked.Entity != entity)
+                tracked.State = EntityState.Detached;
+            Entities.Update(entity);
+        }
 
         public void Update(IEnumerable<T> entities) => Entities.UpdateRange(entities);
 

@@ -54,9 +54,9 @@ namespace SelvoRio.WebApi.Controllers.Website
         [HttpGet]
         public IList<EnumValue> Types()
         {
-            // The options come from the enum with code DATA_SERVICE_TYPE, so renaming that code
+            // The options come from the enum with code TECH_SERVICE_TYPE, so renaming that code
             // empties or breaks this list.
-            return _commonMapper.MapToEnumValues(_enumService.GetEnumValuesByEnum("DATA_SERVICE_TYPE"));
+            return _commonMapper.MapToEnumValues(_enumService.GetEnumValuesByEnum("TECH_SERVICE_TYPE"));
         }
 
         /// <summary>

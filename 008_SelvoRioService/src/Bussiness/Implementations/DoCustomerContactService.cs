@@ -31,11 +31,11 @@ namespace SelvoRio.Service.Bussiness.Implementations
 
             if (string.IsNullOrEmpty(entity.ContactName))
                 messages.Add("Xin vui lòng nhập Họ và tên");
-            if (string.IsNullOrEmpty(entity.ContactName))
+            if (string.IsNullOrEmpty(entity.Email))
                 messages.Add("Xin vui lòng nhập Email");
-            if (string.IsNullOrEmpty(entity.ContactName))
+            if (string.IsNullOrEmpty(entity.Title))
                 messages.Add("Xin vui lòng nhập Tiêu đề");
-            if (string.IsNullOrEmpty(entity.ContactName))
+            if (string.IsNullOrEmpty(entity.Content))
                 messages.Add("Xin vui lòng nhập Nội dung");
 
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using SelvoRio.Service.Base;
 using SelvoRio.Domain.Bussiness.Interfaces;
 using SelvoRio.EntityFramework.Models;
@@ -78,7 +79,7 @@ namespace SelvoRio.Service.Bussiness.Implementations
 
             result.Messages = ValidateBeForSave(entity);
 
-            entity.Password = entity.Password != null && entity.Password.Length > 0 ? EncryptHelper.Hash(entity.Password) : entity.Password;
+            entity.Password = entity.Password != null && entity.Password.Length > 0 && !Regex.IsMatch(entity.Password, @"^\$2[abxy]?\$\d\d\$[./A-Za-z0-9]{53}$") ? EncryptHelper.Hash(entity.Password) : entity.Password;
 
             int recordAffected = this._dm.Update(entity);
 

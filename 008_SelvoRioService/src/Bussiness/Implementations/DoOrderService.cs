@@ -52,7 +52,7 @@ namespace SelvoRio.Service.Bussiness.Implementations
             sendMailModel.Recivers = new[] { reciverInfo.Email };
             sendMailModel.Subject = config.ORDER_NOTIFY_EMAIL_SUBJECT
                 .Replace("@@ORDER_DATE@@", orderInfo.OrderDate.ToShortDateString());
-            sendMailModel.Body = config.FORGOT_PASSWORD_EMAIL_BODY
+            sendMailModel.Body = config.ORDER_NOTIFY_EMAIL_BODY
                 .Replace("@@USER_NAME@@", reciverInfo.Name)
                 .Replace("@@ORDER_NO@@", orderInfo.OrderNo)
                 .Replace("@@CUSTOMER_NAME@@", orderInfo.Customer.FullName);
@@ -64,7 +64,7 @@ namespace SelvoRio.Service.Bussiness.Implementations
 
         public ResultModel AddOrder(DoOrder model)
         {
-            var recevier = new DoCustomer { FullName = model.Customer.FullName };
+            var recevier = new DoCustomer { FullName = model.Customer?.FullName };
             model.OrderDate = DateTime.Now;
             var status = _coreEnumDm.GetEnumValuesByEnum("ORDER_STATUS");
             model.Status = status.First(f => f.Code == DataConstants.OrderStatus.New).Id;
@@ -75,6 +75,7 @@ namespace SelvoRio.Service.Bussiness.Implementations
                 string[] messages = { "Thêm đơn hàng thành công" };
 
                 var reciverList = GetReciversForNotification();
+                recevier.FullName ??= _dm.GetByNo(result.OrderNo)?.Customer?.FullName;
                 model.Customer = recevier;
                 foreach (var reciver in reciverList)
                 {

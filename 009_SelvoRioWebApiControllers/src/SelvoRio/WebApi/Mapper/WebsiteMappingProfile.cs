@@ -40,6 +40,8 @@ namespace SelvoRio.WebApi.Mapper
             CreateMap<DoHotline, HotlineVM>();
             CreateMap<DoOrderDetail, OrderDetail>();
             CreateMap<DoOrder, Order>();
+            // A copy of the customer for the website's JSON Patch.
+            CreateMap<DoCustomer, DoCustomer>();
         }
     }
 }

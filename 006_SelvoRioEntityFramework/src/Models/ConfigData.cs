@@ -23,5 +23,6 @@ namespace SelvoRio.EntityFramework.Models
         public string BRILADEX_BANK_ACCOUNT_RECEIPT_IS_LEDGER { get; set; }
         public string BRILADEX_BANK_ACCOUNT_RECEIPT_CASH { get; set; }
         public string BRILADEX_BANK_ACCOUNT_RECEIPT_CASH_IS_LEDGER { get; set; }
+        public string ORDER_NOTIFY_EMAIL_BODY { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using System.Text.Json.Serialization;
 using Microsoft.EntityFrameworkCore;
 using SelvoRio.Authentication.Jwt;
 using SelvoRio.Common.Helpers;
@@ -13,7 +14,9 @@ using SelvoRio.WebApi.Mapper;
 var builder = WebApplication.CreateBuilder(args);
 builder.Services.AddDbContext<SelvoRioDbContext>(options => options.UseNpgsql(builder.Configuration.GetConnectionString("DefaultConnection")));
 
-builder.Services.AddControllersWithViews();
+// The admin API returns entities, whose navigations point back at each other: each is written once.
+builder.Services.AddControllersWithViews()
+    .AddJsonOptions(options => options.JsonSerializerOptions.ReferenceHandler = ReferenceHandler.IgnoreCycles);
 builder.Services.AddRazorPages(options => options.RootDirectory = "/src/Pages");
 builder.Services.AddMemoryCache();
 builder.Services.AddSingleton<IReponseOutputMemoryCache, ReponseOutputMemoryCache>();

@@ -3,7 +3,8 @@ using Xunit;
 
 namespace SelvoRio.Website.Tests
 {
-    public class PageTests : IClassFixture<WebsiteHost>
+    [Collection("website")]
+    public class PageTests
     {
         private readonly WebsiteHost _host;
 

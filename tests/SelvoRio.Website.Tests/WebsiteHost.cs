@@ -3,6 +3,7 @@ using Microsoft.Extensions.DependencyInjection;
 using SelvoRio.Domain.Uow;
 using SelvoRio.EntityFramework.Models;
 using SelvoRio.Tests;
+using Xunit;
 
 namespace SelvoRio.Website.Tests
 {
@@ -72,5 +73,11 @@ namespace SelvoRio.Website.Tests
         }
 
         public void Dispose() => Factory.Dispose();
+    }
+
+    // One host for every test class of the website (each host drops and builds the test database).
+    [CollectionDefinition("website")]
+    public class WebsiteCollection : ICollectionFixture<WebsiteHost>
+    {
     }
 }

@@ -33,19 +33,27 @@ namespace SelvoRio.Common.Helpers
             return new string(Enumerable.Range(0, length).Select(_ => chars[RandomNumberGenerator.GetInt32(chars.Length)]).ToArray());
         }
 
+        /// <summary>
+        ///     Base64 of IV, cipher and their HMAC: at least 88 characters, so CoreConfigService can take a
+        ///     value of 64 or more characters for one already encrypted.
+        /// </summary>
         public static string StringEncrypt(string value)
         {
             using var aes = NewAes();
-            var cipher = aes.EncryptCbc(Encoding.UTF8.GetBytes(value), aes.IV);
-            return Convert.ToBase64String(aes.IV.Concat(cipher).ToArray());
+            var data = aes.IV.Concat(aes.EncryptCbc(Encoding.UTF8.GetBytes(value), aes.IV)).ToArray();
+            return Convert.ToBase64String(data.Concat(HMACSHA256.HashData(MacKey(), data)).ToArray());
         }
 
         public static string StringDecrypt(string value)
         {
             var data = Convert.FromBase64String(value);
             using var aes = NewAes();
-            return Encoding.UTF8.GetString(aes.DecryptCbc(data.AsSpan(16), data.AsSpan(0, 16)));
+            if (data.Length < 64 || !CryptographicOperations.FixedTimeEquals(HMACSHA256.HashData(MacKey(), data.AsSpan(0, data.Length - 32)), data.AsSpan(data.Length - 32)))
+                throw new CryptographicException("Not a value of StringEncrypt.");
+            return Encoding.UTF8.GetString(aes.DecryptCbc(data.AsSpan(16, data.Length - 48), data.AsSpan(0, 16)));
         }
+
+        private static byte[] MacKey() => SHA256.HashData(Encoding.UTF8.GetBytes(Key + ".Mac"));
 
         private static Aes NewAes()
         {

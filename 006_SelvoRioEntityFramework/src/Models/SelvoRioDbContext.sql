@@ -247,3 +247,13 @@ INSERT INTO "DoMailTemplates" ("Id", "Code", "Name", "MailSubject", "MailContent
     ('00000000-0000-0000-000c-000000000102', 'CreateRefundRequestToBriladex', 'Yêu cầu hoàn tiền - gửi cảng', 'Yêu cầu hoàn tiền mới cho đơn dịch vụ @@SONumberSubject@@', '<p>Khách hàng yêu cầu hoàn tiền @@RefundAmount@@ cho đơn dịch vụ @@SONumber@@ (hóa đơn @@InvoiceNumber@@) lúc @@CurrentFullDateTime@@.</p>@@SODetailTable@@', 'operations@example.com', '2024-01-01'),
     ('00000000-0000-0000-000c-000000000103', 'RejectRefundRequest', 'Yêu cầu hoàn tiền - bị từ chối', 'Yêu cầu hoàn tiền cho đơn dịch vụ @@SONumberSubject@@ bị từ chối', '<p>Yêu cầu hoàn tiền @@RefundAmount@@ cho đơn dịch vụ @@SONumber@@ bị từ chối lúc @@CurrentFullDateTime@@.</p>@@SODetailTable@@', NULL, '2024-01-01')
 ON CONFLICT ("Id") DO NOTHING;
+
+-- Column data types of the table metadata (CoreColumn.DataTypeId); the views read the codes
+-- (NUMBER is exported as a number).
+INSERT INTO "CoreDataTypes" ("Id", "Code", "Name", "CreatedDate") VALUES
+    ('00000000-0000-0000-000d-000000000001', 'TEXT', 'Văn bản', '2024-01-01'),
+    ('00000000-0000-0000-000d-000000000002', 'NUMBER', 'Số', '2024-01-01'),
+    ('00000000-0000-0000-000d-000000000003', 'DATETIME', 'Ngày giờ', '2024-01-01'),
+    ('00000000-0000-0000-000d-000000000004', 'BOOLEAN', 'Đúng/Sai', '2024-01-01'),
+    ('00000000-0000-0000-000d-000000000005', 'UNIQUEIDENTIFIER', 'Mã định danh', '2024-01-01')
+ON CONFLICT ("Id") DO NOTHING;

@@ -40,13 +40,41 @@ namespace SelvoRio.Repository
 
         public void Add(T entity) => Entities.Add(entity);
 
-        public void Update(T entity) => Entities.Update(entity);
+        public void Update(T entity)
+        {
+            Untrack(entity);
+            Entities.Update(entity);
+        }
 
-        public void Update(IEnumerable<T> entities) => Entities.UpdateRange(entities);
+        public void Update(IEnumerable<T> entities)
+        {
+            var list = entities.ToList();
+            list.ForEach(Untrack);
+            Entities.UpdateRange(list);
+        }
 
-        public void Delete(T entity) => Entities.Remove(entity);
+        // A row read earlier under the same key (an in-memory Where reads every row) gives way to the
+        // instance being saved or deleted, instead of failing as "already tracked".
+        private void Untrack(T entity)
+        {
+            var key = _context.Model.FindEntityType(typeof(T))?.FindPrimaryKey();
+            var tracked = key == null ? null : Entities.Local.FindEntryUntyped(key.Properties.Select(p => p.PropertyInfo?.GetValue(entity)));
+            if (tracked != null && !ReferenceEquals(tracked.Entity, entity))
+                tracked.State = EntityState.Detached;
+        }
 
-        public void Delete(IEnumerable<T> entities) => Entities.RemoveRange(entities);
+        public void Delete(T entity)
+        {
+            Untrack(entity);
+            Entities.Remove(entity);
+        }
+
+        public void Delete(IEnumerable<T> entities)
+        {
+            var list = entities.ToList();
+            list.ForEach(Untrack);
+            Entities.RemoveRange(list);
+        }
 
         public void Delete(Func<T, bool> predicate) => Entities.RemoveRange(Entities.AsEnumerable().Where(predicate).ToList());
 

@@ -50,11 +50,10 @@ namespace SelvoRio.Service.Base
             return Result(_baseDm.Insert(entity), entity, "COMMON.MESSAGE_ADD_SUCCESS");
         }
 
+        /// <summary>Each record through Insert(T), so a service's or domain class's rules for one record (hashes, slugs, cache) hold for many; the records inserted.</summary>
         public virtual int Insert(IEnumerable<T> entities)
         {
-            var list = entities.ToList();
-            list.ForEach(SetAuditFields);
-            return _baseDm.Insert(list);
+            return entities.ToList().Count(entity => Insert(entity).Status == ResultStatus.SUCCESS);
         }
 
         public virtual Task<ResultModel> InsertAsync(T entity) => Task.FromResult(Insert(entity));
@@ -82,13 +81,11 @@ namespace SelvoRio.Service.Base
             return Task.FromResult(_baseDm.Update(list));
         }
 
+        /// <summary>Each record through Update(T), as Insert does; the first result that is not a success, if any.</summary>
         public virtual ResultModel Update(IList<T> entities)
         {
-            foreach (var entity in entities)
-                SetAuditFields(entity);
-            if (_baseDm.Update(entities) == 0)
-                return new ResultModel { Status = ResultStatus.ERROR, StatusName = ResultStatus.ERROR.ToString() };
-            return new ResultModel(ResultStatus.SUCCESS, null, new[] { "COMMON.MESSAGE_UPDATE_SUCCESS" });
+            var failed = entities.Select(Update).ToList().FirstOrDefault(r => r.Status != ResultStatus.SUCCESS);
+            return failed ?? new ResultModel(ResultStatus.SUCCESS, null, new[] { "COMMON.MESSAGE_UPDATE_SUCCESS" });
         }
 
         public virtual int Delete(T entity) => _baseDm.Delete(entity);

@@ -14,6 +14,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using FileInfo = System.IO.FileInfo;
 
 namespace SelvoRio.Service.Bussiness.Implementations
 {
@@ -64,7 +65,7 @@ namespace SelvoRio.Service.Bussiness.Implementations
                     failerRow.Columns.Add(new FailerColumn(dataRowItem.ItemArray[1].ToString()));
                 }
 
-                item.DistrictId = districts.FirstOrDefault(f => f.Name.Equals(dataRowItem.ItemArray[2].ToString(), StringComparison.OrdinalIgnoreCase))?.Id;
+                item.DistrictId = districts.FirstOrDefault(f => f.ProvinceId == item.ProvinceId && f.Name.Equals(dataRowItem.ItemArray[2].ToString(), StringComparison.OrdinalIgnoreCase))?.Id;
                 if (!item.DistrictId.HasValue)
                 {
                     failerRow.Columns.Add(new FailerColumn(dataRowItem.ItemArray[2].ToString(), false, "Quận/Huyện không tồn tại."));

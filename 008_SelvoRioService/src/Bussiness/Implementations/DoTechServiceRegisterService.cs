@@ -50,7 +50,7 @@ namespace SelvoRio.Service.Bussiness.Implementations
         public FileUploadResultInfo Export(TechServiceRegisterFilter filter)
         {
             var request = _httpContextAccessor.HttpContext.Request;
-            var host = request.Host.Host;
+            var host = request.Host.Value;
             var scheme = request.Scheme;
             var port = request.Host.Port;
 
@@ -67,6 +67,7 @@ namespace SelvoRio.Service.Bussiness.Implementations
             var results = _dm.Filter(filter).ToList();
 
             var tmpImportPath = Path.Combine("wwwroot/files/tmpfiles", fileName);
+            Directory.CreateDirectory(Path.GetDirectoryName(tmpImportPath));
             var excelPackageStream = new FileStream(tmpImportPath, FileMode.Create, FileAccess.Write, FileShare.None);
             try
             {
@@ -125,7 +126,8 @@ namespace SelvoRio.Service.Bussiness.Implementations
 
                     excelWorksheet.Cells[7, 1].LoadFromCollection(exportData, false, TableStyles.None);
 
-                    excelWorksheet.Cells["A:AZ"].AutoFitColumns();
+                    // AutoFitColumns measures text with System.Drawing (GDI+), which does not run on Linux.
+                    excelWorksheet.DefaultColWidth = 25;
                     excelPackage.SaveAs(excelPackageStream);
                     excelPackageStream.Close();
                 }

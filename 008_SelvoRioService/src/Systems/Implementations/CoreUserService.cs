@@ -80,7 +80,9 @@ namespace SelvoRio.Service.Systems.Implementations
 
             foreach (var item in entity.CoreCredentials)
             {
-                item.Secret = item.Secret.Length > 0 ? EncryptHelper.Hash(item.Secret) : item.Secret;
+                // An empty secret, or the stored hash sent back, keeps the stored hash.
+                var storedSecret = this._dm.GetSecret(item.Id);
+                item.Secret = string.IsNullOrEmpty(item.Secret) || item.Secret == storedSecret ? storedSecret : EncryptHelper.Hash(item.Secret);
             }
 
             int recordAffected = this._dm.Update(entity);

@@ -210,7 +210,7 @@ namespace SelvoRio.Website.Tests
             Assert.StartsWith("Soạn tin", (string)await Get("api/DataService/GetSyntax"));
         }
 
-        [Fact(Skip = "DoHotlineService (008) comes into the build with the admin API issue (its Excel import); the website's Hotline API waits for it")]
+        [Fact]
         public async Task Hotlines_GiveTheDistrictsOfAProvinceAndAFilteredListWithNames()
         {
             var province = Add(new DoProvince { Id = Guid.NewGuid(), Name = "Đà Nẵng", Type = "Thành phố" });

@@ -107,6 +107,7 @@ namespace SelvoRio.Website.Tests
         };
     }
 
+    // One host for every test class of the website (each host drops and builds the test database).
     [CollectionDefinition("website")]
     public class WebsiteCollection : ICollectionFixture<WebsiteHost>
     {

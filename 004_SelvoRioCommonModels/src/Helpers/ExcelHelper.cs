@@ -6,7 +6,7 @@ using SelvoRio.Common.Models;
 namespace SelvoRio.Common.Helpers
 {
     /// <summary>
-    ///     Excel exports (EPPlus): rows are put into a DataTable by column name, and the table is written as an
+    ///     Excel files (EPPlus): an import is read as a table of text; for an export, rows are put into a DataTable by column name, and the table is written as an
     ///     .xlsx file under the web root's files/tmpfiles, whose path (relative to the web root) is returned for
     ///     the client to open.
     /// </summary>
@@ -78,6 +78,32 @@ namespace SelvoRio.Common.Helpers
                 package.Save();
             }
             return $"{ExportFolder}/{fileName}";
+        }
+
+        /// <summary>
+        ///     The first sheet of the file as a table of text: the first row gives the column names, each later
+        ///     row that is not empty gives a row.
+        /// </summary>
+        public static DataTable ReadData(System.IO.FileInfo file)
+        {
+            var table = new DataTable();
+            using var package = new ExcelPackage(file);
+            var sheet = package.Workbook.Worksheets.FirstOrDefault();
+            if (sheet?.Dimension == null)
+                return table;
+            var lastColumn = sheet.Dimension.End.Column;
+            for (var c = 1; c <= lastColumn; c++)
+            {
+                var name = sheet.Cells[1, c].Text.Trim();
+                table.Columns.Add(name.Length == 0 || table.Columns.Contains(name) ? $"Column{c}" : name, typeof(string));
+            }
+            for (var r = 2; r <= sheet.Dimension.End.Row; r++)
+            {
+                var values = Enumerable.Range(1, lastColumn).Select(c => (object)sheet.Cells[r, c].Text.Trim()).ToArray();
+                if (values.Any(v => ((string)v).Length > 0))
+                    table.Rows.Add(values);
+            }
+            return table;
         }
     }
 }

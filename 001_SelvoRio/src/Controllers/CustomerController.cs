@@ -7,7 +7,6 @@ using Microsoft.AspNetCore.Mvc;
 using AutoMapper;
 using SelvoRio.Common.Constants;
 using SelvoRio.Common.MemoryCache;
-using SelvoRio.EntityFramework.Enum;
 using SelvoRio.EntityFramework.Models;
 using SelvoRio.EntityFramework.ViewModels;
 using SelvoRio.WebApi.Mapper;

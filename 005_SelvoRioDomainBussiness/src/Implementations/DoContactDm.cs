@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using SelvoRio.Repository;
 using System.Linq;
 using System;
-using System.Data.SqlClient;
 using System.Data;
 using Newtonsoft.Json.Linq;
 using SelvoRio.EntityFramework.ViewModels;

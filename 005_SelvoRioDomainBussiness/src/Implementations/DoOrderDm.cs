@@ -3,7 +3,6 @@ using SelvoRio.Domain.Base;
 using SelvoRio.Domain.Bussiness.Interfaces;
 using SelvoRio.EntityFramework.Models;
 using SelvoRio.EntityFramework.ViewModels;
-using SelvoRio.EntityFramework.ViewModels.Contact;
 using SelvoRio.Repository;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using AutoMapper;
 using SelvoRio.Authentication.Jwt;
 using SelvoRio.Common.Models;
-using SelvoRio.EntityFramework.Constant;
 using SelvoRio.EntityFramework.Models;
 using SelvoRio.Service.Bussiness.Interfaces;
 using SelvoRio.WebApi.Controllers.Base;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using AutoMapper;
-using SelvoRio.Authentication.Constants;
 using SelvoRio.Common.Constants;
 using SelvoRio.Common.Models;
 using SelvoRio.Common.ViewModels;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using AutoMapper;
-using SelvoRio.Authentication.Constants;
 using SelvoRio.Common.Constants;
 using SelvoRio.Common.Models;
 using SelvoRio.Common.ViewModels;

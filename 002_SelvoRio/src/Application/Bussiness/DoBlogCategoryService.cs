@@ -1,12 +1,10 @@
 using SelvoRio.Application.Base;
-using SelvoRio.Application.Configs;
 using SelvoRio.Application.Contracts.Bussiness;
 using SelvoRio.Authentication.Jwt;
 using SelvoRio.Common.Constants;
 using SelvoRio.Common.Extentions;
 using SelvoRio.Common.Helpers;
 using SelvoRio.Common.Models;
-using SelvoRio.D365Client.CoreData;
 using SelvoRio.Domain.Uow;
 using SelvoRio.EntityFramework.Models;
 using Newtonsoft.Json;

@@ -1,5 +1,4 @@
 using SelvoRio.Application.Base;
-using SelvoRio.Application.Configs;
 using SelvoRio.Application.Contracts.Bussiness;
 using SelvoRio.Application.Contracts.Bussiness.Request;
 using SelvoRio.Authentication.Jwt;
@@ -7,7 +6,6 @@ using SelvoRio.Common.Constants;
 using SelvoRio.Common.Extentions;
 using SelvoRio.Common.Helpers;
 using SelvoRio.Common.Models;
-using SelvoRio.D365Client.CoreData;
 using SelvoRio.Domain.Uow;
 using SelvoRio.EntityFramework.Models;
 using System;

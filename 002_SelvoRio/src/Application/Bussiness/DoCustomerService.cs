@@ -1,5 +1,4 @@
 using SelvoRio.Application.Base;
-using SelvoRio.Application.Configs;
 using SelvoRio.Application.Contracts.Bussiness;
 using SelvoRio.Application.Contracts.Bussiness.Dtos;
 using SelvoRio.Authentication.Jwt;
@@ -7,11 +6,8 @@ using SelvoRio.Common.Constants;
 using SelvoRio.Common.Extentions;
 using SelvoRio.Common.Helpers;
 using SelvoRio.Common.Models;
-using SelvoRio.D365Client.CoreData;
 using SelvoRio.Domain.Uow;
 using SelvoRio.EntityFramework.Models;
-using SelvoRio.OracleDB.Common;
-using SelvoRio.OracleDB.CoreData;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;

@@ -1,6 +1,5 @@
 using System.Linq;
 using SelvoRio.Application.Base;
-using SelvoRio.Application.Configs;
 using SelvoRio.Application.Contracts.Bussiness;
 using SelvoRio.Authentication.Jwt;
 using SelvoRio.Common.Constants;
@@ -8,7 +7,6 @@ using SelvoRio.Common.Enums;
 using SelvoRio.Common.Extentions;
 using SelvoRio.Common.Helpers;
 using SelvoRio.Common.Models;
-using SelvoRio.D365Client.CoreData;
 using SelvoRio.Domain.Uow;
 using SelvoRio.EntityFramework.Models;
 using Microsoft.EntityFrameworkCore;

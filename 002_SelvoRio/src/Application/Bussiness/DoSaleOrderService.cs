@@ -17,7 +17,6 @@ using SelvoRio.Application.Base;
 using SelvoRio.Authentication.Jwt;
 using SelvoRio.Common.Constants;
 using SelvoRio.Common.Enums;
-using SelvoRio.Common.Exceptions;
 using SelvoRio.Common.Extentions;
 using SelvoRio.Common.Helpers;
 using SelvoRio.Common.Models;

@@ -1,6 +1,5 @@
 using SelvoRio.Authentication.Jwt;
 using SelvoRio.Common.Constants;
-using SelvoRio.Common.Extensions;
 using SelvoRio.Common.Helpers;
 using SelvoRio.Common.Models;
 using SelvoRio.Domain.Bussiness.Interfaces;

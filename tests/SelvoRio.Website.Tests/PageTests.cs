@@ -66,6 +66,16 @@ namespace SelvoRio.Website.Tests
             Assert.Contains("Không tìm thấy trang", html);
         }
 
+        // The news list is cached under the key every other category shares: each still gets its own page.
+        [Fact]
+        public async Task EachBlogCategoryGetsItsOwnListAfterTheNewsListIsCached()
+        {
+            Assert.Contains("Tin khai trương", (await Get("/Blog/Index/tin-tuc")).Html);
+            var (status, html) = await Get("/Blog/Index/cam-nang");
+            Assert.Equal((HttpStatusCode.OK, true, false), (status, html.Contains("Cách tiết kiệm pin"), html.Contains("Tin khai trương")));
+            Assert.Equal(HttpStatusCode.NotFound, (await Get("/Blog/Index/khong-co")).Status);
+        }
+
         [Fact]
         public async Task PaymentResultRenders()
         {

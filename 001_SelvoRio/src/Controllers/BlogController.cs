@@ -47,8 +47,8 @@ namespace SelvoRio.Controllers
         [ResponseCache(Location = ResponseCacheLocation.None, NoStore = true)]
         public ActionResult Index(string slug)
         {
-            // Only two list keys exist: slug "khuyen-mai" uses BlogPageKM, and every other slug,
-            // whatever category it names, reads and writes BlogPageNews.
+            // Only two list keys exist: slug "khuyen-mai" uses BlogPageKM, and every other slug
+            // BlogPageNews; a page cached there for another category is built anew.
             string cacheKey = CacheKeys.BlogPageNews;
 
             //if it's khuyen mai => use promotion cache key
@@ -58,7 +58,7 @@ namespace SelvoRio.Controllers
             var pageData = _reponseOutputMemoryCache.Get<BlogPageViewModel>(cacheKey);
 
             // neu khong ton tai cache thi lay du lieu va luu vao cache
-            if (pageData == null)
+            if (pageData == null || pageData.TypeSlug != slug)
             {
                 pageData = GetPageData(slug);
                 // A null result for an unknown category is not stored, so every such request

@@ -1,4 +1,5 @@
 using System.Net;
+using Microsoft.AspNetCore.Mvc.Testing;
 using Xunit;
 
 namespace SelvoRio.Website.Tests
@@ -74,6 +75,13 @@ namespace SelvoRio.Website.Tests
             var (status, html) = await Get("/Blog/Index/cam-nang");
             Assert.Equal((HttpStatusCode.OK, true, false), (status, html.Contains("Cách tiết kiệm pin"), html.Contains("Tin khai trương")));
             Assert.Equal(HttpStatusCode.NotFound, (await Get("/Blog/Index/khong-co")).Status);
+        }
+
+        [Fact]
+        public async Task ThePageAddressKeepsItsPort()
+        {
+            var client = _host.Factory.CreateClient(new WebApplicationFactoryClientOptions { BaseAddress = new Uri("http://localhost:5080") });
+            Assert.Contains("<link rel=\"canonical\" href=\"http://localhost:5080/Customer/Login\"", await client.GetStringAsync("/Customer/Login"));
         }
 
         [Fact]

@@ -52,8 +52,8 @@ namespace SelvoRio.Controllers
         }
 
         /// <summary>
-        /// Rebuilds the request URL from the current HttpContext. Host.Host carries no port, so
-        /// UriBuilder falls back to the scheme's default port.
+        /// Rebuilds the request URL from the current HttpContext, with its port (the scheme's default
+        /// port where the request names none).
         /// </summary>
         private Uri GetAbsoluteUri()
         {
@@ -62,6 +62,7 @@ namespace SelvoRio.Controllers
             {
                 Scheme = req.Scheme,
                 Host = req.Host.Host,
+                Port = req.Host.Port ?? -1,
                 Path = req.Path.ToString(),
                 Query = req.QueryString.ToString()
             };
@@ -93,9 +94,9 @@ namespace SelvoRio.Controllers
 
             // Full request URL with path and query string.
             model.CurrentUrl = GetAbsoluteUri().AbsoluteUri;
-            // Scheme, "://", host and a trailing slash, with no path or port; each GetAbsoluteUri
+            // Scheme, "://", host with its port and a trailing slash, with no path; each GetAbsoluteUri
             // call rebuilds the URI from the same request, so the three calls agree.
-            model.HostUrl = GetAbsoluteUri().Scheme + "://" + GetAbsoluteUri().Host + "/";
+            model.HostUrl = GetAbsoluteUri().Scheme + "://" + GetAbsoluteUri().Authority + "/";
             //get config data
 
             model.Config = _coreConfigService.GetAppConfig();

@@ -152,6 +152,9 @@ namespace SelvoRio.Website.Tests
             await Call(api, "api/DoBlogApi/Update", blog);
             Assert.Contains("Giảm sâu " + k, await Page("/Blog/Detail/khuyen-mai/uu-dai-" + k));
             Assert.Contains("Ưu đãi " + k, await Page("/Blog/Index/khuyen-mai"));
+            blog["title"] = "Quà tặng " + k;
+            await Call(api, "api/DoBlogApi/Update", blog);
+            Assert.Equal(HttpStatusCode.NotFound, (await _host.Factory.CreateClient().GetAsync("/Blog/Detail/khuyen-mai/uu-dai-" + k)).StatusCode);
 
             await Call(api, "api/DoBlogCategoryApi/Insert", new { blogCategoyParentId = Handbook, title = "Mẹo hay " + k, isVisible = true });
             var parents = (await Call(api, "api/DoBlogCategoryApi/GetBlogCategoryParent")).AsArray();

@@ -78,6 +78,8 @@ namespace SelvoRio.Domain.Bussiness.Implementations
             {
                 slug = $"{slug}-{count}";
             }
+            // The page cached under the slug the record had is cleared too, as the slug follows the title.
+            _reponseOutputMemoryCache.ClearCache(CacheKeys.BlogDetailPage + entity.Slug);
             entity.Slug = slug;
 
             _reponseOutputMemoryCache.ClearAllCache();

@@ -58,6 +58,8 @@ namespace SelvoRio.Domain.Bussiness.Implementations
             {
                 dataServiceSlug = string.Format("{0}-{1}", dataServiceSlug, repCategotyCount);
             }
+            // The page cached under the slug the record had is cleared too, as the slug follows the title.
+            _reponseOutputMemoryCache.ClearCache(CacheKeys.DataServiceDetailPage + entity.Slug);
             entity.Slug = dataServiceSlug;
 
             var listNewDetail = entity.DoDataServiceDetails.Where(p => p.Id == Guid.Empty).ToList();

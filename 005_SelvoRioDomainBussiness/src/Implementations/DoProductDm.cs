@@ -69,6 +69,8 @@ namespace SelvoRio.Domain.Bussiness.Implementations
             {
                 slug = $"{slug}-{pCount}";
             }
+            // The page cached under the slug the record had is cleared too, as the slug follows the title.
+            _reponseOutputMemoryCache.ClearCache(CacheKeys.ProductDetailPage + entity.Slug);
             entity.Slug = slug;
 
             #region DoProductImage

@@ -55,6 +55,8 @@ namespace SelvoRio.Domain.Bussiness.Implementations
             {
                 slug = $"{slug}-{c}";
             }
+            // The page cached under the slug the record had is cleared too, as the slug follows the title.
+            _reponseOutputMemoryCache.ClearCache(CacheKeys.TechServiceDetailPage + entity.Slug);
             entity.Slug = slug;
 
             var adds = entity.DoTechServiceImages.Where(p => p.Id == Guid.Empty).ToList();

@@ -248,6 +248,13 @@ namespace SelvoRio.Website.Tests
             await Call(api, "api/CoreConfigApi/Updates", new JsonArray(stored));
             Assert.Equal(value, EncryptHelper.StringDecrypt((string)(await Call(api, "api/CoreConfigApi/GetById/" + row["id"]))["value"]));
             Assert.Contains(value, await Page("/Customer/Login"));
+
+            // A row saved on its own, or a new one, is encrypted too.
+            stored["value"] = value + "!";
+            await Call(api, "api/CoreConfigApi/Update", stored);
+            var inserted = (string)(await Call(api, "api/CoreConfigApi/Insert", new { name = "TEST_SECRET_" + Key(), value, isNeedEncrypt = true }))["recordId"];
+            foreach (var (id, clear) in new[] { ((string)row["id"], value + "!"), (inserted, value) })
+                Assert.Equal(clear, EncryptHelper.StringDecrypt((string)(await Call(api, "api/CoreConfigApi/GetById/" + id))["value"]));
         }
 
         [Fact]

@@ -42,6 +42,15 @@ namespace SelvoRio.Service.Systems.Implementations
             return configData;
         }
 
+        // A row saved on its own is encrypted as the config screen's list is, so GetAppConfig reads it back in clear.
+        public override ResultModel Insert(CoreConfig entity)
+        {
+            entity.Value = entity.IsNeedEncrypt ? EncryptHelper.StringEncrypt(entity.Value) : entity.Value;
+            return base.Insert(entity);
+        }
+
+        public override ResultModel Update(CoreConfig entity) => Update(new List<CoreConfig> { entity });
+
         public override ResultModel Update(IList<CoreConfig> entities)
         {
             var result = new ResultModel();

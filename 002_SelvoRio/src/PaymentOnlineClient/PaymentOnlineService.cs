@@ -14,13 +14,13 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Net.Http;
-using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
 using System.Threading.Tasks;
 using System.Xml;
 using System.Xml.Serialization;
 using Microsoft.Extensions.Configuration;
+using SelvoRio.Common.Helpers;
 using SelvoRio.Common.Models.PaymentModels;
 using SelvoRio.PaymentOnlineClient.Interfaces;
 
@@ -80,7 +80,7 @@ namespace SelvoRio.PaymentOnlineClient
             var request = new CreatePayooLinkRequestModel
             {
                 Data = data,
-                Checksum = Checksum(_settings["CheckSumKey"] + data),
+                Checksum = XmlHelper.HashString(_settings["CheckSumKey"] + data),
                 Refer = _settings["ShopDomain"],
                 PaymentGroup = "",
                 Method = "",
@@ -130,11 +130,6 @@ namespace SelvoRio.PaymentOnlineClient
                 serializer.Serialize(writer, order, namespaces);
             }
             return text.ToString();
-        }
-
-        private static string Checksum(string text)
-        {
-            return Convert.ToHexString(SHA512.HashData(Encoding.UTF8.GetBytes(text)));
         }
     }
 }

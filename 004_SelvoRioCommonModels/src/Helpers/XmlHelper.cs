@@ -10,11 +10,13 @@ namespace SelvoRio.Common.Helpers
     /// </summary>
     public static class XmlHelper
     {
+        public static string HashString(string text) => Convert.ToHexString(SHA512.HashData(Encoding.UTF8.GetBytes(text ?? "")));
+
         public static bool VerifyHashString(string text, string hash)
         {
             if (string.IsNullOrEmpty(hash))
                 return false;
-            var expected = Convert.ToHexString(SHA512.HashData(Encoding.UTF8.GetBytes(text ?? "")));
+            var expected = HashString(text);
             return CryptographicOperations.FixedTimeEquals(Encoding.ASCII.GetBytes(expected), Encoding.ASCII.GetBytes(hash.ToUpperInvariant()));
         }
     }

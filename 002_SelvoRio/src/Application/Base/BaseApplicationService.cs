@@ -1,5 +1,6 @@
 using System.Linq.Expressions;
 using Microsoft.EntityFrameworkCore;
+using SelvoRio.Application.Contracts;
 using SelvoRio.Application.Contracts.Base;
 using SelvoRio.Authentication.Jwt;
 using SelvoRio.Common.Enums;
@@ -228,6 +229,12 @@ public abstract class BaseApplicationService<T> : IBaseApplicationService<T> whe
         SetAuditFields(log);
         _uow.Repository<DoSystemLog>().Insert(log);
         _uow.SaveChange();
+    }
+
+    /// <summary>A mail template with each placeholder replaced by its value.</summary>
+    protected static string ReplaceMailBody(List<MailTemplateReplacementValue> values, string template)
+    {
+        return values.Aggregate(template ?? string.Empty, (text, value) => text.Replace(value.ReplacementText, value.Value ?? string.Empty));
     }
 
     protected ResultModel ReturnResultModel()

@@ -443,11 +443,6 @@ namespace SelvoRio.Application.Bussiness
             };
         }
 
-        private static string ReplaceMailBody(List<MailTemplateReplacementValue> values, string template)
-        {
-            return values.Aggregate(template ?? string.Empty, (text, value) => text.Replace(value.ReplacementText, value.Value));
-        }
-
         #endregion
     }
 }

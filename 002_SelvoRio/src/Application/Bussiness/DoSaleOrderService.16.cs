@@ -49,12 +49,6 @@ namespace SelvoRio.Application.Bussiness
             };
         }
 
-        /// <summary>The template with each placeholder replaced by its value.</summary>
-        private string ReplaceMailBody(List<MailTemplateReplacementValue> values, string template)
-        {
-            return values.Aggregate(template ?? string.Empty, (text, value) => text.Replace(value.ReplacementText, value.Value ?? string.Empty));
-        }
-
         /// <summary>
         /// Stores a credit note with its detail lines against its sale order, once its invoice has been
         /// created on D365 (CreateInvoiceForCreditNoteAsync); the note keeps that invoice's id. Lines

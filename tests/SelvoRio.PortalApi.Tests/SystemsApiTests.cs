@@ -2,6 +2,7 @@ using System.Net;
 using System.Text.RegularExpressions;
 using Microsoft.EntityFrameworkCore;
 using MimeKit;
+using SelvoRio.Common.Helpers;
 using SelvoRio.EntityFramework.Models;
 using Xunit;
 
@@ -12,6 +13,7 @@ namespace SelvoRio.PortalApi.Tests
     {
         private const string Module = "00000000-0000-0000-0003-000000000001";
         private const string RootMenu = "00000000-0000-0000-0004-000000000001";
+        private const string SubjectConfig = "00000000-0000-0000-0008-000000000007";
         private const string View = "00000000-0000-0000-0005-000000000001", Edit = "00000000-0000-0000-0005-000000000003";
         // Where .ci/smtp keeps the mail it receives.
         private const string MailDir = "/tmp/selvorio-mail/new";
@@ -50,6 +52,27 @@ namespace SelvoRio.PortalApi.Tests
                 Assert.Equal("No login " + k, credential.User.Customer.OrganizationName);
             }
             Assert.Equal(HttpStatusCode.Forbidden, await (await _host.NewExternalUser()).Api.Code(HttpMethod.Get, "api/CoreConfigApi/GetAll"));
+        }
+
+        [Fact]
+        public async Task AFlaggedConfigValueIsStoredEncryptedAndReadInClear()
+        {
+            var admin = await _host.Admin();
+            var inserted = (await admin.Post("api/CoreConfigApi/Insert", new { Name = "TEST_" + Key(), Value = "secret", IsNeedEncrypt = true }))["Data"];
+            Assert.Equal("secret", EncryptHelper.StringDecrypt((string)(await admin.Get($"api/CoreConfigApi/GetById/{inserted["Id"]}"))["Data"]["Value"]));
+
+            // The reset mail's subject, flagged and saved in clear through the list form, then saved again as read.
+            var subject = (await admin.Get($"api/CoreConfigApi/GetById/{SubjectConfig}"))["Data"];
+            subject["IsNeedEncrypt"] = true;
+            await admin.Post("api/CoreConfigApi/Updates", new[] { subject });
+            var stored = (await admin.Get($"api/CoreConfigApi/GetById/{SubjectConfig}"))["Data"];
+            await admin.Post("api/CoreConfigApi/Update", stored);
+            Assert.Equal("Mật khẩu mới", EncryptHelper.StringDecrypt((string)(await admin.Get($"api/CoreConfigApi/GetById/{SubjectConfig}"))["Data"]["Value"]));
+
+            var email = $"flagged-{Key()}@example.com";
+            var (_, _, userId) = await _host.NewExternalUser(email);
+            Assert.Equal(1, (int)(await admin.Post($"api/CoreUserApi/ResetPassword?userId={userId}"))["Status"]);
+            Assert.Equal("Mật khẩu mới", (await ReceivedMail(email)).Subject);
         }
 
         [Fact]

@@ -2,7 +2,8 @@
  * Configuration rows (CoreConfig) and their groups. GetAppConfig pours the rows into ConfigData by
  * name, decrypting those flagged IsNeedEncrypt. GenerateExternalUsers gives every customer that has
  * none an external sign-in (identifier: its tax code, else its account) with a random password;
- * ResetPassword then mails the customer a password of its own.
+ * ResetPassword then mails the customer a password of its own. A flagged value is saved encrypted, as
+ * the website's config service saves it (one of 64 characters or more is taken as encrypted already).
  */
 using SelvoRio.Application.Base;
 using SelvoRio.Application.Contracts.Systems;
@@ -31,6 +32,17 @@ public sealed class CoreConfigService : BaseApplicationService<CoreConfig>, ICor
                 property.SetValue(config, row.IsNeedEncrypt && !string.IsNullOrEmpty(row.Value) ? EncryptHelper.StringDecrypt(row.Value) : row.Value);
         }
         return config;
+    }
+
+    public override ResultModel<CoreConfig> Insert(CoreConfig entity) => base.Insert(Encrypt(entity));
+
+    public override ResultModel<CoreConfig> Update(CoreConfig entity) => base.Update(Encrypt(entity));
+
+    private static CoreConfig Encrypt(CoreConfig entity)
+    {
+        if (entity.IsNeedEncrypt && entity.Value?.Length < 64)
+            entity.Value = EncryptHelper.StringEncrypt(entity.Value);
+        return entity;
     }
 
     public ResultModel<List<CoreConfigGroup>> GetConfigGroup()

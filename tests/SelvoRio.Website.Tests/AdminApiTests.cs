@@ -20,6 +20,8 @@ namespace SelvoRio.Website.Tests
         private const string RootMenu = "00000000-0000-0000-0004-000000000001", Handbook = "00000000-0000-0000-000b-000000000003";
         private const string D365Role = "00000000-0000-0000-0001-000000000002";
         private const string View = "00000000-0000-0000-0005-000000000001", Edit = "00000000-0000-0000-0005-000000000003";
+        // Seeded places: Hà Nội and its Hoàn Kiếm.
+        private const string HaNoi = "00000000-0000-0000-0020-000000000001", HoanKiem = "00000000-0000-0000-0021-000000000011";
         private readonly WebsiteHost _host;
 
         public AdminApiTests(WebsiteHost host)
@@ -58,19 +60,6 @@ namespace SelvoRio.Website.Tests
 
         private static async Task<string> SeededTechService(HttpClient api) =>
             (string)(await Call(api, "api/DoTechServiceApi/GetAll")).AsArray().Single(t => (string)t["title"] == "Lắp đặt mạng")["id"];
-
-        // Two provinces with a district of the same name, the first with a ward; no admin API writes places.
-        private (DoProvince Province, DoDistrict District, DoWard Ward) AddPlaces(string k)
-        {
-            using var db = _host.Database.NewContext();
-            var province = new DoProvince { Id = Guid.NewGuid(), Name = "Tỉnh " + k };
-            var other = new DoProvince { Id = Guid.NewGuid(), Name = "Tỉnh Khác " + k };
-            var district = new DoDistrict { Id = Guid.NewGuid(), Name = "Quận Một " + k, ProvinceId = province.Id };
-            var ward = new DoWard { Id = Guid.NewGuid(), Name = "Phường Một " + k, DistrictId = district.Id };
-            db.AddRange(other, new DoDistrict { Id = Guid.NewGuid(), Name = district.Name, ProvinceId = other.Id }, province, district, ward);
-            db.SaveChanges();
-            return (province, district, ward);
-        }
 
         // Insert one and many, read all and one, update one and many, delete one and many; {v} is the
         // field's value, {k} a key of the record, {customer} and {tech} records these need.
@@ -166,10 +155,9 @@ namespace SelvoRio.Website.Tests
         public async Task StoresListProvincesDistrictsAndWards()
         {
             var api = await Staff();
-            var (province, district, ward) = AddPlaces(Key());
-            Assert.Contains(province.Name, await Names(api, "api/DoContactApi/GetProvinces"));
-            Assert.Equal(new[] { district.Name }, await Names(api, "api/DoContactApi/GetDistricts?provinceId=" + province.Id));
-            Assert.Equal(new[] { ward.Name }, await Names(api, "api/DoContactApi/GetWards?districtId=" + district.Id));
+            Assert.Contains("Hà Nội", await Names(api, "api/DoContactApi/GetProvinces"));
+            Assert.Equal(new[] { "Cầu Giấy", "Hoàn Kiếm" }, await Names(api, "api/DoContactApi/GetDistricts?provinceId=" + HaNoi));
+            Assert.Equal(new[] { "Hàng Bạc", "Hàng Trống", "Tràng Tiền" }, await Names(api, "api/DoContactApi/GetWards?districtId=" + HoanKiem));
         }
 
         [Fact]
@@ -177,7 +165,6 @@ namespace SelvoRio.Website.Tests
         {
             var api = await Staff();
             var k = Key();
-            var (province, district, _) = AddPlaces(k);
             var file = Path.Combine(Path.GetTempPath(), $"hotline-{k}.xlsx");
             using (var package = new ExcelPackage(new FileInfo(file)))
             {
@@ -185,9 +172,9 @@ namespace SelvoRio.Website.Tests
                 object[][] rows =
                 {
                     new object[] { "STT", "Tỉnh/Thành", "Quận/Huyện", "Hạng mục", "Tên tổ chức", "Địa chỉ", "Hotline" },
-                    new object[] { 1, province.Name, district.Name, "Tổng đài kỹ thuật", "Tổng đài A " + k, "1 Đường A", "1900 1001" },
-                    new object[] { 2, province.Name, district.Name, "Tổng đài kỹ thuật", "Tổng đài B " + k, "2 Đường B", 19001002 },
-                    new object[] { 3, "Tỉnh Không Có " + k, district.Name, "Tổng đài kỹ thuật", "Tổng đài C " + k, "3 Đường C", "19001003" }
+                    new object[] { 1, "Hà Nội", "Hoàn Kiếm", "Tổng đài kỹ thuật", "Tổng đài A " + k, "1 Đường A", "1900 1001" },
+                    new object[] { 2, "Hà Nội", "Hoàn Kiếm", "Tổng đài kỹ thuật", "Tổng đài B " + k, "2 Đường B", 19001002 },
+                    new object[] { 3, "Tỉnh Không Có " + k, "Hoàn Kiếm", "Tổng đài kỹ thuật", "Tổng đài C " + k, "3 Đường C", "19001003" }
                 };
                 for (var r = 0; r < rows.Length; r++)
                 for (var c = 0; c < rows[r].Length; c++)
@@ -205,7 +192,7 @@ namespace SelvoRio.Website.Tests
 
             var stored = (await Call(api, "api/DoHotlineApi/GetAll")).AsArray().Where(h => ((string)h["title"]).EndsWith(k)).ToList();
             Assert.Equal(new[] { "Tổng đài A " + k, "Tổng đài B " + k }, stored.Select(h => (string)h["title"]).Order());
-            Assert.All(stored, h => Assert.Equal(district.Id.ToString(), (string)h["districtId"]));
+            Assert.All(stored, h => Assert.Equal(HoanKiem, (string)h["districtId"]));
             Assert.Contains("19001002", stored.Select(h => (string)h["hotline"]));
         }
 

@@ -213,16 +213,17 @@ namespace SelvoRio.Website.Tests
         [Fact]
         public async Task Hotlines_GiveTheDistrictsOfAProvinceAndAFilteredListWithNames()
         {
-            var province = Add(new DoProvince { Id = Guid.NewGuid(), Name = "Đà Nẵng", Type = "Thành phố" });
-            var district = Add(new DoDistrict { Id = Guid.NewGuid(), Name = "Hải Châu", Type = "Quận", ProvinceId = province.Id });
+            // Seeded places: Đà Nẵng and its Hải Châu.
+            var province = new Guid("00000000-0000-0000-0020-000000000002");
+            var district = new Guid("00000000-0000-0000-0021-000000000021");
             Guid category;
             using (var context = _host.Database.NewContext())
                 category = context.CoreEnumValues.Single(v => v.Name == "Tổng đài kỹ thuật").Id;
             foreach (var title in new[] { "Tổng đài Hải Châu 2", "Tổng đài Hải Châu 1" })
-                Add(new DoHotline { Id = Guid.NewGuid(), ProvinceId = province.Id, DistrictId = district.Id, HotlineCategoryId = category, Title = title, Hotline = "1900", IsVisible = true });
+                Add(new DoHotline { Id = Guid.NewGuid(), ProvinceId = province, DistrictId = district, HotlineCategoryId = category, Title = title, Hotline = "1900", IsVisible = true });
 
-            Assert.Equal("Hải Châu", (string)(await Get($"api/Hotline/GetDistricts?provinceId={province.Id}")).Single()["name"]);
-            var items = (await Post("api/Hotline/Filter", new { pageIndex = 1, pageSize = 10, provinceId = province.Id }))["items"];
+            Assert.Equal(new[] { "Hải Châu", "Sơn Trà" }, (await Get($"api/Hotline/GetDistricts?provinceId={province}")).Select(d => (string)d["name"]));
+            var items = (await Post("api/Hotline/Filter", new { pageIndex = 1, pageSize = 10, provinceId = province }))["items"];
             Assert.Equal(new[] { "Tổng đài Hải Châu 1", "Tổng đài Hải Châu 2" }, items.Select(h => (string)h["title"]));
             Assert.All(items, h => Assert.Equal(("Đà Nẵng", "Hải Châu", "Tổng đài kỹ thuật"), ((string)h["provinceName"], (string)h["districtName"], (string)h["hotlineCategoryName"])));
         }
@@ -275,12 +276,13 @@ namespace SelvoRio.Website.Tests
         [Fact]
         public async Task Stores_ListPlacesAndTheHeadOffice_AndTheNearestComeFirst()
         {
-            var province = Add(new DoProvince { Id = Guid.NewGuid(), Name = "Hồ Chí Minh", Type = "Thành phố" });
-            var district = Add(new DoDistrict { Id = Guid.NewGuid(), Name = "Quận 1", Type = "Quận", ProvinceId = province.Id });
-            var ward = Add(new DoWard { Id = Guid.NewGuid(), Name = "Bến Thành", Type = "Phường", DistrictId = district.Id });
+            // Seeded places: Hồ Chí Minh, its Quận 1 and that district's Bến Thành.
+            var province = new Guid("00000000-0000-0000-0020-000000000003");
+            var district = new Guid("00000000-0000-0000-0021-000000000031");
+            var ward = new Guid("00000000-0000-0000-0022-000000000312");
             DoContact Store(string title, string lat, string lon) => Add(new DoContact
             {
-                Id = Guid.NewGuid(), Title = title, Address = "1 Đường Một", ProvinceId = province.Id, DistrictId = district.Id, WardId = ward.Id,
+                Id = Guid.NewGuid(), Title = title, Address = "1 Đường Một", ProvinceId = province, DistrictId = district, WardId = ward,
                 Lat = lat, Long = lon, IsEquipment = true, IsVisible = true, CreatedDate = DateTime.Now
             });
             Store("Cửa hàng Thảo Điền", "10.8032", "106.7346");
@@ -288,12 +290,13 @@ namespace SelvoRio.Website.Tests
             Store("Cửa hàng Quận 7", "10.7295", "106.7075");
 
             Assert.Contains(await Get("api/Store/GetProvinces"), p => (string)p["name"] == "Hồ Chí Minh");
-            Assert.Equal("Quận 1", (string)(await Get($"api/Store/GetDistricts?provinceId={province.Id}")).Single()["name"]);
-            Assert.Equal("Bến Thành", (string)(await Get($"api/Store/GetWards?districtId={district.Id}")).Single()["name"]);
+            Assert.Equal(new[] { "Quận 1", "Quận 7", "Thủ Đức" }, (await Get($"api/Store/GetDistricts?provinceId={province}")).Select(d => (string)d["name"]));
+            Assert.Equal(new[] { "Bến Nghé", "Bến Thành", "Tân Định" }, (await Get($"api/Store/GetWards?districtId={district}")).Select(w => (string)w["name"]));
             Assert.Equal("Trụ sở SelvoRio", (string)(await Get("api/Store/GetHeadOffice"))["title"]);
-            Assert.Equal(3, (await Post("api/Store/Filter", new { pageIndex = 1, pageSize = 100, provinceId = province.Id }))["items"].Count());
+            Assert.Equal(3, (await Post("api/Store/Filter", new { pageIndex = 1, pageSize = 100, provinceId = province }))["items"].Count());
 
-            var near = (await Post("api/Store/GetNearBy", new { pageIndex = 1, pageSize = 10, provinceId = province.Id, address = "Chợ Bến Thành" }))["items"];
+            // The street is unknown to the geocoder: the seeded ward's name places the address.
+            var near = (await Post("api/Store/GetNearBy", new { pageIndex = 1, pageSize = 10, provinceId = province, districtId = district, wardId = ward, address = "1 Lê Lợi" }))["items"];
             Assert.Equal(new[] { "Cửa hàng Tân Định", "Cửa hàng Quận 7", "Cửa hàng Thảo Điền" }, near.Select(s => (string)s["title"]));
             Assert.InRange((double)near[0]["distance"], 2.0, 2.6);
         }

@@ -33,7 +33,7 @@ namespace SelvoRio.Website.Tests
         [InlineData("/DataService", "Gói data tháng", "Gói MAX90")]
         [InlineData("/DataService/Detail/goi-max90", "Gói MAX90", "Dung lượng 90GB")]
         [InlineData("/HandBook", "Mẹo dùng máy", "Cách tiết kiệm pin")]
-        [InlineData("/HotLine", "Tổng đài kỹ thuật", "Tỉnh Thử")]
+        [InlineData("/HotLine", "Tổng đài kỹ thuật", "Cần Thơ")]
         [InlineData("/Order/Detail/DH000123", "Nguyễn Văn A", "Điện thoại X")]
         [InlineData("/Product", "Điện thoại X")]
         [InlineData("/Product/Detail/dien-thoai-x", "Pin bền")]

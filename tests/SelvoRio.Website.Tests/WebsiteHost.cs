@@ -26,6 +26,7 @@ namespace SelvoRio.Website.Tests
         private static readonly Guid HomeBanner = new("00000000-0000-0000-000a-000000000001");
         private static readonly Guid News = new("00000000-0000-0000-000b-000000000001");
         private static readonly Guid Handbook = new("00000000-0000-0000-000b-000000000003");
+        private static readonly Guid CanTho = new("00000000-0000-0000-0020-000000000004");
 
         public TestDatabase Database { get; } = new();
         public WebApplicationFactory<stubs::Program> Stubs { get; } = new();
@@ -55,10 +56,8 @@ namespace SelvoRio.Website.Tests
             Add(new DoWebsiteLink { Id = Guid.NewGuid(), WebsiteMenuId = MainMenu, Title = "Menu Gói cước", Href = "/DataService", Position = 1 });
             Add(new DoWebsiteLink { Id = Guid.NewGuid(), WebsiteMenuId = FooterMenu, Title = "Chính sách bảo mật", Href = "/SinglePage/Index/gioi-thieu", Position = 1 });
             Add(new DoBannerDetail { Id = Guid.NewGuid(), BannerId = HomeBanner, Title = "Banner trang chủ", Image = "/img/banner.png", Position = 1 });
-            var province = new DoProvince { Id = Guid.NewGuid(), Name = "Tỉnh Thử", Type = "Tỉnh" };
-            Add(province);
-            Add(new DoContact { Id = Guid.NewGuid(), Title = "Trụ sở SelvoRio", Address = "1 Đường Một", ProvinceId = province.Id, IsHeadOffice = true, IsVisible = true, CreatedDate = DateTime.Now });
-            Add(new DoContact { Id = Guid.NewGuid(), Title = "Cửa hàng Bến Thành", Address = "2 Đường Hai", ProvinceId = province.Id, IsVisible = true, CreatedDate = DateTime.Now });
+            Add(new DoContact { Id = Guid.NewGuid(), Title = "Trụ sở SelvoRio", Address = "1 Đường Một", ProvinceId = CanTho, IsHeadOffice = true, IsVisible = true, CreatedDate = DateTime.Now });
+            Add(new DoContact { Id = Guid.NewGuid(), Title = "Cửa hàng Bến Thành", Address = "2 Đường Hai", ProvinceId = CanTho, IsVisible = true, CreatedDate = DateTime.Now });
             EnumValue("00000000-0000-0000-0006-000000000029", "Tổng đài kỹ thuật");
 
             var dataType = EnumValue("00000000-0000-0000-0006-000000000027", "Gói data tháng");

@@ -12,7 +12,6 @@ using Microsoft.Extensions.DependencyInjection;
 using MimeKit;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using SelvoRio.Application.Contracts.Bussiness;
 using SelvoRio.EntityFramework.Models;
 using SelvoRio.SignalR.Models;
 using Xunit;
@@ -50,8 +49,8 @@ namespace SelvoRio.PortalApi.Tests
 
         private static string Key() => Guid.NewGuid().ToString("N")[..8];
 
-        // A signed-in external user of a new customer (with a D365 account) and an order of 1,000,000 of one
-        // service without approval.
+        // A signed-in external user of a new customer (with a D365 account) and an order of 1,000,000 of the
+        // seeded service UEC (no approval).
         private async Task<(Api Api, Guid Id, string Code, string Email)> NewOrder()
         {
             async Task<Api> SignIn(string login, string secret) => new(_portal.CreateClient(),
@@ -62,17 +61,16 @@ namespace SelvoRio.PortalApi.Tests
             var login = "pay" + Key();
             await admin.Post("api/CoreUserApi/Insert", new { Name = "Payer", IsExternal = true, CustomerId = customerId, CoreCredentials = new[] { new { Identifier = login, Secret = "Secret@1" } } });
             var api = await SignIn(login, "Secret@1");
-            var service = new DoService { Id = Guid.NewGuid(), Name = "UEC " + Key(), Type = "UEC", Order = 1 };
             var item = new DoProductItem { Id = Guid.NewGuid(), ItemNumber = "LOLO20F", ProductDescription = "Lift", SalesUnit = "Cont", SalesTaxItemGroupCode = "VAT10" };
             using (var db = _host.Database.NewContext())
             {
-                db.AddRange(service, item);
+                db.Add(item);
                 db.Set<DoCustomer>().Single(x => x.Id == customerId).CustomerAccount = "ACC-" + Key();
                 db.SaveChanges();
             }
             var order = (await api.Post(So + "Insert", new
             {
-                CustomerId = customerId, TotalAmountIncTax = 1000000m, DoSaleOrderServices = new[] { new { ServiceId = service.Id } },
+                CustomerId = customerId, TotalAmountIncTax = 1000000m, DoSaleOrderServices = new[] { new { ServiceId = new Guid("00000000-0000-0000-000e-000000000003") } },
                 DoSaleOrderDetailLines = new[] { new { ProductId = item.Id, ItemNumber = item.ItemNumber, Quantity = 2m, Description = "Lift" } },
             }))["Data"];
             return (api, (Guid)order["Id"], (string)order["Code"], email);
@@ -123,8 +121,7 @@ namespace SelvoRio.PortalApi.Tests
         public async Task APaidNoticeBooksOneReceiptMarksTheOrderTellsThePageAndMails()
         {
             var (api, id, code, email) = await NewOrder();
-            using (var scope = _host.Factory.Services.CreateScope())
-                Assert.Equal(1, (int)scope.ServiceProvider.GetRequiredService<IDoSaleOrderService>().CreateSaleOrderOnD365(id).Status);
+            Assert.Equal(1, (int)(await (await _host.Admin()).Post(So + "CreateSaleOrderOnD365", new { Id = id }))["Status"]);
             using (var db = _host.Database.NewContext())
             {
                 db.Add(new DoSaleOrderReceiption { Id = Guid.NewGuid(), SaleOrderId = id, ReceiptCode = "RC" + Key(), Amount = 300m, PaymentMethod = 2, ReceiptDate = DateTime.Now });

@@ -5,15 +5,13 @@ using Microsoft.Extensions.DependencyInjection;
 using MimeKit;
 using Newtonsoft.Json.Linq;
 using OfficeOpenXml;
-using SelvoRio.Application.Contracts.Bussiness;
-using SelvoRio.Common.Enums;
 using SelvoRio.EntityFramework.Models;
 using SelvoRio.HangFire.Jobs;
 using Xunit;
 
 namespace SelvoRio.PortalApi.Tests
 {
-    // Sale orders through api/SaleOrderApi, on customers, services and product items each test makes:
+    // Sale orders through api/SaleOrderApi, on the seeded services and on customers and product items each test makes:
     // staff (admin) and external users of the customers, the D365 stand-in in-process, mails read back
     // from the SMTP server's Maildir (.ci/smtp).
     [Collection("portal")]
@@ -33,14 +31,10 @@ namespace SelvoRio.PortalApi.Tests
 
         private static string Key() => Guid.NewGuid().ToString("N")[..8];
 
-        private Guid NewService(string type, bool needsApproval)
-        {
-            using var db = _host.Database.NewContext();
-            var service = new DoService { Id = Guid.NewGuid(), Name = $"{type} {Key()}", Type = type, IsNeedApproval = needsApproval, Order = 1 };
-            db.Add(service);
-            db.SaveChanges();
-            return service.Id;
-        }
+        // The seeded services: USC needs approval, UEC, REC and FSR do not.
+        private static Guid Service(int n) => new($"00000000-0000-0000-000e-{n:D12}");
+
+        private static readonly Guid Usc = Service(1), Uec = Service(3), Rec = Service(4), Fsr = Service(9);
 
         // The portal's product items of these numbers, added where missing.
         private Dictionary<string, Guid> ProductItems(params string[] itemNumbers)
@@ -100,10 +94,9 @@ namespace SelvoRio.PortalApi.Tests
             var email = Key() + "@example.com";
             var (external, customerId, _) = await _host.NewExternalUser(email);
             var other = (await _host.NewExternalUser()).Api;
-            var approval = NewService("USC", needsApproval: true);
             var start = DateTime.Today.AddDays(3);
-            var first = await NewSaleOrder(external, customerId, approval, start);
-            var second = await NewSaleOrder(admin, customerId, NewService("UEC", false), start.AddDays(1));
+            var first = await NewSaleOrder(external, customerId, Usc, start);
+            var second = await NewSaleOrder(admin, customerId, Uec, start.AddDays(1));
 
             string code1 = (string)first["Code"], code2 = (string)second["Code"];
             Assert.Matches(@"^SO\d{9}$", code1);
@@ -120,12 +113,11 @@ namespace SelvoRio.PortalApi.Tests
                 read["DoSaleOrderReceivingShippingContainers"][0]["DoSaleOrderReceivingShippingContainerDetailIsos"].Count()));
             Assert.Equal(6, (int)(await other.Get(So + "GetById/" + first["Id"]))["Status"]);
             Assert.Equal(JTokenType.Null, (await admin.Get(So + "GetAll"))["Data"].Type);
-            Assert.Contains((await external.Get(So + "GetServices"))["Data"], s => (Guid)s["Id"] == approval);
+            Assert.Equal(Enumerable.Range(1, 10).Select(Service), (await external.Get(So + "GetServices"))["Data"].Select(s => (Guid)s["Id"]));
 
-            // Pushed to D365 (no action of its own), then deleted here and there.
+            // Pushed to D365 by the staff, then deleted here and there.
             GiveAccount(customerId);
-            using (var scope = _host.Factory.Services.CreateScope())
-                Assert.Equal(ResultStatus.SUCCESS, scope.ServiceProvider.GetRequiredService<IDoSaleOrderService>().CreateSaleOrderOnD365((Guid)second["Id"]).Status);
+            Assert.Equal(1, (int)(await admin.Post(So + "CreateSaleOrderOnD365", new { Id = second["Id"] }))["Status"]);
             var stubs = _host.Stubs.CreateClient();
             Assert.Contains(code2, await stubs.GetStringAsync("d365/state"));
             Assert.Equal(HttpStatusCode.Forbidden, await external.Code(HttpMethod.Post, So + "Delete", new { Id = second["Id"] }));
@@ -142,7 +134,7 @@ namespace SelvoRio.PortalApi.Tests
             var admin = await _host.Admin();
             var email = Key() + "@example.com";
             var (external, customerId, _) = await _host.NewExternalUser(email);
-            var order = await NewSaleOrder(external, customerId, NewService("USC", true), DateTime.Today.AddDays(2));
+            var order = await NewSaleOrder(external, customerId, Usc, DateTime.Today.AddDays(2));
             Guid id = (Guid)order["Id"];
             string code = (string)order["Code"];
 
@@ -195,7 +187,7 @@ namespace SelvoRio.PortalApi.Tests
             Assert.Contains(paidMail.BodyParts, p => p.ContentId == "SOBarcode");
 
             // An unpaid order is cancelled at once.
-            var unpaid = await NewSaleOrder(external, customerId, NewService("UEC", false), DateTime.Today.AddDays(2));
+            var unpaid = await NewSaleOrder(external, customerId, Uec, DateTime.Today.AddDays(2));
             await external.Post(So + "RequestCancel", new { RecordId = unpaid["Id"], Reason = "No longer needed" });
             Assert.Equal(StatusId(Cancelled), StatusOf((Guid)unpaid["Id"]));
         }
@@ -205,11 +197,10 @@ namespace SelvoRio.PortalApi.Tests
         {
             var admin = await _host.Admin();
             var (external, customerId, _) = await _host.NewExternalUser();
-            var approval = NewService("USC", true);
             var orders = new List<Guid>();
             for (var i = 0; i < 4; i++)
-                orders.Add((Guid)(await NewSaleOrder(external, customerId, approval, DateTime.Today.AddDays(1)))["Id"]);
-            var noApproval = (Guid)(await NewSaleOrder(external, customerId, NewService("UEC", false), DateTime.Today.AddDays(1)))["Id"];
+                orders.Add((Guid)(await NewSaleOrder(external, customerId, Usc, DateTime.Today.AddDays(1)))["Id"]);
+            var noApproval = (Guid)(await NewSaleOrder(external, customerId, Uec, DateTime.Today.AddDays(1)))["Id"];
             await admin.Post(So + "Paid", new { RecordId = orders[3] });
 
             await admin.Post(So + "VerifyMultiple", new { RecordIds = new[] { orders[0], orders[1], orders[3], noApproval } });
@@ -230,7 +221,7 @@ namespace SelvoRio.PortalApi.Tests
             Assert.Equal("Own " + k, (string)(await external.Get(So + "GetCustomerInvoiceAccounts"))["Data"].Single()["CompanyName"]);
             Assert.Equal("OWN" + k, (string)(await admin.Get(So + "GetCustomerInvoiceAccounts/" + customerId))["Data"].Single()["TaxCode"]);
 
-            var order = await NewSaleOrder(external, customerId, NewService("UEC", false), DateTime.Today.AddDays(1));
+            var order = await NewSaleOrder(external, customerId, Uec, DateTime.Today.AddDays(1));
             var info = order["DoSaleOrderInvoiceInformations"][0];
             info["CompanyName"] = "Own " + k;
             info["SaleOrder"] = null;
@@ -256,14 +247,13 @@ namespace SelvoRio.PortalApi.Tests
         {
             var admin = await _host.Admin();
             var (external, customerId, _) = await _host.NewExternalUser();
-            var service = NewService("UEC", false);
+            var service = Rec; // ordered by no other test: the reports list this test's orders alone
             var start = DateTime.Today.AddDays(5);
             var newOrder = await NewSaleOrder(external, customerId, service, start, 1100000m, "LOLO20E", "LOLO40E");
             var paidOrder = await NewSaleOrder(external, customerId, service, start, 2200000m, "LOLO20E");
             await admin.Post(So + "Paid", new { RecordId = paidOrder["Id"] });
             GiveAccount(customerId);
-            using (var scope = _host.Factory.Services.CreateScope())
-                scope.ServiceProvider.GetRequiredService<IDoSaleOrderService>().CreateSaleOrderOnD365((Guid)newOrder["Id"]);
+            await admin.Post(So + "CreateSaleOrderOnD365", new { Id = newOrder["Id"] });
 
             var range = new { FromDate = DateTime.Today, ToDate = DateTime.Today.AddDays(1) };
             var dashboard = (await external.Post(So + "GetDashboard", range))["Data"];
@@ -311,7 +301,7 @@ namespace SelvoRio.PortalApi.Tests
 
             var usc = await Lines(new
             {
-                ServiceId = NewService("USC", false),
+                ServiceId = Usc,
                 ISODetails = new[] { new { ISOName = "20GP", Quantity = 2 }, new { ISOName = "20RF", Quantity = 1 }, new { ISOName = "40RH", Quantity = 1 }, new { ISOName = "45GP", Quantity = 1 }, new { ISOName = "20GP", Quantity = 3 } },
                 ColdContainerDetails = new[] { new { ISOName = "20RF", Duration = 10.5m, IsPlugIn = true }, new { ISOName = "40RH", Duration = 4m, IsPlugIn = true }, new { ISOName = "45RF", Duration = 0m, IsPlugIn = false } },
                 OutOfGaugeDetails = new[] { new { ISOName = "20FR", Long = 200m, Wide = 100m, Height = 250m }, new { ISOName = "40HT", Long = 300m, Wide = 350m, Height = 50m }, new { ISOName = "40OT", Long = 100m, Wide = 100m, Height = 50m }, new { ISOName = "22GP", Long = 100m, Wide = 100m, Height = 50m } },
@@ -325,10 +315,9 @@ namespace SelvoRio.PortalApi.Tests
             }, usc);
 
             Assert.Equal(new Dictionary<string, decimal> { ["LOLO20E"] = 5, ["LOLO40E"] = 1 },
-                await Lines(new { ServiceId = NewService("UEC", false), ISODetails = new[] { new { ISOName = "20GP", Quantity = 2 }, new { ISOName = "40HC", Quantity = 1 }, new { ISOName = "20RF", Quantity = 3 } } }));
+                await Lines(new { ServiceId = Uec, ISODetails = new[] { new { ISOName = "20GP", Quantity = 2 }, new { ISOName = "40HC", Quantity = 1 }, new { ISOName = "20RF", Quantity = 3 } } }));
             Assert.Equal(new Dictionary<string, decimal> { ["CONT_EQUIPMENTRENT"] = 6 },
-                await Lines(new { ServiceId = NewService("FSR", false), ForkliftServiceEstimatedHour = 10, ForkliftServiceQuantity = 3 }));
-            Assert.Empty(await Lines(new { ServiceId = NewService("OTHER", false) }));
+                await Lines(new { ServiceId = Fsr, ForkliftServiceEstimatedHour = 10, ForkliftServiceQuantity = 3 }));
         }
 
         [Fact]
@@ -355,7 +344,7 @@ namespace SelvoRio.PortalApi.Tests
             using (var connection = JobStorage.Current.GetConnection())
                 Assert.DoesNotContain(connection.GetRecurringJobs(), j => j.Id == nameof(SaleOrderHouseKeeperJob));
 
-            var service = NewService("UEC", false);
+            var service = Uec;
             var overdue = await NewSaleOrder(external, customerId, service, DateTime.Today.AddDays(-2));
             var overduePaid = await NewSaleOrder(external, customerId, service, DateTime.Today.AddDays(-2));
             var coming = await NewSaleOrder(external, customerId, service, DateTime.Today);

@@ -1,15 +1,13 @@
 using System.Net;
-using Microsoft.Extensions.DependencyInjection;
 using MimeKit;
 using Newtonsoft.Json.Linq;
-using SelvoRio.Application.Contracts.Bussiness;
 using SelvoRio.EntityFramework.Models;
 using Xunit;
 
 namespace SelvoRio.PortalApi.Tests
 {
-    // The money side of api/SaleOrderApi on D365 (the stand-in in-process): invoices, receipts and
-    // credit notes of orders each test makes, the re-create actions after a refusal, the mails.
+    // The money side of api/SaleOrderApi on D365 (the stand-in in-process): the staff's push of the orders each
+    // test makes, their invoices, receipts and credit notes, the re-create actions after a refusal, the mails.
     [Collection("portal")]
     public class SaleOrderD365ApiTests
     {
@@ -26,46 +24,40 @@ namespace SelvoRio.PortalApi.Tests
 
         private static string Key() => Guid.NewGuid().ToString("N")[..8];
 
-        // A customer with a D365 account, its external user, and a service needing no approval.
+        // A customer with a D365 account, its external user, and the seeded service UEC (no approval).
         private async Task<(Api Api, Guid CustomerId, string Email, Guid ServiceId)> Customer()
         {
             var email = Key() + "@example.com";
             var (api, customerId, _) = await _host.NewExternalUser(email);
             using var db = _host.Database.NewContext();
             db.Set<DoCustomer>().Single(x => x.Id == customerId).CustomerAccount = "ACC-" + Key();
-            var service = new DoService { Id = Guid.NewGuid(), Name = "UEC " + Key(), Type = "UEC", Order = 1 };
-            db.Add(service);
             if (!db.Set<DoProductItem>().Any(p => p.ItemNumber == "LOLO20F"))
                 db.Add(new DoProductItem { Id = Guid.NewGuid(), ItemNumber = "LOLO20F", ProductDescription = "Item LOLO20F", SalesUnit = "Cont", SalesTaxItemGroupCode = "VAT10" });
             db.SaveChanges();
-            return (api, customerId, email, service.Id);
+            return (api, customerId, email, new Guid("00000000-0000-0000-000e-000000000003"));
         }
 
-        // An order of two LOLO20F (500,000 each on D365: 1,100,000 with tax); pushed to D365 unless told not to.
-        private async Task<(Guid Id, string Code)> Order(Api api, Guid customerId, Guid serviceId, bool push = true)
+        // An order of two LOLO20F (500,000 each on D365: 1,100,000 with tax), or of another item; pushed to D365 unless told not to.
+        private async Task<(Guid Id, string Code)> Order(Api api, Guid customerId, Guid serviceId, bool push = true, string item = "LOLO20F")
         {
             Guid product;
             using (var db = _host.Database.NewContext())
-                product = db.Set<DoProductItem>().First(p => p.ItemNumber == "LOLO20F").Id;
+                product = db.Set<DoProductItem>().First(p => p.ItemNumber == item).Id;
             var data = (await api.Post(So + "Insert", new
             {
                 CustomerId = customerId,
                 TotalAmountIncTax = 1100000m,
                 DoSaleOrderServices = new[] { new { ServiceId = serviceId } },
-                DoSaleOrderDetailLines = new[] { new { ProductId = product, ItemNumber = "LOLO20F", Quantity = 2m, Description = "LOLO20F" } },
+                DoSaleOrderDetailLines = new[] { new { ProductId = product, ItemNumber = item, Quantity = 2m, Description = item } },
                 DoSaleOrderInvoiceInformations = new[] { new { CompanyName = "Invoice Co", CustomerAccount = "INV-ACC", TaxCode = "TAX1", Address = "Quay 1" } }
             }))["Data"];
             if (push)
-                Push((Guid)data["Id"]);
+                await Push((Guid)data["Id"]);
             return ((Guid)data["Id"], (string)data["Code"]);
         }
 
-        // Orders reach D365 through the service only (no action of their own).
-        private void Push(Guid id)
-        {
-            using var scope = _host.Factory.Services.CreateScope();
-            Assert.Equal(1, (int)scope.ServiceProvider.GetRequiredService<IDoSaleOrderService>().CreateSaleOrderOnD365(id).Status);
-        }
+        // The staff send an order to D365.
+        private async Task Push(Guid id) => Assert.Equal(1, (int)(await (await _host.Admin()).Post(So + "CreateSaleOrderOnD365", new { Id = id }))["Status"]);
 
         private static Task<JToken> Invoice(Api api, Guid id) => api.Post(So + "CreateInvoiceForSO", new { SaleOrderId = id, InvoiceDate = DateTime.Today, InvoiceReason = "Services" });
 
@@ -88,6 +80,31 @@ namespace SelvoRio.PortalApi.Tests
         }
 
         [Fact]
+        public async Task StaffSendAnOrderToD365ForItsSaleIdAndPricesAndARefusedOneStaysOff()
+        {
+            var admin = await _host.Admin();
+            var (external, customerId, _, service) = await Customer();
+            var order = await Order(external, customerId, service, push: false);
+            Assert.Equal(HttpStatusCode.Forbidden, await external.Code(HttpMethod.Post, So + "CreateSaleOrderOnD365", new { order.Id }));
+            await Push(order.Id);
+            var read = (await admin.Get(So + "GetById/" + order.Id))["Data"];
+            var line = read["DoSaleOrderDetailLines"].Single();
+            Assert.Equal(((string)(await State())["SalesOrders"].Single(s => (string)s["WebDocument"] == order.Code)["SalesId"], 500000m, 1000000m),
+                ((string)read["SaleId"], (decimal)line["UnitPrice"], (decimal)line["TotalAmount"]));
+
+            using (var db = _host.Database.NewContext())
+            {
+                db.Add(new DoProductItem { Id = Guid.NewGuid(), ItemNumber = "NOT_ON_D365", ProductDescription = "Unknown to D365", SalesUnit = "Cont", SalesTaxItemGroupCode = "VAT10" });
+                db.SaveChanges();
+            }
+            var unknown = await Order(external, customerId, service, push: false, item: "NOT_ON_D365");
+            var refused = await admin.Post(So + "CreateSaleOrderOnD365", new { unknown.Id });
+            Assert.Equal((3, "Item 'NOT_ON_D365' does not exist."), ((int)refused["Status"], (string)refused["Messages"].Single()));
+            Assert.Equal(JTokenType.Null, (await admin.Get(So + "GetById/" + unknown.Id))["Data"]["SaleId"].Type);
+            Assert.DoesNotContain(unknown.Code, (await State()).ToString());
+        }
+
+        [Fact]
         public async Task AnInvoiceRefusedByD365IsCreatedAgainAndListedWithItsEInvoiceLinkAndMail()
         {
             var admin = await _host.Admin();
@@ -101,7 +118,7 @@ namespace SelvoRio.PortalApi.Tests
             Assert.Equal((false, StatusId(1)), ((bool)refused["IsCreatedOnD365"], StatusOf(first.Id)));
             Assert.Matches(@"^INV\d{9}$", (string)refused["InvoiceNo"]);
             Assert.Equal(2, (int)(await admin.Post(So + "ReCreateInvoiceOnD365", new { Id = refused["Id"] }))["Status"]);
-            Push(first.Id);
+            await Push(first.Id);
             Assert.Equal(HttpStatusCode.Forbidden, await external.Code(HttpMethod.Post, So + "ReCreateInvoiceOnD365", new { Id = refused["Id"] }));
             Assert.Equal(1, (int)(await admin.Post(So + "ReCreateInvoiceOnD365", new { Id = refused["Id"] }))["Status"]);
             var created = (await Invoice(admin, second.Id))["Data"];
@@ -168,7 +185,7 @@ namespace SelvoRio.PortalApi.Tests
             Assert.Equal(StatusId(8), StatusOf(order.Id));
             Assert.Equal(HttpStatusCode.Forbidden, await external.Code(HttpMethod.Post, So + "ReCreateReceiptOnD365", new { Id = refused["Id"] }));
 
-            Push(order.Id);
+            await Push(order.Id);
             var again = (await admin.Post(So + "ReCreateReceiptOnD365", new { Id = refused["Id"] }))["Data"];
             Assert.True((bool)again["IsCreatedOnD365"]);
             var booked = (await State())["Receipts"].Single(r => (string)r["WebPortalVoucher"] == (string)refused["ReceiptCode"]);

@@ -178,6 +178,22 @@ INSERT INTO "DoMailTemplates" ("Id", "Code", "Name", "MailSubject", "MailContent
     ('00000000-0000-0000-000c-000000000009', 'NotifyToCustomerWhenCleanUpSO', 'Đơn quá hạn - đã hủy', 'Đơn dịch vụ @@SONumberSubject@@ đã bị hủy', '<p>Đơn dịch vụ @@SONumber@@, số tiền @@SOAmount@@, chưa được thanh toán trước ngày thực hiện nên đã bị hủy lúc @@CurrentFullDateTime@@.</p>', NULL, '2024-01-01')
 ON CONFLICT ("Id") DO NOTHING;
 
+-- The services a sale order names (DoSaleOrderService.ServiceId), one for each Type that
+-- AutoAddDetailLines works out lines for; Group 1 the container services, Group 2 the others.
+-- USC and RSC need approval (IsNeedApproval): their orders take the approval flow.
+INSERT INTO "DoServices" ("Id", "Name", "Type", "IsNeedApproval", "Group", "Order", "CreatedDate") VALUES
+    ('00000000-0000-0000-000e-000000000001', 'Hạ container hàng', 'USC', true, 1, 1, '2024-01-01'),
+    ('00000000-0000-0000-000e-000000000002', 'Nhận container hàng', 'RSC', true, 1, 2, '2024-01-01'),
+    ('00000000-0000-0000-000e-000000000003', 'Hạ container rỗng', 'UEC', false, 1, 3, '2024-01-01'),
+    ('00000000-0000-0000-000e-000000000004', 'Nhận container rỗng', 'REC', false, 1, 4, '2024-01-01'),
+    ('00000000-0000-0000-000e-000000000005', 'Kiểm hợp chuẩn', 'INS', false, 2, 5, '2024-01-01'),
+    ('00000000-0000-0000-000e-000000000006', 'Hun trùng', 'FRE', false, 2, 6, '2024-01-01'),
+    ('00000000-0000-0000-000e-000000000007', 'Dịch vụ seal', 'SSR', false, 2, 7, '2024-01-01'),
+    ('00000000-0000-0000-000e-000000000008', 'Dịch vụ cổng', 'GSR', false, 2, 8, '2024-01-01'),
+    ('00000000-0000-0000-000e-000000000009', 'Thuê xe nâng', 'FSR', false, 2, 9, '2024-01-01'),
+    ('00000000-0000-0000-000e-000000000010', 'Cắt/bấm seal', 'CPS', false, 2, 10, '2024-01-01')
+ON CONFLICT ("Id") DO NOTHING;
+
 -- Permissions (codes read by the module-permission check), the administration module and the
 -- root menu of the admin screens with its entries.
 INSERT INTO "CorePermissions" ("Id", "Code", "Name", "CreatedDate") VALUES

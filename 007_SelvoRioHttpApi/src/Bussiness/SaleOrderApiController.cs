@@ -149,6 +149,12 @@ namespace SelvoRio.HttpApi.Bussiness
         {
             return await _service.ReCreateInvoiceOnD365Async(model.Id);
         }
+        [Authorize(Policy = "InternalUserAuthen")]
+        [HttpPost]
+        public ResultModel<DoSaleOrder> CreateSaleOrderOnD365(CommonRequestModel model)
+        {
+            return _service.CreateSaleOrderOnD365(model.Id);
+        }
         [HttpGet]
         public ResultModel<SettingWorkflowSaleOrderDto> SettingSaleOrder(Guid saleOrderId)
         {

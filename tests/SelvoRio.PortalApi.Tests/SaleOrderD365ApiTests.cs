@@ -13,6 +13,7 @@ namespace SelvoRio.PortalApi.Tests
     {
         private const string So = "api/SaleOrderApi/";
         private const int Cash = 2, Ewallet = 1;
+        private const string Uec = "00000000-0000-0000-000e-000000000003";
         private readonly PortalHost _host;
 
         public SaleOrderD365ApiTests(PortalHost host)
@@ -24,8 +25,8 @@ namespace SelvoRio.PortalApi.Tests
 
         private static string Key() => Guid.NewGuid().ToString("N")[..8];
 
-        // A customer with a D365 account, its external user, and the seeded service UEC (no approval).
-        private async Task<(Api Api, Guid CustomerId, string Email, Guid ServiceId)> Customer()
+        // A customer with a D365 account and its external user.
+        private async Task<(Api Api, Guid CustomerId, string Email)> Customer()
         {
             var email = Key() + "@example.com";
             var (api, customerId, _) = await _host.NewExternalUser(email);
@@ -34,11 +35,12 @@ namespace SelvoRio.PortalApi.Tests
             if (!db.Set<DoProductItem>().Any(p => p.ItemNumber == "LOLO20F"))
                 db.Add(new DoProductItem { Id = Guid.NewGuid(), ItemNumber = "LOLO20F", ProductDescription = "Item LOLO20F", SalesUnit = "Cont", SalesTaxItemGroupCode = "VAT10" });
             db.SaveChanges();
-            return (api, customerId, email, new Guid("00000000-0000-0000-000e-000000000003"));
+            return (api, customerId, email);
         }
 
-        // An order of two LOLO20F (500,000 each on D365: 1,100,000 with tax), or of another item; pushed to D365 unless told not to.
-        private async Task<(Guid Id, string Code)> Order(Api api, Guid customerId, Guid serviceId, bool push = true, string item = "LOLO20F")
+        // An order of the seeded service UEC (no approval) with two LOLO20F (500,000 each on D365: 1,100,000 with tax),
+        // or of another item; pushed to D365 unless told not to.
+        private async Task<(Guid Id, string Code)> Order(Api api, Guid customerId, bool push = true, string item = "LOLO20F")
         {
             Guid product;
             using (var db = _host.Database.NewContext())
@@ -47,7 +49,7 @@ namespace SelvoRio.PortalApi.Tests
             {
                 CustomerId = customerId,
                 TotalAmountIncTax = 1100000m,
-                DoSaleOrderServices = new[] { new { ServiceId = serviceId } },
+                DoSaleOrderServices = new[] { new { ServiceId = Uec } },
                 DoSaleOrderDetailLines = new[] { new { ProductId = product, ItemNumber = item, Quantity = 2m, Description = item } },
                 DoSaleOrderInvoiceInformations = new[] { new { CompanyName = "Invoice Co", CustomerAccount = "INV-ACC", TaxCode = "TAX1", Address = "Quay 1" } }
             }))["Data"];
@@ -83,8 +85,8 @@ namespace SelvoRio.PortalApi.Tests
         public async Task StaffSendAnOrderToD365ForItsSaleIdAndPricesAndARefusedOneStaysOff()
         {
             var admin = await _host.Admin();
-            var (external, customerId, _, service) = await Customer();
-            var order = await Order(external, customerId, service, push: false);
+            var (external, customerId, _) = await Customer();
+            var order = await Order(external, customerId, push: false);
             Assert.Equal(HttpStatusCode.Forbidden, await external.Code(HttpMethod.Post, So + "CreateSaleOrderOnD365", new { order.Id }));
             await Push(order.Id);
             var read = (await admin.Get(So + "GetById/" + order.Id))["Data"];
@@ -97,7 +99,7 @@ namespace SelvoRio.PortalApi.Tests
                 db.Add(new DoProductItem { Id = Guid.NewGuid(), ItemNumber = "NOT_ON_D365", ProductDescription = "Unknown to D365", SalesUnit = "Cont", SalesTaxItemGroupCode = "VAT10" });
                 db.SaveChanges();
             }
-            var unknown = await Order(external, customerId, service, push: false, item: "NOT_ON_D365");
+            var unknown = await Order(external, customerId, push: false, item: "NOT_ON_D365");
             var refused = await admin.Post(So + "CreateSaleOrderOnD365", new { unknown.Id });
             Assert.Equal((3, "Item 'NOT_ON_D365' does not exist."), ((int)refused["Status"], (string)refused["Messages"].Single()));
             Assert.Equal(JTokenType.Null, (await admin.Get(So + "GetById/" + unknown.Id))["Data"]["SaleId"].Type);
@@ -108,10 +110,10 @@ namespace SelvoRio.PortalApi.Tests
         public async Task AnInvoiceRefusedByD365IsCreatedAgainAndListedWithItsEInvoiceLinkAndMail()
         {
             var admin = await _host.Admin();
-            var (external, customerId, email, service) = await Customer();
+            var (external, customerId, email) = await Customer();
             var other = (await _host.NewExternalUser()).Api;
-            var first = await Order(external, customerId, service, push: false);
-            var second = await Order(external, customerId, service);
+            var first = await Order(external, customerId, push: false);
+            var second = await Order(external, customerId);
 
             Assert.Equal(HttpStatusCode.Forbidden, await external.Code(HttpMethod.Post, So + "CreateInvoiceForSO", new { SaleOrderId = second.Id }));
             var refused = (await Invoice(admin, first.Id))["Data"];
@@ -147,9 +149,9 @@ namespace SelvoRio.PortalApi.Tests
         public async Task ReceiptsOfBothMethodsAreBookedAndTheOrderTurnsPaidOnlyWhenCovered()
         {
             var admin = await _host.Admin();
-            var (external, customerId, email, service) = await Customer();
-            var paid = await Order(external, customerId, service);
-            var unpaid = await Order(admin, customerId, service);
+            var (external, customerId, email) = await Customer();
+            var paid = await Order(external, customerId);
+            var unpaid = await Order(admin, customerId);
             await Invoice(admin, paid.Id);
 
             Assert.Equal(HttpStatusCode.Forbidden, await external.Code(HttpMethod.Post, So + "CreateReceipt", new { SaleOrderId = paid.Id, Amount = 1m }));
@@ -177,8 +179,8 @@ namespace SelvoRio.PortalApi.Tests
         public async Task AReceiptRefusedByD365IsBookedAgainWithItsMethodAndDate()
         {
             var admin = await _host.Admin();
-            var (external, customerId, _, service) = await Customer();
-            var order = await Order(external, customerId, service, push: false);
+            var (external, customerId, _) = await Customer();
+            var order = await Order(external, customerId, push: false);
             var day = DateTime.Today.AddDays(-1);
             var refused = (await Receipt(admin, order.Id, 1100000m, Cash, day))["Data"];
             Assert.False((bool)refused["IsCreatedOnD365"]);
@@ -197,10 +199,10 @@ namespace SelvoRio.PortalApi.Tests
         public async Task ACreditNoteIsCreatedOnD365AndListedWithItsEInvoiceLink()
         {
             var admin = await _host.Admin();
-            var (external, customerId, _, service) = await Customer();
+            var (external, customerId, _) = await Customer();
             var other = (await _host.NewExternalUser()).Api;
-            var invoiced = await Order(external, customerId, service);
-            var notInvoiced = await Order(external, customerId, service);
+            var invoiced = await Order(external, customerId);
+            var notInvoiced = await Order(external, customerId);
             await Invoice(admin, invoiced.Id);
 
             var lines = new[] { new { ItemNumber = "LOLO20F", ProductId = Guid.NewGuid(), Quantity = 1m, UnitPrice = 500000m, NetAmount = 500000m, TotalAmount = 550000m } };

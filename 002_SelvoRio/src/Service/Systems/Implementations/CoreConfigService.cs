@@ -3,7 +3,8 @@
  * name, decrypting those flagged IsNeedEncrypt. GenerateExternalUsers gives every customer that has
  * none an external sign-in (identifier: its tax code, else its account) with a random password;
  * ResetPassword then mails the customer a password of its own. A flagged value is saved encrypted, as
- * the website's config service saves it (one of 64 characters or more is taken as encrypted already).
+ * the website's config service saves it: a new one always, an updated one unless it has 64 characters
+ * or more (taken as encrypted already).
  */
 using SelvoRio.Application.Base;
 using SelvoRio.Application.Contracts.Systems;
@@ -34,15 +35,18 @@ public sealed class CoreConfigService : BaseApplicationService<CoreConfig>, ICor
         return config;
     }
 
-    public override ResultModel<CoreConfig> Insert(CoreConfig entity) => base.Insert(Encrypt(entity));
+    public override ResultModel<CoreConfig> Insert(CoreConfig entity)
+    {
+        if (entity.IsNeedEncrypt && entity.Value != null)
+            entity.Value = EncryptHelper.StringEncrypt(entity.Value);
+        return base.Insert(entity);
+    }
 
-    public override ResultModel<CoreConfig> Update(CoreConfig entity) => base.Update(Encrypt(entity));
-
-    private static CoreConfig Encrypt(CoreConfig entity)
+    public override ResultModel<CoreConfig> Update(CoreConfig entity)
     {
         if (entity.IsNeedEncrypt && entity.Value?.Length < 64)
             entity.Value = EncryptHelper.StringEncrypt(entity.Value);
-        return entity;
+        return base.Update(entity);
     }
 
     public ResultModel<List<CoreConfigGroup>> GetConfigGroup()

@@ -7,6 +7,7 @@ using AutoMapper;
 using SelvoRio.Common.ViewModels;
 using SelvoRio.Service.Base;
 using SelvoRio.WebApi.Mapper;
+using System.Security.Claims;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging;
 
@@ -30,6 +31,9 @@ namespace SelvoRio.WebApi.Controllers.Base
             // controller instance per request.
             _commonMapper = new CommonMapper(mapper);
         }
+
+        // Whether the id is the signed-in customer's own (the nameidentifier claim of the token).
+        protected bool IsCurrentCustomer(Guid id) => User.FindFirstValue(ClaimTypes.NameIdentifier) == id.ToString();
 
     }
 }

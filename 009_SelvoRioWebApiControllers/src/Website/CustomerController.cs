@@ -96,6 +96,10 @@ namespace SelvoRio.WebApi.Controllers.Website
             {
                 return BadRequest();
             }
+            if (!IsCurrentCustomer(id))
+            {
+                return Forbid();
+            }
 
             var model = _service.GetById(id);
 
@@ -108,8 +112,12 @@ namespace SelvoRio.WebApi.Controllers.Website
 
         [Authorize]
         [HttpPost]
-        public ResultModel Update(DoCustomer entity)
+        public ActionResult<ResultModel> Update(DoCustomer entity)
         {
+            if (!IsCurrentCustomer(entity.Id))
+            {
+                return Forbid();
+            }
             var model = _service.GetById(entity.Id);
             entity.Email = model.Email;
             return _service.Update(entity);
@@ -122,16 +130,20 @@ namespace SelvoRio.WebApi.Controllers.Website
             var model = _service.GetById(entity.Id);
             if (EncryptHelper.ValidateHash(entity.Password, model.Password))
             {
-                entity.Password = EncryptHelper.Hash(entity.NewPassword);
-                return new JsonResult(_service.Update(entity));
+                model.Password = EncryptHelper.Hash(entity.NewPassword);
+                return new JsonResult(_service.Update(model));
             }
             return Unauthorized();
         }
 
         [Authorize]
         [HttpGet]
-        public DoCustomer GetById(Guid id)
+        public ActionResult<DoCustomer> GetById(Guid id)
         {
+            if (!IsCurrentCustomer(id))
+            {
+                return Forbid();
+            }
             var result = _service.GetById(id);
             return result;
         }

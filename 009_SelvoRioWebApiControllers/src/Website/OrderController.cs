@@ -39,9 +39,13 @@ namespace SelvoRio.WebApi.Controllers.Website
 
         [Authorize]
         [HttpGet]
-        public IList<DoOrder> GetOrders(Guid customerId)
+        public ActionResult<IList<DoOrder>> GetOrders(Guid customerId)
         {
-            return _service.GetOrders(customerId);
+            if (!IsCurrentCustomer(customerId))
+            {
+                return Forbid();
+            }
+            return Ok(_service.GetOrders(customerId));
         }
     }
 }

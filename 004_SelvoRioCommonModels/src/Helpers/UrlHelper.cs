@@ -27,5 +27,14 @@ namespace SelvoRio.Common.Helpers
             }
             return slug;
         }
+
+        /// <summary>The slug itself, or else the first of slug-1, slug-2, ... that isTaken says no other record holds.</summary>
+        public static string FreeSlug(string slug, Func<string, bool> isTaken)
+        {
+            var free = slug;
+            for (var i = 1; isTaken(free); i++)
+                free = $"{slug}-{i}";
+            return free;
+        }
     }
 }

@@ -26,11 +26,7 @@ namespace SelvoRio.Domain.Bussiness.Implementations
         public override int Insert(DoBlogCategory entity)
         {
             var slug = UrlHelper.GenerateSlug(entity.Title, 80);
-            var count = _rep.Table.Count(p => p.Slug.Contains(slug));
-            if (count > 0)
-            {
-                slug = $"{slug}-{count}";
-            }
+            slug = UrlHelper.FreeSlug(slug, s => _rep.Table.Any(p => p.Slug == s));
             entity.Slug = slug;
             return base.Insert(entity);
         }
@@ -38,11 +34,7 @@ namespace SelvoRio.Domain.Bussiness.Implementations
         public override int Update(DoBlogCategory entity)
         {
             var slug = UrlHelper.GenerateSlug(entity.Title, 80);
-            var count = _rep.Table.Count(p => p.Slug.Contains(slug) && p.Id != entity.Id);
-            if (count > 0)
-            {
-                slug = $"{slug}-{count}";
-            }
+            slug = UrlHelper.FreeSlug(slug, s => _rep.Table.Any(p => p.Slug == s && p.Id != entity.Id));
             entity.Slug = slug;
             return base.Update(entity);
         }

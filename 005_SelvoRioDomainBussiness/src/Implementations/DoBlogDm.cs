@@ -58,11 +58,7 @@ namespace SelvoRio.Domain.Bussiness.Implementations
         public override int Insert(DoBlog entity)
         {
             var slug = UrlHelper.GenerateSlug(entity.Title, 80);
-            var count = _rep.Table.Count(p => p.Slug.Contains(slug));
-            if (count > 0)
-            {
-                slug = $"{slug}-{count}";
-            }
+            slug = UrlHelper.FreeSlug(slug, s => _rep.Table.Any(p => p.Slug == s));
             entity.Slug = slug;
             
             _reponseOutputMemoryCache.ClearAllCache();
@@ -73,11 +69,7 @@ namespace SelvoRio.Domain.Bussiness.Implementations
         public override int Update(DoBlog entity)
         {
             var slug = UrlHelper.GenerateSlug(entity.Title, 80);
-            var count = _rep.Table.Count(p => p.Slug.Contains(slug) && p.Id != entity.Id);
-            if (count > 0)
-            {
-                slug = $"{slug}-{count}";
-            }
+            slug = UrlHelper.FreeSlug(slug, s => _rep.Table.Any(p => p.Slug == s && p.Id != entity.Id));
             // The page cached under the slug the record had is cleared too, as the slug follows the title.
             _reponseOutputMemoryCache.ClearCache(CacheKeys.BlogDetailPage + entity.Slug);
             entity.Slug = slug;

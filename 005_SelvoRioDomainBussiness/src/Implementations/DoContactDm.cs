@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using SelvoRio.Repository;
 using System.Linq;
 using System;
+using System.Globalization;
 using System.Data;
 using Newtonsoft.Json.Linq;
 using SelvoRio.EntityFramework.ViewModels;
@@ -101,9 +102,9 @@ namespace SelvoRio.Domain.Bussiness.Implementations
 
             foreach (var item in contacts)
             {
-                var province = provinces.Single(s => s.Id == item.ProvinceId);
+                var province = provinces.SingleOrDefault(s => s.Id == item.ProvinceId);
 
-                item.ProviceName = province.Name;
+                item.ProviceName = province?.Name;
             }
 
             return new PagedList<DoContact>(contacts.AsQueryable(), model.PageIndex, model.PageSize);
@@ -150,11 +151,13 @@ namespace SelvoRio.Domain.Bussiness.Implementations
                 {
                     try
                     {
-                        var fromCoordinate = new Coordinate(Double.Parse(item.Lat), Double.Parse(item.Long));
+                        var fromCoordinate = new Coordinate(Double.Parse(item.Lat, CultureInfo.InvariantCulture), Double.Parse(item.Long, CultureInfo.InvariantCulture));
                         item.Distance = GeoLocationHelper.DistanceFromLatLongInKm(destCoordinate, fromCoordinate);
                     }
                     catch (Exception)
                     {
+                        // A store whose coordinates do not read as numbers comes last.
+                        item.Distance = double.MaxValue;
                     }
                 }
 
@@ -171,10 +174,10 @@ namespace SelvoRio.Domain.Bussiness.Implementations
 
             foreach (var item in contacts)
             {
-                var province = provinces.Single(s => s.Id == item.ProvinceId);
-                var district = districts.Single(s => s.Id == item.DistrictId);
-                var ward = wards.Single(s => s.Id == item.WardId);
-                item.Address = $"{province.Type} {province.Name}, {district.Type} {district.Name}, {ward.Type} {ward.Name}, {item.Address}";
+                var province = provinces.SingleOrDefault(s => s.Id == item.ProvinceId);
+                var district = districts.SingleOrDefault(s => s.Id == item.DistrictId);
+                var ward = wards.SingleOrDefault(s => s.Id == item.WardId);
+                item.Address = string.Join(", ", new[] { $"{province?.Type} {province?.Name}", $"{district?.Type} {district?.Name}", $"{ward?.Type} {ward?.Name}", item.Address }.Where(str => !string.IsNullOrWhiteSpace(str)));
             }
 
             return new PagedList<DoContact>(contacts.AsQueryable(), model.PageIndex, model.PageSize);

@@ -38,12 +38,7 @@ namespace SelvoRio.Domain.Bussiness.Implementations
             var dataServiceSlug = UrlHelper.GenerateSlug(entity.Title, 80);
 
 
-            var repCategotyCount = _rep.Table.Count(p => p.Slug.Contains(dataServiceSlug));
-
-            if (repCategotyCount > 0)
-            {
-                dataServiceSlug = string.Format("{0}-{1}", dataServiceSlug, repCategotyCount);
-            }
+            dataServiceSlug = UrlHelper.FreeSlug(dataServiceSlug, s => _rep.Table.Any(p => p.Slug == s));
             entity.Slug = dataServiceSlug;
             _reponseOutputMemoryCache.ClearAllCache();
             return base.Insert(entity);
@@ -53,11 +48,7 @@ namespace SelvoRio.Domain.Bussiness.Implementations
         {
 
             var dataServiceSlug = UrlHelper.GenerateSlug(entity.Title, 80); ;
-            var repCategotyCount = _rep.Table.Count(p => p.Slug.Contains(dataServiceSlug) && p.Id != entity.Id);
-            if (repCategotyCount > 0)
-            {
-                dataServiceSlug = string.Format("{0}-{1}", dataServiceSlug, repCategotyCount);
-            }
+            dataServiceSlug = UrlHelper.FreeSlug(dataServiceSlug, s => _rep.Table.Any(p => p.Slug == s && p.Id != entity.Id));
             // The page cached under the slug the record had is cleared too, as the slug follows the title.
             _reponseOutputMemoryCache.ClearCache(CacheKeys.DataServiceDetailPage + entity.Slug);
             entity.Slug = dataServiceSlug;

@@ -51,11 +51,7 @@ namespace SelvoRio.Domain.Bussiness.Implementations
         public override int Insert(DoProduct entity)
         {
             var slug = UrlHelper.GenerateSlug(entity.Title, 80);
-            var pCount = _rep.Table.Count(p => p.Slug.Contains(slug));
-            if (pCount > 0)
-            {
-                slug = $"{slug}-{pCount}";
-            }
+            slug = UrlHelper.FreeSlug(slug, s => _rep.Table.Any(p => p.Slug == s));
             entity.Slug = slug;
             _reponseOutputMemoryCache.ClearAllCache();
             return base.Insert(entity);
@@ -64,11 +60,7 @@ namespace SelvoRio.Domain.Bussiness.Implementations
         public override int Update(DoProduct entity)
         {
             var slug = UrlHelper.GenerateSlug(entity.Title, 80);
-            var pCount = _rep.Table.Count(p => p.Slug.Contains(slug) && p.Id != entity.Id);
-            if (pCount > 0)
-            {
-                slug = $"{slug}-{pCount}";
-            }
+            slug = UrlHelper.FreeSlug(slug, s => _rep.Table.Any(p => p.Slug == s && p.Id != entity.Id));
             // The page cached under the slug the record had is cleared too, as the slug follows the title.
             _reponseOutputMemoryCache.ClearCache(CacheKeys.ProductDetailPage + entity.Slug);
             entity.Slug = slug;

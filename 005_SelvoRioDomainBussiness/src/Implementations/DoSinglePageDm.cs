@@ -20,11 +20,7 @@ namespace SelvoRio.Domain.Bussiness.Implementations
         {
             var slug = UrlHelper.GenerateSlug(entity.Title, 80);
 
-            var c = _rep.Table.Count(p => p.Slug.Contains(slug));
-            if (c > 0)
-            {
-                slug = $"{slug}-{c}";
-            }
+            slug = UrlHelper.FreeSlug(slug, s => _rep.Table.Any(p => p.Slug == s));
             entity.Slug = slug;
             return base.Insert(entity);
         }
@@ -33,11 +29,7 @@ namespace SelvoRio.Domain.Bussiness.Implementations
         {
             var slug = UrlHelper.GenerateSlug(entity.Title, 80);
 
-            var c = _rep.Table.Count(p => p.Slug.Contains(slug) && p.Id != entity.Id);
-            if (c > 0)
-            {
-                slug = $"{slug}-{c}";
-            }
+            slug = UrlHelper.FreeSlug(slug, s => _rep.Table.Any(p => p.Slug == s && p.Id != entity.Id));
             entity.Slug = slug;
             return base.Update(entity);
         }

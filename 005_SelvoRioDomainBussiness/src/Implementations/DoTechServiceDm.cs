@@ -34,11 +34,7 @@ namespace SelvoRio.Domain.Bussiness.Implementations
         {
             var slug = UrlHelper.GenerateSlug(entity.Title, 80);
 
-            var c = _rep.Table.Count(p => p.Slug.Contains(slug));
-            if (c > 0)
-            {
-                slug = $"{slug}-{c}";
-            }
+            slug = UrlHelper.FreeSlug(slug, s => _rep.Table.Any(p => p.Slug == s));
             entity.Slug = slug;
 
             _reponseOutputMemoryCache.ClearAllCache();
@@ -50,11 +46,7 @@ namespace SelvoRio.Domain.Bussiness.Implementations
         {
             var slug = UrlHelper.GenerateSlug(entity.Title, 80);
 
-            var c = _rep.Table.Count(p => p.Slug.Contains(slug) && p.Id != entity.Id);
-            if (c > 0)
-            {
-                slug = $"{slug}-{c}";
-            }
+            slug = UrlHelper.FreeSlug(slug, s => _rep.Table.Any(p => p.Slug == s && p.Id != entity.Id));
             // The page cached under the slug the record had is cleared too, as the slug follows the title.
             _reponseOutputMemoryCache.ClearCache(CacheKeys.TechServiceDetailPage + entity.Slug);
             entity.Slug = slug;

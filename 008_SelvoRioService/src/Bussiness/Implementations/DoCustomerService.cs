@@ -37,7 +37,8 @@ namespace SelvoRio.Service.Bussiness.Implementations
         {
             var messages = new List<string>();
 
-            if (this._dm.CheckEmailExisted(entity.Email) != null)
+            var existed = this._dm.CheckEmailExisted(entity.Email);
+            if (existed != null && existed.Id != entity.Id)
             {
                 messages.Add("Email đã tồn tại trong hệ thống vui lòng sử dụng email khác!");
             }
@@ -58,7 +59,7 @@ namespace SelvoRio.Service.Bussiness.Implementations
             }
 
             entity.CreatedDate = DateTime.Now;
-            entity.Password = entity.Password.Length > 0 ? EncryptHelper.Hash(entity.Password) : entity.Password;
+            entity.Password = !string.IsNullOrEmpty(entity.Password) ? EncryptHelper.Hash(entity.Password) : entity.Password;
             int recordAffected = this._dm.Insert(entity);
 
             if (recordAffected == 0)
@@ -78,6 +79,12 @@ namespace SelvoRio.Service.Bussiness.Implementations
             var result = new ResultModel();
 
             result.Messages = ValidateBeForSave(entity);
+
+            if (result.Messages != null && result.Messages.Length > 0)
+            {
+                result.Status = ResultStatus.FAIL;
+                return result;
+            }
 
             entity.Password = entity.Password != null && entity.Password.Length > 0 && !Regex.IsMatch(entity.Password, @"^\$2[abxy]?\$\d\d\$[./A-Za-z0-9]{53}$") ? EncryptHelper.Hash(entity.Password) : entity.Password;
 
@@ -107,7 +114,11 @@ namespace SelvoRio.Service.Bussiness.Implementations
 
             reciver.Password = newPassword;
 
-            Update(reciver);
+            var updated = Update(reciver);
+            if (updated.Status != ResultStatus.SUCCESS)
+            {
+                return updated;
+            }
 
             SendMail(reciver, newPassword);
 
@@ -123,12 +134,12 @@ namespace SelvoRio.Service.Bussiness.Implementations
             mailData.SmtpEmail = settingConfig.SMTP_EMAIL;
             mailData.SmtpPassword = settingConfig.SMTP_PASSWORD;
             mailData.Sender = settingConfig.EMAIL_SENDER;
-            mailData.EnableSsl = false;
+            mailData.EnableSsl = true;
             mailData.Recivers = new string[] { reciverInfo.Email };
             mailData.Subject = settingConfig.FORGOT_PASSWORD_EMAIL_SUBJECT;
             mailData.Body = settingConfig.FORGOT_PASSWORD_EMAIL_BODY.Replace("@@NEW_PASSWORD@@", newPassword);
 
-            _emailSender.SendEmailAsync(mailData);
+            _emailSender.SendEmailAsync(mailData).GetAwaiter().GetResult();
         }
         #endregion
     }

@@ -46,7 +46,7 @@ namespace SelvoRio.Service.Bussiness.Implementations
             sendMailModel.SmtpEmail = config.SMTP_EMAIL;
             sendMailModel.SmtpPassword = config.SMTP_PASSWORD;
             sendMailModel.Sender = config.EMAIL_SENDER;
-            sendMailModel.EnableSsl = false;
+            sendMailModel.EnableSsl = true;
             sendMailModel.Recivers = new[] { reciverInfo.Email };
             sendMailModel.Subject = config.ORDER_NOTIFY_EMAIL_SUBJECT
                 .Replace("@@ORDER_DATE@@", orderInfo.OrderDate.ToShortDateString());

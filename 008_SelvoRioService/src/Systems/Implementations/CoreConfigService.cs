@@ -57,7 +57,9 @@ namespace SelvoRio.Service.Systems.Implementations
 
             foreach (var item in entities.Where(p => p.IsNeedEncrypt))
             {
-                item.Value = item.Value.Length >= 64 ? item.Value : EncryptHelper.StringEncrypt(item.Value);
+                // Only the encrypted value already stored is kept as it is; any other value is encrypted.
+                var stored = this._dm.GetById(item.Id);
+                item.Value = stored != null && stored.IsNeedEncrypt && stored.Value == item.Value ? item.Value : EncryptHelper.StringEncrypt(item.Value);
             }
 
             int recordAffected = this._dm.Update(entities);

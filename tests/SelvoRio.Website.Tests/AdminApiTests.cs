@@ -128,6 +128,30 @@ namespace SelvoRio.Website.Tests
             Assert.DoesNotContain((await Call(api, url + "GetAll")).AsArray(), r => ids.Contains((string)r["id"]));
         }
 
+        // Records of one title each hold a slug of their own, after one is saved again or deleted too.
+        [Theory]
+        [InlineData("DoBlogApi")]
+        [InlineData("DoBlogCategoryApi")]
+        [InlineData("DoDataServiceApi")]
+        [InlineData("DoProductApi")]
+        [InlineData("DoSinglePageApi")]
+        [InlineData("DoTechServiceApi")]
+        public async Task RecordsOfOneTitleGetSlugsNoOtherHolds(string controller)
+        {
+            var api = await Staff();
+            var k = Key();
+            var (title, slug) = ("Trùng tên " + k, "trung-ten-" + k);
+            async Task<JsonNode> Insert() => await Call(api, $"api/{controller}/GetById/" + (await Call(api, $"api/{controller}/Insert",
+                new { blogCategoryId = "00000000-0000-0000-000b-000000000001", title, content = "x", price = 1, isVisible = true }))["recordId"]);
+            var first = await Insert();
+            var second = await Insert();
+            await Call(api, $"api/{controller}/Update", first);
+            first = await Call(api, $"api/{controller}/GetById/" + first["id"]);
+            await Call(api, $"api/{controller}/Delete", first);
+            var third = await Insert();
+            Assert.Equal(new[] { slug, slug + "-1", slug }, new[] { first, second, third }.Select(r => (string)r["slug"]));
+        }
+
         [Fact]
         public async Task BlogPostWrittenThroughTheApiShowsOnTheWebsite()
         {
@@ -237,10 +261,11 @@ namespace SelvoRio.Website.Tests
             Assert.Contains(value, await Page("/Customer/Login"));
 
             // A row saved on its own, or a new one, is encrypted too.
-            stored["value"] = value + "!";
+            // A value of 64 characters or more is encrypted as well.
+            stored["value"] = value + new string('!', 64);
             await Call(api, "api/CoreConfigApi/Update", stored);
             var inserted = (string)(await Call(api, "api/CoreConfigApi/Insert", new { name = "TEST_SECRET_" + Key(), value, isNeedEncrypt = true }))["recordId"];
-            foreach (var (id, clear) in new[] { ((string)row["id"], value + "!"), (inserted, value) })
+            foreach (var (id, clear) in new[] { ((string)row["id"], value + new string('!', 64)), (inserted, value) })
                 Assert.Equal(clear, EncryptHelper.StringDecrypt((string)(await Call(api, "api/CoreConfigApi/GetById/" + id))["value"]));
         }
 

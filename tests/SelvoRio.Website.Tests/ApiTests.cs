@@ -164,14 +164,27 @@ namespace SelvoRio.Website.Tests
             Assert.Equal("0911", (string)customer["phoneNumber"]);
             Assert.NotNull(await Login(email, "Secret@1"));
 
-            var change = (JObject)customer.DeepClone();
-            change["password"] = "Wrong@1";
-            change["newPassword"] = "Changed@2";
-            Assert.Equal(HttpStatusCode.Unauthorized, (await Send(HttpMethod.Post, "api/Customer/ChangePassword", change, token)).Code);
-            change["password"] = "Secret@1";
-            Assert.Equal(1, (int)(await Post("api/Customer/ChangePassword", change, token))["status"]);
+            // The password form sends the id with the old and new password alone; the rest of the customer stays.
+            Assert.Equal(HttpStatusCode.Unauthorized, (await Send(HttpMethod.Post, "api/Customer/ChangePassword", new { id, password = "Wrong@1", newPassword = "Changed@2" }, token)).Code);
+            Assert.Equal(1, (int)(await Post("api/Customer/ChangePassword", new { id, password = "Secret@1", newPassword = "Changed@2" }, token))["status"]);
             Assert.Null(await Login(email, "Secret@1"));
             Assert.NotNull(await Login(email, "Changed@2"));
+            Assert.Equal("Phạm Thị Dung", (string)(await Get($"api/Customer/GetById/{id}", token))["fullName"]);
+        }
+
+        [Fact]
+        public async Task Customer_ReadsAndChangesNoOtherCustomer()
+        {
+            var token = (string)(await Post("api/Customer/LoginWithFacebook", new { token = "facebook:" + NewEmail("chu") }))["token"];
+            var otherToken = (string)(await Post("api/Customer/LoginWithFacebook", new { token = "facebook:" + NewEmail("khac") }))["token"];
+            var other = CustomerId(otherToken);
+            var customer = (JObject)await Get($"api/Customer/GetById/{other}", otherToken);
+            customer["fullName"] = "Đổi tên";
+            Assert.Equal(HttpStatusCode.Forbidden, (await Send(HttpMethod.Get, $"api/Customer/GetById/{other}", null, token)).Code);
+            Assert.Equal(HttpStatusCode.Forbidden, (await Send(HttpMethod.Get, $"api/Order/GetOrders?customerId={other}", null, token)).Code);
+            Assert.Equal(HttpStatusCode.Forbidden, (await Send(HttpMethod.Post, "api/Customer/Update", customer, token)).Code);
+            Assert.Equal(HttpStatusCode.Forbidden, (await Send(HttpMethod.Patch, $"api/Customer/Patch/{other}", new[] { new { op = "replace", path = "/fullName", value = "Đổi tên" } }, token, "application/json-patch+json")).Code);
+            Assert.NotEqual("Đổi tên", (string)(await Get($"api/Customer/GetById/{other}", otherToken))["fullName"]);
         }
 
         [Fact]
@@ -280,24 +293,29 @@ namespace SelvoRio.Website.Tests
             var province = new Guid("00000000-0000-0000-0020-000000000003");
             var district = new Guid("00000000-0000-0000-0021-000000000031");
             var ward = new Guid("00000000-0000-0000-0022-000000000312");
-            DoContact Store(string title, string lat, string lon) => Add(new DoContact
+            DoContact Store(string title, string lat, string lon, bool placed = true) => Add(new DoContact
             {
-                Id = Guid.NewGuid(), Title = title, Address = "1 Đường Một", ProvinceId = province, DistrictId = district, WardId = ward,
+                Id = Guid.NewGuid(), Title = title, Address = "1 Đường Một", ProvinceId = province, DistrictId = placed ? district : null, WardId = placed ? ward : null,
                 Lat = lat, Long = lon, IsEquipment = true, IsVisible = true, CreatedDate = DateTime.Now
             });
             Store("Cửa hàng Thảo Điền", "10.8032", "106.7346");
             Store("Cửa hàng Tân Định", "10.7904", "106.6897");
             Store("Cửa hàng Quận 7", "10.7295", "106.7075");
+            // A store with no district, ward or coordinates yet comes last; one with no province is still listed.
+            Store("Cửa hàng chưa định vị", "", "", placed: false);
+            var key = Guid.NewGuid().ToString("N")[..8];
+            Add(new DoContact { Id = Guid.NewGuid(), Title = "Cửa hàng lưu động", Address = "Chợ nổi " + key, IsVisible = true, CreatedDate = DateTime.Now });
+            Assert.Equal("Cửa hàng lưu động", (string)(await Post("api/Store/Filter", new { pageIndex = 1, pageSize = 10, searchText = key }))["items"].Single()["title"]);
 
             Assert.Contains(await Get("api/Store/GetProvinces"), p => (string)p["name"] == "Hồ Chí Minh");
             Assert.Equal(new[] { "Quận 1", "Quận 7", "Thủ Đức" }, (await Get($"api/Store/GetDistricts?provinceId={province}")).Select(d => (string)d["name"]));
             Assert.Equal(new[] { "Bến Nghé", "Bến Thành", "Tân Định" }, (await Get($"api/Store/GetWards?districtId={district}")).Select(w => (string)w["name"]));
             Assert.Equal("Trụ sở SelvoRio", (string)(await Get("api/Store/GetHeadOffice"))["title"]);
-            Assert.Equal(3, (await Post("api/Store/Filter", new { pageIndex = 1, pageSize = 100, provinceId = province }))["items"].Count());
+            Assert.Equal(4, (await Post("api/Store/Filter", new { pageIndex = 1, pageSize = 100, provinceId = province }))["items"].Count());
 
             // The street is unknown to the geocoder: the seeded ward's name places the address.
             var near = (await Post("api/Store/GetNearBy", new { pageIndex = 1, pageSize = 10, provinceId = province, districtId = district, wardId = ward, address = "1 Lê Lợi" }))["items"];
-            Assert.Equal(new[] { "Cửa hàng Tân Định", "Cửa hàng Quận 7", "Cửa hàng Thảo Điền" }, near.Select(s => (string)s["title"]));
+            Assert.Equal(new[] { "Cửa hàng Tân Định", "Cửa hàng Quận 7", "Cửa hàng Thảo Điền", "Cửa hàng chưa định vị" }, near.Select(s => (string)s["title"]));
             Assert.InRange((double)near[0]["distance"], 2.0, 2.6);
         }
 

@@ -113,7 +113,9 @@ namespace SelvoRio.PortalApi.Tests
             Assert.Equal(new[] { "Newest " + k, "Older " + k }, (await admin.Post("api/CustomerApi/Filter", new { Keyword = k }))["Data"]["Items"].Select(c => (string)c["OrganizationName"]));
             Assert.Equal("Older " + k, (string)(await admin.Post("api/CustomerApi/Filter", new { Keyword = k, CustomerIdSelected = (Guid)older["Id"] }))["Data"]["Items"][0]["OrganizationName"]);
             Assert.Contains((await admin.Get("api/CustomerApi/GetAll"))["Data"], c => (string)c["OrganizationName"] == "Newest " + k);
-            Assert.Equal(HttpStatusCode.Forbidden, await (await _host.NewExternalUser()).Api.Code(HttpMethod.Get, "api/CustomerApi/GetAll"));
+            var external = (await _host.NewExternalUser()).Api;
+            Assert.Equal(HttpStatusCode.Forbidden, await external.Code(HttpMethod.Get, "api/CustomerApi/GetAll"));
+            Assert.Equal(HttpStatusCode.Forbidden, await external.Code(HttpMethod.Post, "api/CustomerApi/Filter", new { }));
         }
 
         [Fact]

@@ -87,6 +87,9 @@ namespace SelvoRio.PortalApi.Tests
             await admin.Post("api/CoreEnumApi/CreateIso", new { Code = "45G1" + k, Name = k + " Dry 40" });
             var page = (await admin.Post("api/CoreEnumApi/GetIso", new { Keyword = k, PageIndex = 1, PageSize = 10 }))["Data"];
             Assert.Equal(new[] { k + " Dry 20", k + " Dry 40" }, page["Items"].Select(v => (string)v["Name"]));
+            var external = (await _host.NewExternalUser()).Api;
+            foreach (var action in new[] { "CreateIso", "UpdateEnumValue", "DeleteEnumValue" })
+                Assert.Equal(HttpStatusCode.Forbidden, await external.Code(HttpMethod.Post, "api/CoreEnumApi/" + action, new { Id = (Guid)first["Id"], Code = "X" + k, Name = "x" }));
 
             await admin.Post("api/CoreEnumApi/UpdateEnumValue", new { Id = (Guid)first["Id"], Code = "22G1" + k, Name = k + " Dry 20ft" });
             Assert.Equal(k + " Dry 20ft", (string)(await admin.Get($"api/CoreEnumApi/GetEnumValueById/{first["Id"]}"))["Data"]["Name"]);

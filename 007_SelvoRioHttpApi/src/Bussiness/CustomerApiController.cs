@@ -23,6 +23,7 @@ namespace SelvoRio.HttpApi.Bussiness
         {
             return base.GetAll();
         }
+        [Authorize(Policy = "InternalUserAuthen")]
         [HttpPost]
         public ResultModel<PagedList<DoCustomer>> Filter(CustomerFilter model)
         {

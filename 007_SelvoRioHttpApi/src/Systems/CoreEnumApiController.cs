@@ -52,12 +52,14 @@ namespace SelvoRio.HttpApi.Systems
             return base.Updates(entities);
         }
 
+        [Authorize(Policy = "InternalUserAuthen")]
         [HttpPost]
         public ResultModel<CoreEnumValue> CreateIso(CreateEnumValueRequestModel model)
         {
             model.SetEnumCode(MasterDataTypeEnum.Iso);
             return _service.CreateEnumValue(model);
         }
+        [Authorize(Policy = "InternalUserAuthen")]
         [HttpPost]
         public ResultModel<CoreEnumValue> CreateSOStatus(CreateEnumValueRequestModel model)
         {
@@ -65,6 +67,7 @@ namespace SelvoRio.HttpApi.Systems
             return _service.CreateEnumValue(model);
         }
 
+        [Authorize(Policy = "InternalUserAuthen")]
         [HttpPost]
         public ResultModel<CoreEnumValue> CreateLOP(CreateEnumValueRequestModel model)
         {
@@ -72,6 +75,7 @@ namespace SelvoRio.HttpApi.Systems
             return _service.CreateEnumValue(model);
         }
 
+        [Authorize(Policy = "InternalUserAuthen")]
         [HttpPost]
         public ResultModel<CoreEnumValue> CreateGender(CreateEnumValueRequestModel model)
         {
@@ -79,36 +83,42 @@ namespace SelvoRio.HttpApi.Systems
             return _service.CreateEnumValue(model);
         }
 
+        [Authorize(Policy = "InternalUserAuthen")]
         [HttpPost]
         public ResultModel<CoreEnumValue> CreateVAT(CreateEnumValueRequestModel model)
         {
             model.SetEnumCode(MasterDataTypeEnum.Vat);
             return _service.CreateEnumValue(model);
         }
+        [Authorize(Policy = "InternalUserAuthen")]
         [HttpPost]
         public ResultModel<CoreEnumValue> CreateCurrencyUnit(CreateEnumValueRequestModel model)
         {
             model.SetEnumCode(MasterDataTypeEnum.CurrencyUnit);
             return _service.CreateEnumValue(model);
         }
+        [Authorize(Policy = "InternalUserAuthen")]
         [HttpPost]
         public ResultModel<CoreEnumValue> CreateSealServiceType(CreateEnumValueRequestModel model)
         {
             model.SetEnumCode(MasterDataTypeEnum.SealServiceType);
             return _service.CreateEnumValue(model);
         }
+        [Authorize(Policy = "InternalUserAuthen")]
         [HttpPost]
         public ResultModel<CoreEnumValue> CreateShippingLines(CreateEnumValueRequestModel model)
         {
             model.SetEnumCode(MasterDataTypeEnum.ShippingLines);
             return _service.CreateEnumValue(model);
         }
+        [Authorize(Policy = "InternalUserAuthen")]
         [HttpPost]
         public ResultModel<CoreEnumValue> CreateIMOClass(CreateEnumValueRequestModel model)
         {
             model.SetEnumCode(MasterDataTypeEnum.IMOClass);
             return _service.CreateEnumValue(model);
         }
+        [Authorize(Policy = "InternalUserAuthen")]
         [HttpPost]
         public ResultModel<CoreEnumValue> CreateIMOUNNumber(CreateEnumValueRequestModel model)
         {
@@ -116,6 +126,7 @@ namespace SelvoRio.HttpApi.Systems
             return _service.CreateEnumValue(model);
         }
 
+        [Authorize(Policy = "InternalUserAuthen")]
         [HttpPost]
         public ResultModel<CoreEnumValue> UpdateEnumValue(UpdateEnumValueRequestModel model)
         {
@@ -196,12 +207,14 @@ namespace SelvoRio.HttpApi.Systems
             return _service.GetEnumValueById(id);
         }
 
+        [Authorize(Policy = "InternalUserAuthen")]
         [HttpPost]
         public ResultModel DeleteEnumValue(CoreEnumValue entity)
         {
             return _service.DeleteEnumValue(entity);
         }
 
+        [Authorize(Policy = "InternalUserAuthen")]
         [HttpPost]
         public ResultModel DeleteEnumValues(IEnumerable<CoreEnumValue> entities)
         {

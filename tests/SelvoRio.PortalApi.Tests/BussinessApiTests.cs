@@ -47,6 +47,7 @@ namespace SelvoRio.PortalApi.Tests
             Assert.Equal(1, (int)(await d365.Post($"api/customers/{free}", new { OrganizationName = "Quay", CustAccount = "ACC9" }))["IntegrationStatus"]);
             var customer = (await admin.Post("api/CustomerApi/Filter", new { KeywordTaxCode = taxCode }))["Data"]["Items"].Single();
             var account = await admin.Post("api/CustomerInvoiceAccountApi/Insert", new { CustomerId = (Guid)customer["Id"], CompanyName = "Harbour", TaxCode = taxCode });
+            var untaxed = await admin.Post("api/CustomerInvoiceAccountApi/Insert", new { CustomerId = (Guid)customer["Id"], CompanyName = "Untaxed " + taxCode });
 
             var updated = await d365.Post($"api/customers/{used}", new { OrganizationName = "Harbour Renamed", TaxExemptNumber = taxCode, CustAccount = "ACC2", Email = "h@example.com" });
             Assert.Equal(1, (int)updated["IntegrationStatus"]);
@@ -54,6 +55,9 @@ namespace SelvoRio.PortalApi.Tests
             Assert.Equal("Harbour Renamed", (string)customers.Single()["OrganizationName"]);
             var rewritten = (await admin.Get($"api/CustomerInvoiceAccountApi/GetById/{account["Data"]["Id"]}"))["Data"];
             Assert.Equal(("Harbour Renamed", "ACC2", "h@example.com"), ((string)rewritten["CompanyName"], (string)rewritten["CustomerAccount"], (string)rewritten["Email"]));
+            // A customer with no tax code shares it with no account.
+            await d365.Post($"api/customers/{free}", new { OrganizationName = "Quay Renamed", CustAccount = "ACC9" });
+            Assert.Equal("Untaxed " + taxCode, (string)(await admin.Get($"api/CustomerInvoiceAccountApi/GetById/{untaxed["Data"]["Id"]}"))["Data"]["CompanyName"]);
 
             NewSaleOrder((Guid)customer["Id"]);
             var refused = await d365.Delete($"api/customers/{used}");

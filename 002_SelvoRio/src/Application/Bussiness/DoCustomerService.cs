@@ -23,7 +23,8 @@ public class DoCustomerService : BaseApplicationService<DoCustomer>, IDoCustomer
 
     /// <summary>
     /// Upserts the customer keyed by the integration key. On update, the new name, address, email
-    /// and account are also copied into every invoice account sharing its tax code.
+    /// and account are also copied into every invoice account sharing its tax code (none when the
+    /// customer has no tax code).
     /// </summary>
     public ResultModel<DoCustomer> AddOrUpdate(string intergrationKey, CustomerDto model)
     {
@@ -38,7 +39,7 @@ public class DoCustomerService : BaseApplicationService<DoCustomer>, IDoCustomer
 
             // Matched on the tax number after the model has been applied, so accounts stored under
             // a previous tax number are not touched.
-            var invoiceAcctounts = _uow.Repository<DoCustomerInvoiceAccount>().TableNoTracking.Where(x=>x.TaxCode == entity.TaxExemptNumber).ToList();
+            var invoiceAcctounts = _uow.Repository<DoCustomerInvoiceAccount>().TableNoTracking.Where(x=>x.TaxCode == entity.TaxExemptNumber && !string.IsNullOrEmpty(x.TaxCode)).ToList();
 
             foreach(var item in invoiceAcctounts)
             {

@@ -161,6 +161,7 @@ namespace SelvoRio.PortalApi.Tests
             Assert.DoesNotContain("ADMIN", externalRoles);
             var flags = (await admin.Get($"api/CorePermissionApi/GetModulePermissionByCurrentUser?moduleId={Module}"))["Data"];
             Assert.True((bool)flags["VIEW"] && (bool)flags["EDIT"] && (bool)flags["DELETE"]);
+            Assert.False((bool)flags["LOCK_EDIT"]); // no role of the admin grants it
         }
 
         [Fact]
@@ -194,6 +195,9 @@ namespace SelvoRio.PortalApi.Tests
             Assert.Equal(8, password.Length);
             await _host.SignIn((string)credential["Identifier"], password);
             Assert.Equal(HttpStatusCode.BadRequest, (await _host.GetToken((string)credential["Identifier"], "Secret@1")).StatusCode);
+
+            // The mail to a customer with no address cannot be sent: the reset says so.
+            Assert.Equal("FAIL", (string)(await admin.Post($"api/CoreUserApi/ResetPassword?userId={(await _host.NewExternalUser("")).UserId}"))["StatusName"]);
         }
 
         private static async Task<MimeMessage> ReceivedMail(string to)

@@ -64,7 +64,7 @@ namespace SelvoRio.Service.Systems.Implementations
 				{ "ADD", roleModulePermissionNotFilter.Any(x => x.Permission.Code == "ADD") },
 				{ "EDIT", roleModulePermissionNotFilter.Any(x => x.Permission.Code == "EDIT") },
 				{ "DELETE", roleModulePermissionNotFilter.Any(x => x.Permission.Code == "DELETE") },
-				{ "LOCK_EDIT", roleModulePermissionNotFilter.Any(x => x.Permission.Code == "DELETE") }
+				{ "LOCK_EDIT", roleModulePermissionNotFilter.Any(x => x.Permission.Code == "LOCK_EDIT") }
 			};
 			return ReturnResultModel(return_result);
 		}

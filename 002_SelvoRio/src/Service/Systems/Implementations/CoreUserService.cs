@@ -235,8 +235,8 @@ public sealed class CoreUserService : BaseApplicationService<CoreUser>, ICoreUse
             Body = mailTemplate.MailContent.Replace(MailTemplateConstants.NewPassword, passwordNew),
             Subject = mailTemplate.MailSubject
         };
-        _mailService.SendAsync(mailData, CancellationToken.None).GetAwaiter();
+        var sent = _mailService.SendAsync(mailData, CancellationToken.None).GetAwaiter().GetResult();
 
-        return ReturnResultModel(ResultStatus.SUCCESS);
+        return ReturnResultModel(sent ? ResultStatus.SUCCESS : ResultStatus.FAIL);
     }
 }

@@ -31,10 +31,10 @@ namespace SelvoRio.PortalApi.Tests
 
         private static string Key() => Guid.NewGuid().ToString("N")[..8];
 
-        // The seeded services: USC needs approval, UEC, REC and FSR do not.
+        // The seeded services: USC needs approval, UEC, REC, SSR and FSR do not.
         private static Guid Service(int n) => new($"00000000-0000-0000-000e-{n:D12}");
 
-        private static readonly Guid Usc = Service(1), Uec = Service(3), Rec = Service(4), Fsr = Service(9);
+        private static readonly Guid Usc = Service(1), Uec = Service(3), Rec = Service(4), Ssr = Service(7), Fsr = Service(9);
 
         // The portal's product items of these numbers, added where missing.
         private Dictionary<string, Guid> ProductItems(params string[] itemNumbers)
@@ -291,7 +291,7 @@ namespace SelvoRio.PortalApi.Tests
         {
             var external = (await _host.NewExternalUser()).Api;
             var products = ProductItems("LOLO20F", "LOLO_20RF", "LOLO_40RF", "LOLO45F", "PLUG20", "UNPLUG20", "ELECTRIC20", "PLUG40", "UNPLUG40", "ELECTRIC40", "LOLO_45RF_NE",
-                "SC_LOLO20F_OOG2", "SC_LOLO40F_OOG1", "SC_LOLO40F_OOG", "SC_LOLO45RF_DG", "SC_LOLO20F_DG", "LOLO20E", "LOLO40E", "CONT_EQUIPMENTRENT");
+                "SC_LOLO20F_OOG2", "SC_LOLO40F_OOG1", "SC_LOLO40F_OOG", "SC_LOLO45RF_DG", "SC_LOLO20F_DG", "LOLO20E", "LOLO40E", "CONT_EQUIPMENTRENT", "SEALCHECK", "EXTRAMV20", "EXTRAMV40");
             async Task<Dictionary<string, decimal>> Lines(object request)
             {
                 var lines = (await external.Post(So + "AutoAddDetailLines", request))["Data"];
@@ -318,6 +318,10 @@ namespace SelvoRio.PortalApi.Tests
                 await Lines(new { ServiceId = Uec, ISODetails = new[] { new { ISOName = "20GP", Quantity = 2 }, new { ISOName = "40HC", Quantity = 1 }, new { ISOName = "20RF", Quantity = 3 } } }));
             Assert.Equal(new Dictionary<string, decimal> { ["CONT_EQUIPMENTRENT"] = 6 },
                 await Lines(new { ServiceId = Fsr, ForkliftServiceEstimatedHour = 10, ForkliftServiceQuantity = 3 }));
+            // Seal service: two extra moves for each container.
+            var sealType = (await (await _host.Admin()).Post("api/CoreEnumApi/CreateSealServiceType", new { Code = "2", Name = "Seal check " + Key() }))["Data"];
+            Assert.Equal(new Dictionary<string, decimal> { ["SEALCHECK"] = 4, ["EXTRAMV20"] = 6, ["EXTRAMV40"] = 2 },
+                await Lines(new { ServiceId = Ssr, SealServiceTypeId = (Guid)sealType["Id"], ISODetails = new[] { new { ISOName = "20GP", Quantity = 3 }, new { ISOName = "40HC", Quantity = 1 } } }));
         }
 
         [Fact]

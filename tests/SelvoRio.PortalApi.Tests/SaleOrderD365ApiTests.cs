@@ -169,6 +169,7 @@ namespace SelvoRio.PortalApi.Tests
             Assert.Equal(new[] { ("TM", "CASH", cashDay.ToString("dd/MM/yyyy"), "INV-ACC"), ("CK", "BANK-ONLINE", DateTime.Today.ToString("dd/MM/yyyy"), "INV-ACC") },
                 booked.Select(r => ((string)r["Paymethod"], (string)r["BankAccountId"], (string)r["Date"], (string)r["CustomerAccount"])));
             Assert.All(booked, r => Assert.StartsWith("JNL-", (string)r["JournalNum"]));
+            Assert.All(booked, r => Assert.Equal(1m, (decimal)r["ExchangeRate"]));
             Assert.StartsWith((string)booked[0]["SalesId"] + "-RC", (string)cash["ReceiptCode"]);
             var paidMail = Mails(paid.Code, email).Single(m => m.Subject.Contains("thanh toán"));
             Assert.Contains(paidMail.BodyParts, p => p.ContentId == "SOBarcode");

@@ -76,6 +76,7 @@ namespace SelvoRio.Stubs.D365
         public string CustomerAccount { get; set; }
         public string Date { get; set; }
         public decimal Amount { get; set; }
+        public decimal ExchangeRate { get; set; }
         public string Paymethod { get; set; }
         public string BankAccountId { get; set; }
         public string AccountType { get; set; }
@@ -575,6 +576,7 @@ namespace SelvoRio.Stubs.D365
                         CustomerAccount = line.CustomerAccount,
                         Date = line.Date,
                         Amount = line.Amount,
+                        ExchangeRate = line.ExchangeRate,
                         Paymethod = line.Paymethod,
                         BankAccountId = line.BankAccountId,
                         AccountType = request.AccountType,

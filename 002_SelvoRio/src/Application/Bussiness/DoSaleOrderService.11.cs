@@ -706,12 +706,12 @@ namespace SelvoRio.Application.Bussiness
                 {
                     // Single throws if the id does not resolve to exactly one enum value.
                     CoreEnumValue sealType = _uow.Repository<CoreEnumValue>().TableNoTracking.Single(x => x.Id == request.SealServiceTypeId);
-                    // These size counts are numbers of ISO rows, while quantityTotal sums the
-                    // rows' Quantity. For example, one 20' row with Quantity 3 gives SEALCHECK 3
-                    // but EXTRAMV20 2, because each counted row is billed two moves.
-                    int containerQuantity20 = request.ISODetails.Where(x => x.ISOName.Contains(CommonConstants.Container20)).Count();
-                    int containerQuantity40 = request.ISODetails.Where(x => x.ISOName.Contains(CommonConstants.Container40)).Count();
-                    int containerQuantity45 = request.ISODetails.Where(x => x.ISOName.Contains(CommonConstants.Container45)).Count();
+                    // These size counts sum the rows' Quantity, as quantityTotal does. For example,
+                    // one 20' row with Quantity 3 gives SEALCHECK 3 and EXTRAMV20 6, because each
+                    // container is billed two moves.
+                    int containerQuantity20 = request.ISODetails.Where(x => x.ISOName.Contains(CommonConstants.Container20)).Sum(x => x.Quantity);
+                    int containerQuantity40 = request.ISODetails.Where(x => x.ISOName.Contains(CommonConstants.Container40)).Sum(x => x.Quantity);
+                    int containerQuantity45 = request.ISODetails.Where(x => x.ISOName.Contains(CommonConstants.Container45)).Sum(x => x.Quantity);
                     int quantityTotal = request.ISODetails.Sum(x => x.Quantity);
 
                     var sealcheck = listProduct.First(x => x.ItemNumber == "SEALCHECK");

@@ -248,7 +248,7 @@ namespace SelvoRio.Application.Bussiness
                     CustomerAccount = customerAccount,
                     Date = x.ReceiptDate.ToString("dd/MM/yyyy"),
                     Description = $"Payment receipt for SO No: {saleOrder.SaleId}./Thu tiền dịch vụ SO số: {saleOrder.SaleId}.",
-                    ExchangeRate = 23000,
+                    ExchangeRate = 1,
                     Amount = x.Amount,
                     BankAccountId = isPaymentOnline ? config.BRILADEX_BANK_ACCOUNT_RECEIPT : config.BRILADEX_BANK_ACCOUNT_RECEIPT_CASH,
                     Paymethod = isPaymentOnline ? "CK" : "TM",

@@ -78,7 +78,7 @@ namespace SelvoRio.Application.Bussiness
                     }).ToList(),
                     DoSaleOrderCreditNoteReceiptions = model.DoSaleOrderReceiptions!.Select(x => new DoSaleOrderCreditNoteReceiption
                     {
-                        Id = x.Id,
+                        Id = Guid.NewGuid(),
                         Amount = x.Amount,
                         PaymentMethod = x.PaymentMethod,
                         Attachment = x.Attachment,

@@ -153,6 +153,9 @@ namespace SelvoRio.Service.Systems.Implementations
             model.QueryDataModel.Columns = new List<DataColumn>();
             foreach (var item in columns)
             {
+                if (item.IsShowForInternalOnly && CurrentUser.IsExternal)
+                    continue;
+
                 var viewColumn = viewColumns.Single(s => s.ColumnId == item.Id);
                 model.QueryDataModel.Columns.Add(new DataColumn()
                 {

@@ -217,9 +217,6 @@ namespace SelvoRio.Application.Bussiness
 
             switch (date.DayOfWeek)
             {
-                case DayOfWeek.Friday:
-                    date = date.AddDays(3);
-                    break;
                 case DayOfWeek.Saturday:
                     date = date.AddDays(2);
                     break;

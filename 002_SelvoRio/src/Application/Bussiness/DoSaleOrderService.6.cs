@@ -106,7 +106,7 @@ namespace SelvoRio.Application.Bussiness
                         }
 
                         cmd.CommandText = sql;
-                        OracleDataReader rdr = cmd.ExecuteReader();
+                        using OracleDataReader rdr = cmd.ExecuteReader();
                         while (rdr.Read())
                         {
                             result.Add(new SearchContainerView
@@ -134,8 +134,6 @@ namespace SelvoRio.Application.Bussiness
                                 VESSEL_NAME_OUT = rdr["VESSEL_NAME_OUT"].ToString()
                             });
                         }
-
-                        rdr.Dispose();
 
                     }
                     catch
@@ -218,7 +216,7 @@ namespace SelvoRio.Application.Bussiness
                             $"AND {whereCondition} AND a.SZTP_CLASS = 'CTR'";
                            
                         cmd.CommandText = sql;
-                        OracleDataReader rdr = cmd.ExecuteReader();
+                        using OracleDataReader rdr = cmd.ExecuteReader();
                         while (rdr.Read())
                         {
                             result.Add(new SearchContainerView
@@ -226,8 +224,6 @@ namespace SelvoRio.Application.Bussiness
                                 IN_YARD_DATE = rdr["IN_YARD_DATE"] == System.DBNull.Value ? null : Convert.ToDateTime(rdr["IN_YARD_DATE"])
                             });
                         }
-
-                        rdr.Dispose();
 
                     }
                     catch
@@ -318,7 +314,7 @@ namespace SelvoRio.Application.Bussiness
                             $"WHERE {whereCondition}";
 
                         cmd.CommandText = sql;
-                        OracleDataReader rdr = cmd.ExecuteReader();
+                        using OracleDataReader rdr = cmd.ExecuteReader();
                         while (rdr.Read())
                         {
                             result.Add(new SearchVesselVisitView
@@ -335,8 +331,6 @@ namespace SelvoRio.Application.Bussiness
                                 NOTES= rdr["NOTES"].ToString()
                             });
                         }
-
-                        rdr.Dispose();
 
                     }
                     catch
@@ -356,9 +350,9 @@ namespace SelvoRio.Application.Bussiness
                 ATD = x.ATD,
                 ETA = x.ETA,
                 ETD = x.ETD,
-                COTAtGate = x.NOTES?.Contains("|") == true ? Convert.ToDateTime(x.NOTES?.Split('|')[0]) : null,
-                COTAtBRILADEX = x.NOTES?.Contains("|") == true ? Convert.ToDateTime(x.NOTES?.Split('|')[1]) : null,
-                COTAtICD = x.NOTES?.Split('|').Length > 2 ? Convert.ToDateTime(x.NOTES?.Split('|')[2]) : null,
+                COTAtGate = x.NOTES?.Contains("|") == true && DateTime.TryParse(x.NOTES.Split('|')[0], out var gate) ? gate : null,
+                COTAtBRILADEX = x.NOTES?.Contains("|") == true && DateTime.TryParse(x.NOTES.Split('|')[1], out var briladex) ? briladex : null,
+                COTAtICD = x.NOTES?.Split('|').Length > 2 && DateTime.TryParse(x.NOTES.Split('|')[2], out var icd) ? icd : null,
                 Name = x.NAME,
                 InboundVoyage = x.IN_VOY_NBR,
                 OutboundVoyage = x.OUT_VOY_NBR
@@ -396,7 +390,7 @@ namespace SelvoRio.Application.Bussiness
                         cmd.Parameters.Add(new OracleParameter("name", "%" + input.Trim().ToUpper() + "%"));
 
                         cmd.CommandText = sql;
-                        OracleDataReader rdr = cmd.ExecuteReader();
+                        using OracleDataReader rdr = cmd.ExecuteReader();
                         while (rdr.Read())
                         {
                             result.Add(new SearchVesselVisitView
@@ -405,8 +399,6 @@ namespace SelvoRio.Application.Bussiness
                                 ID = rdr["ID"].ToString()
                             });
                         }
-
-                        rdr.Dispose();
 
                     }
                     catch

@@ -87,6 +87,9 @@ namespace SelvoRio.PortalApi.Tests
             await admin.Post("api/CoreEnumApi/CreateIso", new { Code = "45G1" + k, Name = k + " Dry 40" });
             var page = (await admin.Post("api/CoreEnumApi/GetIso", new { Keyword = k, PageIndex = 1, PageSize = 10 }))["Data"];
             Assert.Equal(new[] { k + " Dry 20", k + " Dry 40" }, page["Items"].Select(v => (string)v["Name"]));
+            var external = (await _host.NewExternalUser()).Api;
+            foreach (var action in new[] { "CreateIso", "UpdateEnumValue", "DeleteEnumValue" })
+                Assert.Equal(HttpStatusCode.Forbidden, await external.Code(HttpMethod.Post, "api/CoreEnumApi/" + action, new { Id = (Guid)first["Id"], Code = "X" + k, Name = "x" }));
 
             await admin.Post("api/CoreEnumApi/UpdateEnumValue", new { Id = (Guid)first["Id"], Code = "22G1" + k, Name = k + " Dry 20ft" });
             Assert.Equal(k + " Dry 20ft", (string)(await admin.Get($"api/CoreEnumApi/GetEnumValueById/{first["Id"]}"))["Data"]["Name"]);
@@ -158,6 +161,7 @@ namespace SelvoRio.PortalApi.Tests
             Assert.DoesNotContain("ADMIN", externalRoles);
             var flags = (await admin.Get($"api/CorePermissionApi/GetModulePermissionByCurrentUser?moduleId={Module}"))["Data"];
             Assert.True((bool)flags["VIEW"] && (bool)flags["EDIT"] && (bool)flags["DELETE"]);
+            Assert.False((bool)flags["LOCK_EDIT"]); // no role of the admin grants it
         }
 
         [Fact]
@@ -191,6 +195,9 @@ namespace SelvoRio.PortalApi.Tests
             Assert.Equal(8, password.Length);
             await _host.SignIn((string)credential["Identifier"], password);
             Assert.Equal(HttpStatusCode.BadRequest, (await _host.GetToken((string)credential["Identifier"], "Secret@1")).StatusCode);
+
+            // The mail to a customer with no address cannot be sent: the reset says so.
+            Assert.Equal("FAIL", (string)(await admin.Post($"api/CoreUserApi/ResetPassword?userId={(await _host.NewExternalUser("")).UserId}"))["StatusName"]);
         }
 
         private static async Task<MimeMessage> ReceivedMail(string to)

@@ -60,6 +60,10 @@ namespace SelvoRio.PortalApi.Tests
             var admin = await _host.Admin();
             var inserted = (await admin.Post("api/CoreConfigApi/Insert", new { Name = "TEST_" + Key(), Value = "secret", IsNeedEncrypt = true }))["Data"];
             Assert.Equal("secret", EncryptHelper.StringDecrypt((string)(await admin.Get($"api/CoreConfigApi/GetById/{inserted["Id"]}"))["Data"]["Value"]));
+            // A value of 64 characters or more is encrypted as well.
+            inserted["Value"] = new string('s', 64);
+            await admin.Post("api/CoreConfigApi/Update", inserted);
+            Assert.Equal(new string('s', 64), EncryptHelper.StringDecrypt((string)(await admin.Get($"api/CoreConfigApi/GetById/{inserted["Id"]}"))["Data"]["Value"]));
 
             // The reset mail's subject, flagged and saved in clear through the list form, then saved again as read.
             var subject = (await admin.Get($"api/CoreConfigApi/GetById/{SubjectConfig}"))["Data"];

@@ -3,8 +3,8 @@
  * name, decrypting those flagged IsNeedEncrypt. GenerateExternalUsers gives every customer that has
  * none an external sign-in (identifier: its tax code, else its account) with a random password;
  * ResetPassword then mails the customer a password of its own. A flagged value is saved encrypted, as
- * the website's config service saves it: a new one always, an updated one unless it has 64 characters
- * or more (taken as encrypted already).
+ * the website's config service saves it: a new one always, an updated one unless it is the encrypted
+ * value already stored.
  */
 using SelvoRio.Application.Base;
 using SelvoRio.Application.Contracts.Systems;
@@ -44,7 +44,9 @@ public sealed class CoreConfigService : BaseApplicationService<CoreConfig>, ICor
 
     public override ResultModel<CoreConfig> Update(CoreConfig entity)
     {
-        if (entity.IsNeedEncrypt && entity.Value?.Length < 64)
+        // Only the encrypted value already stored is kept as it is; any other value is encrypted.
+        var stored = _uow.Repository<CoreConfig>().TableNoTracking.SingleOrDefault(x => x.Id == entity.Id);
+        if (entity.IsNeedEncrypt && entity.Value != null && !(stored != null && stored.IsNeedEncrypt && stored.Value == entity.Value))
             entity.Value = EncryptHelper.StringEncrypt(entity.Value);
         return base.Update(entity);
     }

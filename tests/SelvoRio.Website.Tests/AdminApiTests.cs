@@ -11,7 +11,7 @@ using Xunit;
 
 namespace SelvoRio.Website.Tests
 {
-    // The admin API of the website (009 Bussiness and Systems) over HTTP with a staff token, on
+    // The admin API of the website (SelvoRio.WebApi.Controllers Bussiness and Systems) over HTTP with a staff token, on
     // records made for the run.
     [Collection("website")]
     public class AdminApiTests

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace SelvoRio.Website.Tests
 {
-    // The website's JSON API (009 Website) called as the page scripts call it: camelCase JSON bodies,
+    // The website's JSON API (SelvoRio.WebApi.Controllers Website) called as the page scripts call it: camelCase JSON bodies,
     // a bearer token from api/Customer/Login, the captcha kept in the session cookie.
     [Collection("website")]
     public class ApiTests

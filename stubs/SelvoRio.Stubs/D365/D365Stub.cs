@@ -1,5 +1,5 @@
 /*
- * Stands in for the D365 ERP that the portal API (002, SelvoRio.D365Client) calls.
+ * Stands in for the D365 ERP that the portal API (SelvoRio.PortalApi, SelvoRio.D365Client) calls.
  *
  * It does the work in memory for as long as it runs:
  *   - keeps the product items it was given (settings D365:ProductItems, or POST /d365/productitems)

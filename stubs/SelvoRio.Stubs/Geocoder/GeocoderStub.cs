@@ -1,5 +1,5 @@
 /*
- * Stands in for the geocoder behind the website's GeoLocationHelper (005, setting Geocoder:Url),
+ * Stands in for the geocoder behind the website's GeoLocationHelper (SelvoRio.Domain.Bussiness, setting Geocoder:Url),
  * answering its search API as Nominatim does:
  *   GET /geocoder/search?q=<address>&format=json[&limit=n]
  *   -> [{"place_id": .., "lat": "10.77", "lon": "106.69", "display_name": ".."}], or [] when it

@@ -1,5 +1,5 @@
 /*
- * Stands in for the Payoo payment gateway that the portal API (002, SelvoRio.PaymentOnlineClient)
+ * Stands in for the Payoo payment gateway that the portal API (SelvoRio.PortalApi, SelvoRio.PaymentOnlineClient)
  * calls.
  *
  * POST /payoo/create-order takes a CreatePayooLinkRequestModel: "data" is the order as the

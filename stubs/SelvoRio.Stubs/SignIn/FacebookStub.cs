@@ -1,5 +1,5 @@
 /*
- * Stands in for Facebook's Graph API, which the website (008 CustomerManager, setting
+ * Stands in for Facebook's Graph API, which the website (SelvoRio.Service CustomerManager, setting
  * Authentication:Facebook:Url) asks who holds an access token:
  *   GET /facebook/me?fields=id,name,email&access_token=<token>
  *   -> {"id": "..", "name": "..", "email": ".."}, or 400 {"error": {"message": .., "type": "OAuthException", "code": 190}}.

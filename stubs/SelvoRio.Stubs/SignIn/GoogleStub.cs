@@ -1,5 +1,5 @@
 /*
- * Stands in for Google's token-info endpoint, which the website (008 CustomerManager, setting
+ * Stands in for Google's token-info endpoint, which the website (SelvoRio.Service CustomerManager, setting
  * Authentication:Google:Url) asks who holds an ID token:
  *   GET /google/tokeninfo?id_token=<token>
  *   -> {"iss": .., "sub": "..", "email": "..", "email_verified": "true", "name": ".."}, or 400 {"error": "invalid_token"}.

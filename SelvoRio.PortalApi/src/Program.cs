@@ -22,7 +22,7 @@ using SelvoRio.SignalR.Hubs;
 var builder = WebApplication.CreateBuilder(args);
 builder.Services.AddDbContext<SelvoRioDbContext>(options => options.UseNpgsql(builder.Configuration.GetConnectionString("DefaultConnection")));
 
-// The portal API: the controllers of 007 over the services of ApplicationModule and the unit of work.
+// The portal API: the controllers of SelvoRio.HttpApi over the services of ApplicationModule and the unit of work.
 builder.Host.UseServiceProviderFactory(new AutofacServiceProviderFactory());
 builder.Host.ConfigureContainer<ContainerBuilder>(container => container.RegisterModule<ApplicationModule>());
 builder.Services.AddScoped<IUnitOfWork, UnitOfWork>();

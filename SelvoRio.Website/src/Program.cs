@@ -32,7 +32,7 @@ UserManager.AddJwtAuthentication(builder.Services, builder.Configuration);
 builder.Services.AddAuthorization();
 builder.Services.AddHttpClient<ICustomerManager, CustomerManager>();
 
-// Data access, and every domain class (005) and service (008) under the interface named after it
+// Data access, and every domain class (SelvoRio.Domain.Bussiness) and service (SelvoRio.Service) under the interface named after it
 // (DoBlogDm as IDoBlogDm, CoreConfigService as ICoreConfigService ...).
 builder.Services.AddScoped(typeof(IRepository<>), typeof(Repository<>));
 builder.Services.AddScoped<IUnitOfWork, UnitOfWork>();

@@ -144,8 +144,7 @@ namespace SelvoRio.WebApi.Controllers.Website
             {
                 return Forbid();
             }
-            var result = _service.GetById(id);
-            return result;
+            return _service.GetById(id);
         }
 
         [HttpGet]

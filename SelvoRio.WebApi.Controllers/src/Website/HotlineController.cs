@@ -30,8 +30,7 @@ namespace SelvoRio.WebApi.Controllers.Website
         [HttpGet]
         public IList<District> GetDistricts(Guid provinceId)
         {
-            var result = _contactService.GetDistricts(provinceId);
-            return _commonMapper.MapToDistricts(result);
+            return _commonMapper.MapToDistricts(_contactService.GetDistricts(provinceId));
         }
 
         [HttpPost]

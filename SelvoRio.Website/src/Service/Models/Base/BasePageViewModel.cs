@@ -1,5 +1,5 @@
 /*
- * Holds the header and footer that every page model in these files inherits.
+ * Holds the header and footer that every page model inherits.
  */
 namespace SelvoRio.Service.Models.Base
 {

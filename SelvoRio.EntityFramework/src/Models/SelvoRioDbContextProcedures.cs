@@ -40,11 +40,11 @@ namespace SelvoRio.EntityFramework.Models
             {
                 parameterreturnValue,
             };
-            var _ = await _context.SqlQueryAsync<sp_GenerateExpenseCodeResult>("EXEC @returnValue = [dbo].[sp_GenerateExpenseCode]", _sqlParameters, cancellationToken);
+            var result = await _context.SqlQueryAsync<sp_GenerateExpenseCodeResult>("EXEC @returnValue = [dbo].[sp_GenerateExpenseCode]", _sqlParameters, cancellationToken);
 
             returnValue?.SetValue(parameterreturnValue.Value);
 
-            return _;
+            return result;
         }
 
         public virtual async Task<List<sp_GenerateInvoiceCodeResult>> sp_GenerateInvoiceCodeAsync(OutputParameter<int> returnValue = null, CancellationToken cancellationToken = default)
@@ -60,11 +60,11 @@ namespace SelvoRio.EntityFramework.Models
             {
                 parameterreturnValue,
             };
-            var _ = await _context.SqlQueryAsync<sp_GenerateInvoiceCodeResult>("EXEC @returnValue = [dbo].[sp_GenerateInvoiceCode]", _sqlParameters, cancellationToken);
+            var result = await _context.SqlQueryAsync<sp_GenerateInvoiceCodeResult>("EXEC @returnValue = [dbo].[sp_GenerateInvoiceCode]", _sqlParameters, cancellationToken);
 
             returnValue?.SetValue(parameterreturnValue.Value);
 
-            return _;
+            return result;
         }
 
         public virtual async Task<List<sp_GenerateReceiptCodeResult>> sp_GenerateReceiptCodeAsync(string d365Code, OutputParameter<int> returnValue = null, CancellationToken cancellationToken = default)
@@ -88,11 +88,11 @@ namespace SelvoRio.EntityFramework.Models
                 },
                 parameterreturnValue,
             };
-            var _ = await _context.SqlQueryAsync<sp_GenerateReceiptCodeResult>("EXEC @returnValue = [dbo].[sp_GenerateReceiptCode] @d365Code", _sqlParameters, cancellationToken);
+            var result = await _context.SqlQueryAsync<sp_GenerateReceiptCodeResult>("EXEC @returnValue = [dbo].[sp_GenerateReceiptCode] @d365Code", _sqlParameters, cancellationToken);
 
             returnValue?.SetValue(parameterreturnValue.Value);
 
-            return _;
+            return result;
         }
 
         public virtual async Task<List<sp_GenerateRefundRequestCodeResult>> sp_GenerateRefundRequestCodeAsync(OutputParameter<int> returnValue = null, CancellationToken cancellationToken = default)
@@ -108,11 +108,11 @@ namespace SelvoRio.EntityFramework.Models
             {
                 parameterreturnValue,
             };
-            var _ = await _context.SqlQueryAsync<sp_GenerateRefundRequestCodeResult>("EXEC @returnValue = [dbo].[sp_GenerateRefundRequestCode]", _sqlParameters, cancellationToken);
+            var result = await _context.SqlQueryAsync<sp_GenerateRefundRequestCodeResult>("EXEC @returnValue = [dbo].[sp_GenerateRefundRequestCode]", _sqlParameters, cancellationToken);
 
             returnValue?.SetValue(parameterreturnValue.Value);
 
-            return _;
+            return result;
         }
 
         public virtual async Task<List<sp_GenerateSaleOrderCodeResult>> sp_GenerateSaleOrderCodeAsync(OutputParameter<int> returnValue = null, CancellationToken cancellationToken = default)
@@ -128,11 +128,11 @@ namespace SelvoRio.EntityFramework.Models
             {
                 parameterreturnValue,
             };
-            var _ = await _context.SqlQueryAsync<sp_GenerateSaleOrderCodeResult>("EXEC @returnValue = [dbo].[sp_GenerateSaleOrderCode]", _sqlParameters, cancellationToken);
+            var result = await _context.SqlQueryAsync<sp_GenerateSaleOrderCodeResult>("EXEC @returnValue = [dbo].[sp_GenerateSaleOrderCode]", _sqlParameters, cancellationToken);
 
             returnValue?.SetValue(parameterreturnValue.Value);
 
-            return _;
+            return result;
         }
 
         public virtual async Task<List<sp_GetMenusResult>> sp_GetMenusAsync(Guid? userId, OutputParameter<int> returnValue = null, CancellationToken cancellationToken = default)
@@ -155,11 +155,11 @@ namespace SelvoRio.EntityFramework.Models
                 },
                 parameterreturnValue,
             };
-            var _ = await _context.SqlQueryAsync<sp_GetMenusResult>("EXEC @returnValue = [dbo].[sp_GetMenus] @userId", _sqlParameters, cancellationToken);
+            var result = await _context.SqlQueryAsync<sp_GetMenusResult>("EXEC @returnValue = [dbo].[sp_GetMenus] @userId", _sqlParameters, cancellationToken);
 
             returnValue?.SetValue(parameterreturnValue.Value);
 
-            return _;
+            return result;
         }
 
         public virtual async Task<int> sp_QueryDataAsync(Guid? moduleId, Guid? viewId, string orderExpression, int? pageIndex, int? pageSize, Guid? userId, OutputParameter<int?> total, OutputParameter<string> groupJson, OutputParameter<int> returnValue = null, CancellationToken cancellationToken = default)
@@ -235,13 +235,13 @@ namespace SelvoRio.EntityFramework.Models
                 parametergroupJson,
                 parameterreturnValue,
             };
-            var _ = await _context.Database.ExecuteSqlRawAsync("EXEC @returnValue = [dbo].[sp_QueryData] @moduleId, @viewId, @orderExpression, @pageIndex, @pageSize, @userId, @total OUTPUT, @groupJson OUTPUT", _sqlParameters, cancellationToken);
+            var result = await _context.Database.ExecuteSqlRawAsync("EXEC @returnValue = [dbo].[sp_QueryData] @moduleId, @viewId, @orderExpression, @pageIndex, @pageSize, @userId, @total OUTPUT, @groupJson OUTPUT", _sqlParameters, cancellationToken);
 
             total.SetValue(parametertotal.Value);
             groupJson.SetValue(parametergroupJson.Value);
             returnValue?.SetValue(parameterreturnValue.Value);
 
-            return _;
+            return result;
         }
 
         public virtual async Task<int> sp_SearchDataAsync(Guid? moduleId, Guid? viewId, string orderExpression, int? pageIndex, int? pageSize, Guid? userId, OutputParameter<int?> total, OutputParameter<string> groupJson, OutputParameter<int> returnValue = null, CancellationToken cancellationToken = default)
@@ -317,13 +317,13 @@ namespace SelvoRio.EntityFramework.Models
                 parametergroupJson,
                 parameterreturnValue,
             };
-            var _ = await _context.Database.ExecuteSqlRawAsync("EXEC @returnValue = [dbo].[sp_SearchData] @moduleId, @viewId, @orderExpression, @pageIndex, @pageSize, @userId, @total OUTPUT, @groupJson OUTPUT", _sqlParameters, cancellationToken);
+            var result = await _context.Database.ExecuteSqlRawAsync("EXEC @returnValue = [dbo].[sp_SearchData] @moduleId, @viewId, @orderExpression, @pageIndex, @pageSize, @userId, @total OUTPUT, @groupJson OUTPUT", _sqlParameters, cancellationToken);
 
             total.SetValue(parametertotal.Value);
             groupJson.SetValue(parametergroupJson.Value);
             returnValue?.SetValue(parameterreturnValue.Value);
 
-            return _;
+            return result;
         }
     }
 }

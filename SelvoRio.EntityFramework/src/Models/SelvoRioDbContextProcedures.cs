@@ -150,7 +150,7 @@ namespace SelvoRio.EntityFramework.Models
                 new Microsoft.Data.SqlClient.SqlParameter
                 {
                     ParameterName = "userId",
-                    Value = userId.HasValue ? (object)userId : Convert.DBNull,
+                    Value = userId.HasValue ? userId : Convert.DBNull,
                     SqlDbType = System.Data.SqlDbType.UniqueIdentifier,
                 },
                 parameterreturnValue,
@@ -192,14 +192,14 @@ namespace SelvoRio.EntityFramework.Models
                 new Microsoft.Data.SqlClient.SqlParameter
                 {
                     ParameterName = "moduleId",
-                    Value = moduleId.HasValue ? (object)moduleId : Convert.DBNull,
+                    Value = moduleId.HasValue ? moduleId : Convert.DBNull,
                     SqlDbType = System.Data.SqlDbType.UniqueIdentifier,
                 },
 
                 new Microsoft.Data.SqlClient.SqlParameter
                 {
                     ParameterName = "viewId",
-                    Value = viewId.HasValue ? (object)viewId : Convert.DBNull,
+                    Value = viewId.HasValue ? viewId : Convert.DBNull,
                     SqlDbType = System.Data.SqlDbType.UniqueIdentifier,
                 },
 
@@ -214,21 +214,21 @@ namespace SelvoRio.EntityFramework.Models
                 new Microsoft.Data.SqlClient.SqlParameter
                 {
                     ParameterName = "pageIndex",
-                    Value = pageIndex.HasValue ? (object)pageIndex : Convert.DBNull,
+                    Value = pageIndex.HasValue ? pageIndex : Convert.DBNull,
                     SqlDbType = System.Data.SqlDbType.Int,
                 },
 
                 new Microsoft.Data.SqlClient.SqlParameter
                 {
                     ParameterName = "pageSize",
-                    Value = pageSize.HasValue ? (object)pageSize : Convert.DBNull,
+                    Value = pageSize.HasValue ? pageSize : Convert.DBNull,
                     SqlDbType = System.Data.SqlDbType.Int,
                 },
 
                 new Microsoft.Data.SqlClient.SqlParameter
                 {
                     ParameterName = "userId",
-                    Value = userId.HasValue ? (object)userId : Convert.DBNull,
+                    Value = userId.HasValue ? userId : Convert.DBNull,
                     SqlDbType = System.Data.SqlDbType.UniqueIdentifier,
                 },
                 parametertotal,
@@ -274,14 +274,14 @@ namespace SelvoRio.EntityFramework.Models
                 new Microsoft.Data.SqlClient.SqlParameter
                 {
                     ParameterName = "moduleId",
-                    Value = moduleId.HasValue ? (object)moduleId : Convert.DBNull,
+                    Value = moduleId.HasValue ? moduleId : Convert.DBNull,
                     SqlDbType = System.Data.SqlDbType.UniqueIdentifier,
                 },
 
                 new Microsoft.Data.SqlClient.SqlParameter
                 {
                     ParameterName = "viewId",
-                    Value = viewId.HasValue ? (object)viewId : Convert.DBNull,
+                    Value = viewId.HasValue ? viewId : Convert.DBNull,
                     SqlDbType = System.Data.SqlDbType.UniqueIdentifier,
                 },
 
@@ -296,21 +296,21 @@ namespace SelvoRio.EntityFramework.Models
                 new Microsoft.Data.SqlClient.SqlParameter
                 {
                     ParameterName = "pageIndex",
-                    Value = pageIndex.HasValue ? (object)pageIndex : Convert.DBNull,
+                    Value = pageIndex.HasValue ? pageIndex : Convert.DBNull,
                     SqlDbType = System.Data.SqlDbType.Int,
                 },
 
                 new Microsoft.Data.SqlClient.SqlParameter
                 {
                     ParameterName = "pageSize",
-                    Value = pageSize.HasValue ? (object)pageSize : Convert.DBNull,
+                    Value = pageSize.HasValue ? pageSize : Convert.DBNull,
                     SqlDbType = System.Data.SqlDbType.Int,
                 },
 
                 new Microsoft.Data.SqlClient.SqlParameter
                 {
                     ParameterName = "userId",
-                    Value = userId.HasValue ? (object)userId : Convert.DBNull,
+                    Value = userId.HasValue ? userId : Convert.DBNull,
                     SqlDbType = System.Data.SqlDbType.UniqueIdentifier,
                 },
                 parametertotal,

@@ -40,11 +40,11 @@ namespace SelvoRio.EntityFramework.Models
             {
                 parameterreturnValue,
             };
-            var _ = await _context.SqlQueryAsync<sp_GenerateExpenseCodeResult>("EXEC @returnValue = [dbo].[sp_GenerateExpenseCode]", _sqlParameters, cancellationToken);
+            var result = await _context.SqlQueryAsync<sp_GenerateExpenseCodeResult>("EXEC @returnValue = [dbo].[sp_GenerateExpenseCode]", _sqlParameters, cancellationToken);
 
             returnValue?.SetValue(parameterreturnValue.Value);
 
-            return _;
+            return result;
         }
 
         public virtual async Task<List<sp_GenerateInvoiceCodeResult>> sp_GenerateInvoiceCodeAsync(OutputParameter<int> returnValue = null, CancellationToken cancellationToken = default)
@@ -60,11 +60,11 @@ namespace SelvoRio.EntityFramework.Models
             {
                 parameterreturnValue,
             };
-            var _ = await _context.SqlQueryAsync<sp_GenerateInvoiceCodeResult>("EXEC @returnValue = [dbo].[sp_GenerateInvoiceCode]", _sqlParameters, cancellationToken);
+            var result = await _context.SqlQueryAsync<sp_GenerateInvoiceCodeResult>("EXEC @returnValue = [dbo].[sp_GenerateInvoiceCode]", _sqlParameters, cancellationToken);
 
             returnValue?.SetValue(parameterreturnValue.Value);
 
-            return _;
+            return result;
         }
 
         public virtual async Task<List<sp_GenerateReceiptCodeResult>> sp_GenerateReceiptCodeAsync(string d365Code, OutputParameter<int> returnValue = null, CancellationToken cancellationToken = default)
@@ -88,11 +88,11 @@ namespace SelvoRio.EntityFramework.Models
                 },
                 parameterreturnValue,
             };
-            var _ = await _context.SqlQueryAsync<sp_GenerateReceiptCodeResult>("EXEC @returnValue = [dbo].[sp_GenerateReceiptCode] @d365Code", _sqlParameters, cancellationToken);
+            var result = await _context.SqlQueryAsync<sp_GenerateReceiptCodeResult>("EXEC @returnValue = [dbo].[sp_GenerateReceiptCode] @d365Code", _sqlParameters, cancellationToken);
 
             returnValue?.SetValue(parameterreturnValue.Value);
 
-            return _;
+            return result;
         }
 
         public virtual async Task<List<sp_GenerateRefundRequestCodeResult>> sp_GenerateRefundRequestCodeAsync(OutputParameter<int> returnValue = null, CancellationToken cancellationToken = default)
@@ -108,11 +108,11 @@ namespace SelvoRio.EntityFramework.Models
             {
                 parameterreturnValue,
             };
-            var _ = await _context.SqlQueryAsync<sp_GenerateRefundRequestCodeResult>("EXEC @returnValue = [dbo].[sp_GenerateRefundRequestCode]", _sqlParameters, cancellationToken);
+            var result = await _context.SqlQueryAsync<sp_GenerateRefundRequestCodeResult>("EXEC @returnValue = [dbo].[sp_GenerateRefundRequestCode]", _sqlParameters, cancellationToken);
 
             returnValue?.SetValue(parameterreturnValue.Value);
 
-            return _;
+            return result;
         }
 
         public virtual async Task<List<sp_GenerateSaleOrderCodeResult>> sp_GenerateSaleOrderCodeAsync(OutputParameter<int> returnValue = null, CancellationToken cancellationToken = default)
@@ -128,11 +128,11 @@ namespace SelvoRio.EntityFramework.Models
             {
                 parameterreturnValue,
             };
-            var _ = await _context.SqlQueryAsync<sp_GenerateSaleOrderCodeResult>("EXEC @returnValue = [dbo].[sp_GenerateSaleOrderCode]", _sqlParameters, cancellationToken);
+            var result = await _context.SqlQueryAsync<sp_GenerateSaleOrderCodeResult>("EXEC @returnValue = [dbo].[sp_GenerateSaleOrderCode]", _sqlParameters, cancellationToken);
 
             returnValue?.SetValue(parameterreturnValue.Value);
 
-            return _;
+            return result;
         }
 
         public virtual async Task<List<sp_GetMenusResult>> sp_GetMenusAsync(Guid? userId, OutputParameter<int> returnValue = null, CancellationToken cancellationToken = default)
@@ -150,16 +150,16 @@ namespace SelvoRio.EntityFramework.Models
                 new Microsoft.Data.SqlClient.SqlParameter
                 {
                     ParameterName = "userId",
-                    Value = userId.HasValue ? (object)userId : Convert.DBNull,
+                    Value = userId.HasValue ? userId : Convert.DBNull,
                     SqlDbType = System.Data.SqlDbType.UniqueIdentifier,
                 },
                 parameterreturnValue,
             };
-            var _ = await _context.SqlQueryAsync<sp_GetMenusResult>("EXEC @returnValue = [dbo].[sp_GetMenus] @userId", _sqlParameters, cancellationToken);
+            var result = await _context.SqlQueryAsync<sp_GetMenusResult>("EXEC @returnValue = [dbo].[sp_GetMenus] @userId", _sqlParameters, cancellationToken);
 
             returnValue?.SetValue(parameterreturnValue.Value);
 
-            return _;
+            return result;
         }
 
         public virtual async Task<int> sp_QueryDataAsync(Guid? moduleId, Guid? viewId, string orderExpression, int? pageIndex, int? pageSize, Guid? userId, OutputParameter<int?> total, OutputParameter<string> groupJson, OutputParameter<int> returnValue = null, CancellationToken cancellationToken = default)
@@ -192,14 +192,14 @@ namespace SelvoRio.EntityFramework.Models
                 new Microsoft.Data.SqlClient.SqlParameter
                 {
                     ParameterName = "moduleId",
-                    Value = moduleId.HasValue ? (object)moduleId : Convert.DBNull,
+                    Value = moduleId.HasValue ? moduleId : Convert.DBNull,
                     SqlDbType = System.Data.SqlDbType.UniqueIdentifier,
                 },
 
                 new Microsoft.Data.SqlClient.SqlParameter
                 {
                     ParameterName = "viewId",
-                    Value = viewId.HasValue ? (object)viewId : Convert.DBNull,
+                    Value = viewId.HasValue ? viewId : Convert.DBNull,
                     SqlDbType = System.Data.SqlDbType.UniqueIdentifier,
                 },
 
@@ -214,34 +214,34 @@ namespace SelvoRio.EntityFramework.Models
                 new Microsoft.Data.SqlClient.SqlParameter
                 {
                     ParameterName = "pageIndex",
-                    Value = pageIndex.HasValue ? (object)pageIndex : Convert.DBNull,
+                    Value = pageIndex.HasValue ? pageIndex : Convert.DBNull,
                     SqlDbType = System.Data.SqlDbType.Int,
                 },
 
                 new Microsoft.Data.SqlClient.SqlParameter
                 {
                     ParameterName = "pageSize",
-                    Value = pageSize.HasValue ? (object)pageSize : Convert.DBNull,
+                    Value = pageSize.HasValue ? pageSize : Convert.DBNull,
                     SqlDbType = System.Data.SqlDbType.Int,
                 },
 
                 new Microsoft.Data.SqlClient.SqlParameter
                 {
                     ParameterName = "userId",
-                    Value = userId.HasValue ? (object)userId : Convert.DBNull,
+                    Value = userId.HasValue ? userId : Convert.DBNull,
                     SqlDbType = System.Data.SqlDbType.UniqueIdentifier,
                 },
                 parametertotal,
                 parametergroupJson,
                 parameterreturnValue,
             };
-            var _ = await _context.Database.ExecuteSqlRawAsync("EXEC @returnValue = [dbo].[sp_QueryData] @moduleId, @viewId, @orderExpression, @pageIndex, @pageSize, @userId, @total OUTPUT, @groupJson OUTPUT", _sqlParameters, cancellationToken);
+            var result = await _context.Database.ExecuteSqlRawAsync("EXEC @returnValue = [dbo].[sp_QueryData] @moduleId, @viewId, @orderExpression, @pageIndex, @pageSize, @userId, @total OUTPUT, @groupJson OUTPUT", _sqlParameters, cancellationToken);
 
             total.SetValue(parametertotal.Value);
             groupJson.SetValue(parametergroupJson.Value);
             returnValue?.SetValue(parameterreturnValue.Value);
 
-            return _;
+            return result;
         }
 
         public virtual async Task<int> sp_SearchDataAsync(Guid? moduleId, Guid? viewId, string orderExpression, int? pageIndex, int? pageSize, Guid? userId, OutputParameter<int?> total, OutputParameter<string> groupJson, OutputParameter<int> returnValue = null, CancellationToken cancellationToken = default)
@@ -274,14 +274,14 @@ namespace SelvoRio.EntityFramework.Models
                 new Microsoft.Data.SqlClient.SqlParameter
                 {
                     ParameterName = "moduleId",
-                    Value = moduleId.HasValue ? (object)moduleId : Convert.DBNull,
+                    Value = moduleId.HasValue ? moduleId : Convert.DBNull,
                     SqlDbType = System.Data.SqlDbType.UniqueIdentifier,
                 },
 
                 new Microsoft.Data.SqlClient.SqlParameter
                 {
                     ParameterName = "viewId",
-                    Value = viewId.HasValue ? (object)viewId : Convert.DBNull,
+                    Value = viewId.HasValue ? viewId : Convert.DBNull,
                     SqlDbType = System.Data.SqlDbType.UniqueIdentifier,
                 },
 
@@ -296,34 +296,34 @@ namespace SelvoRio.EntityFramework.Models
                 new Microsoft.Data.SqlClient.SqlParameter
                 {
                     ParameterName = "pageIndex",
-                    Value = pageIndex.HasValue ? (object)pageIndex : Convert.DBNull,
+                    Value = pageIndex.HasValue ? pageIndex : Convert.DBNull,
                     SqlDbType = System.Data.SqlDbType.Int,
                 },
 
                 new Microsoft.Data.SqlClient.SqlParameter
                 {
                     ParameterName = "pageSize",
-                    Value = pageSize.HasValue ? (object)pageSize : Convert.DBNull,
+                    Value = pageSize.HasValue ? pageSize : Convert.DBNull,
                     SqlDbType = System.Data.SqlDbType.Int,
                 },
 
                 new Microsoft.Data.SqlClient.SqlParameter
                 {
                     ParameterName = "userId",
-                    Value = userId.HasValue ? (object)userId : Convert.DBNull,
+                    Value = userId.HasValue ? userId : Convert.DBNull,
                     SqlDbType = System.Data.SqlDbType.UniqueIdentifier,
                 },
                 parametertotal,
                 parametergroupJson,
                 parameterreturnValue,
             };
-            var _ = await _context.Database.ExecuteSqlRawAsync("EXEC @returnValue = [dbo].[sp_SearchData] @moduleId, @viewId, @orderExpression, @pageIndex, @pageSize, @userId, @total OUTPUT, @groupJson OUTPUT", _sqlParameters, cancellationToken);
+            var result = await _context.Database.ExecuteSqlRawAsync("EXEC @returnValue = [dbo].[sp_SearchData] @moduleId, @viewId, @orderExpression, @pageIndex, @pageSize, @userId, @total OUTPUT, @groupJson OUTPUT", _sqlParameters, cancellationToken);
 
             total.SetValue(parametertotal.Value);
             groupJson.SetValue(parametergroupJson.Value);
             returnValue?.SetValue(parameterreturnValue.Value);
 
-            return _;
+            return result;
         }
     }
 }

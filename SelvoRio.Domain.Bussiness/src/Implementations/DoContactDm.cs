@@ -145,8 +145,7 @@ namespace SelvoRio.Domain.Bussiness.Implementations
             {
                 var address = string.Join(", ", (new[] {provinceName, districtName, wardName, model.Address}).Where(str => !string.IsNullOrEmpty(str)).ToArray());
 
-                var crawl = GeoLocationHelper.GetCoordinates(address);
-                var destCoordinate = new Coordinate(crawl.Lat, crawl.Long);
+                var destCoordinate = GeoLocationHelper.GetCoordinates(address);
                 foreach (var item in contacts)
                 {
                     try

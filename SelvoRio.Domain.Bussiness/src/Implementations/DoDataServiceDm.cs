@@ -78,18 +78,16 @@ namespace SelvoRio.Domain.Bussiness.Implementations
             }
             query = query.OrderBy(o => o.Sort);
             var result = new PagedList<DoDataService>(query, model.PageIndex, model.PageSize, null);
-            var xml = _coreConfig.TableNoTracking.Single(x => x.Id == new Guid("270222ad-d0aa-4f6c-a422-5063f28ba49b")).Value;
-            result.ExtendData = xml;
+            result.ExtendData = _coreConfig.TableNoTracking.Single(x => x.Id == new Guid("270222ad-d0aa-4f6c-a422-5063f28ba49b")).Value;
             return result;
         }
 
         public IList<DoDataService> GetRelatives(Guid id)
         {
             var currentDataService = _rep.GetById(id);
-            var list = _rep.Table.Include(i => i.DoDataServiceDetails).Where(p => p.IsVisible && p.Id != id)
+            return _rep.Table.Include(i => i.DoDataServiceDetails).Where(p => p.IsVisible && p.Id != id)
                 .Where(p=>p.DataTypeId == currentDataService.DataTypeId)
                 .OrderBy(o => o.Sort).Take(10).ToList();
-            return list;
         }
 
         public DoDataService GetBySlug(string slug)

@@ -84,8 +84,7 @@ namespace SelvoRio.Domain.Bussiness.Implementations
                     item.Amount = item.UnitPrice * item.Quantity;                    
                 }
                 model.TotalAmount = model.DoOrderDetails.Sum(s => s.Amount);
-                var out1 = _rep.ExcuteStoreProcedure<DoOrder>("sp_GenerateOrderNo", null);
-                model.OrderNo = out1.FirstOrDefault()?.OrderNo;
+                model.OrderNo = _rep.ExcuteStoreProcedure<DoOrder>("sp_GenerateOrderNo", null).FirstOrDefault()?.OrderNo;
                 _rep.Insert(model);
                 SaveChanges();
 
@@ -102,8 +101,7 @@ namespace SelvoRio.Domain.Bussiness.Implementations
                     item.Amount = item.UnitPrice * item.Quantity;
                 }
                 model.TotalAmount = model.DoOrderDetails.Sum(s => s.Amount);
-                var out1 = _rep.ExcuteStoreProcedure<DoOrder>("sp_GenerateOrderNo", null);
-                model.OrderNo = out1.FirstOrDefault()?.OrderNo;
+                model.OrderNo = _rep.ExcuteStoreProcedure<DoOrder>("sp_GenerateOrderNo", null).FirstOrDefault()?.OrderNo;
                 _rep.Insert(model);
                 SaveChanges();
             }

@@ -76,8 +76,7 @@ namespace SelvoRio.Domain.Bussiness.Implementations
             }
 
             query = query.OrderBy(o => o.Sort);
-            var paged = new PagedList<DoTechService>(query, model.PageIndex, model.PageSize, null);
-            return paged;
+            return new PagedList<DoTechService>(query, model.PageIndex, model.PageSize, null);
         }
 
         public IList<DoTechService> GetRelatives(Guid id)

@@ -51,7 +51,6 @@ namespace SelvoRio.Service.Bussiness.Implementations
             var request = _httpContextAccessor.HttpContext.Request;
             var host = request.Host.Value;
             var scheme = request.Scheme;
-            var port = request.Host.Port;
 
             var fileName = "EXPORT_TECH_SERVICE_REGISTER.xlsx";
             var headers = new[]

@@ -110,12 +110,12 @@ namespace SelvoRio.Domain.Bussiness.Implementations
             // Links with an empty Id are inserted as new, the rest are updated, and stored links
             // of this menu that are missing from the submission are deleted, all before a single
             // SaveChanges call.
-            var newMenu = entity.DoWebsiteLinks.Where(p => p.Id == System.Guid.Empty).ToList();
+            var newLinks = entity.DoWebsiteLinks.Where(p => p.Id == System.Guid.Empty).ToList();
             var links = entity.DoWebsiteLinks.Where(p => p.Id != System.Guid.Empty).ToList();
             var linkUpdateIds = links.Select(s => s.Id).ToArray();
             var linksDelete = _doWebsiteLinkRep.Where(p => p.WebsiteMenuId == entity.Id && !linkUpdateIds.Contains(p.Id)).ToList();
 
-            _doWebsiteLinkRep.Insert(newMenu);
+            _doWebsiteLinkRep.Insert(newLinks);
             _doWebsiteLinkRep.Update(links);
             _doWebsiteLinkRep.Delete(linksDelete);
             _rep.Update(entity);

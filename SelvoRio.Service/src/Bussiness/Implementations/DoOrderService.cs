@@ -62,7 +62,7 @@ namespace SelvoRio.Service.Bussiness.Implementations
 
         public ResultModel AddOrder(DoOrder model)
         {
-            var recevier = new DoCustomer { FullName = model.Customer?.FullName };
+            var customer = new DoCustomer { FullName = model.Customer?.FullName };
             model.OrderDate = DateTime.Now;
             var status = _coreEnumDm.GetEnumValuesByEnum("ORDER_STATUS");
             model.Status = status.First(f => f.Code == DataConstants.OrderStatus.New).Id;
@@ -73,8 +73,8 @@ namespace SelvoRio.Service.Bussiness.Implementations
                 string[] messages = { "Thêm đơn hàng thành công" };
 
                 var reciverList = GetReciversForNotification();
-                recevier.FullName ??= _dm.GetByNo(result.OrderNo)?.Customer?.FullName;
-                model.Customer = recevier;
+                customer.FullName ??= _dm.GetByNo(result.OrderNo)?.Customer?.FullName;
+                model.Customer = customer;
                 foreach (var reciver in reciverList)
                 {
                     SendMail(reciver, model);

@@ -64,9 +64,9 @@ namespace SelvoRio.Service.Bussiness.Implementations
 
             var results = _dm.Filter(filter).ToList();
 
-            var tmpImportPath = Path.Combine("wwwroot/files/tmpfiles", fileName);
-            Directory.CreateDirectory(Path.GetDirectoryName(tmpImportPath));
-            var excelPackageStream = new FileStream(tmpImportPath, FileMode.Create, FileAccess.Write, FileShare.None);
+            var tmpExportPath = Path.Combine("wwwroot/files/tmpfiles", fileName);
+            Directory.CreateDirectory(Path.GetDirectoryName(tmpExportPath));
+            var excelPackageStream = new FileStream(tmpExportPath, FileMode.Create, FileAccess.Write, FileShare.None);
             try
             {
                 using (var excelPackage = new ExcelPackage())
@@ -138,8 +138,8 @@ namespace SelvoRio.Service.Bussiness.Implementations
 
             return new FileUploadResultInfo
             {
-                FileName = Path.GetFileName(tmpImportPath),
-                FilePath = scheme + "://" + host + "/" + tmpImportPath.Replace("wwwroot/", "")
+                FileName = Path.GetFileName(tmpExportPath),
+                FilePath = scheme + "://" + host + "/" + tmpExportPath.Replace("wwwroot/", "")
             };
         }
     }

@@ -51,7 +51,6 @@ namespace SelvoRio.Service.Bussiness.Implementations
             var request = _httpContextAccessor.HttpContext.Request;
             var host = request.Host.Value;
             var scheme = request.Scheme;
-            var port = request.Host.Port;
 
             var fileName = "EXPORT_TECH_SERVICE_REGISTER.xlsx";
             var headers = new[]
@@ -65,9 +64,9 @@ namespace SelvoRio.Service.Bussiness.Implementations
 
             var results = _dm.Filter(filter).ToList();
 
-            var tmpImportPath = Path.Combine("wwwroot/files/tmpfiles", fileName);
-            Directory.CreateDirectory(Path.GetDirectoryName(tmpImportPath));
-            var excelPackageStream = new FileStream(tmpImportPath, FileMode.Create, FileAccess.Write, FileShare.None);
+            var tmpExportPath = Path.Combine("wwwroot/files/tmpfiles", fileName);
+            Directory.CreateDirectory(Path.GetDirectoryName(tmpExportPath));
+            var excelPackageStream = new FileStream(tmpExportPath, FileMode.Create, FileAccess.Write, FileShare.None);
             try
             {
                 using (var excelPackage = new ExcelPackage())
@@ -139,8 +138,8 @@ namespace SelvoRio.Service.Bussiness.Implementations
 
             return new FileUploadResultInfo
             {
-                FileName = Path.GetFileName(tmpImportPath),
-                FilePath = scheme + "://" + host + "/" + tmpImportPath.Replace("wwwroot/", "")
+                FileName = Path.GetFileName(tmpExportPath),
+                FilePath = scheme + "://" + host + "/" + tmpExportPath.Replace("wwwroot/", "")
             };
         }
     }

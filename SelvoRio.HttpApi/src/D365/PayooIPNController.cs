@@ -8,6 +8,7 @@
  */
 using SelvoRio.Application.Contracts.Bussiness;
 using SelvoRio.Application.Contracts.Bussiness.Request;
+using SelvoRio.Common.Enums;
 using SelvoRio.Common.Helpers;
 using SelvoRio.Common.Models.PaymentModels;
 using Microsoft.AspNetCore.Http;
@@ -67,7 +68,7 @@ namespace SelvoRio.HttpApi.D365
                     var orderInformation = JsonSerializer.Deserialize<PayooOrderInformationModel>(notifyPackage.ResponseData);
                     // Status 1 is the paid case: the gateway token is stored and success is
                     // returned. A missing TransactionFee counts as 0.
-                    if (orderInformation.PaymentStatus == 1)
+                    if (orderInformation.PaymentStatus == (int)PaymentStatusEnum.Processing)
                     {
                         var request = new UpdatePaymentTransactionStatusRequest()
                         {

@@ -51,8 +51,7 @@ namespace SelvoRio.HttpApi.Systems
 
         public override ResultModel<CoreUser> GetById(Guid id)
         {
-            var checkData = _service.VerifyUserDataPermissionOfExternalUser(id);
-            if (checkData)
+            if (_service.VerifyUserDataPermissionOfExternalUser(id))
             {
                 return new ResultModel<CoreUser>
                 {

@@ -99,8 +99,8 @@ namespace SelvoRio.Common.Helpers
             }
             for (var r = 2; r <= sheet.Dimension.End.Row; r++)
             {
-                var values = Enumerable.Range(1, lastColumn).Select(c => (object)sheet.Cells[r, c].Text.Trim()).ToArray();
-                if (values.Any(v => ((string)v).Length > 0))
+                var values = Enumerable.Range(1, lastColumn).Select(c => sheet.Cells[r, c].Text.Trim()).ToArray();
+                if (values.Any(v => v.Length > 0))
                     table.Rows.Add(values);
             }
             return table;

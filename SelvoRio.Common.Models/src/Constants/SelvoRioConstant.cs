@@ -1,6 +1,6 @@
 namespace SelvoRio.Common.Constants
 {
-    /// <summary>Constants of the portal (imported with using static; no member is read yet).</summary>
+    /// <summary>Constants of the portal (imported with using static).</summary>
     public static class SelvoRioConstant
     {
     }

@@ -2,7 +2,7 @@ namespace SelvoRio.Common.Enums
 {
     /// <summary>
     ///     The statuses of a sale order. The numeric value is the Code of its CoreEnumValue under the CoreEnum
-    ///     SOStatus (MasterDataTypeEnum), as the seed holds them. The parts of the sale-order service name the
+    ///     SOStatus (MasterDataTypeEnum), as the seed holds them. The sale-order service names the
     ///     same status in more than one way; every name of one status has the same value.
     /// </summary>
     public enum Status

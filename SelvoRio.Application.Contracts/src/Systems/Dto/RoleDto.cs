@@ -1,6 +1,6 @@
 namespace SelvoRio.Application.Contracts.Systems.Dto
 {
-    /// <summary>The role a CoreRole maps to (MappingProfile); no caller reads a field of it yet.</summary>
+    /// <summary>The role a CoreRole maps to (MappingProfile).</summary>
     public class RoleDto
     {
     }

@@ -1,6 +1,6 @@
 namespace SelvoRio.Application.Contracts.Systems.Dto
 {
-    /// <summary>The profile a CoreUser maps to (MappingProfile); no caller reads a field of it yet.</summary>
+    /// <summary>The profile a CoreUser maps to (MappingProfile).</summary>
     public class UserProfile
     {
     }

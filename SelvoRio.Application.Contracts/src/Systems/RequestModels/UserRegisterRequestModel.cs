@@ -1,6 +1,6 @@
 namespace SelvoRio.Application.Contracts.Systems.RequestModels
 {
-    /// <summary>A sign-up request; registration reads none of its fields yet.</summary>
+    /// <summary>A sign-up request; registration reads none of its fields.</summary>
     public class UserRegisterRequestModel
     {
     }

@@ -1,7 +1,6 @@
 /*
- * The members the other parts use and none of them declares: the status values and creator ids the
- * SO line report keeps while it builds its rows, that report's row for one detail line, the filling
- * of a mail template's placeholders, and the credit note of the contract.
+ * The status values and creator ids the SO line report keeps while it builds its rows, that report's
+ * row for one detail line, and the creation of a credit note.
  */
 using Microsoft.EntityFrameworkCore;
 using SelvoRio.Application.Base;

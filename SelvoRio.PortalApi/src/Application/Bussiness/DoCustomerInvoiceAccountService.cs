@@ -51,7 +51,7 @@ public class DoCustomerInvoiceAccountService : BaseApplicationService<DoCustomer
                 }
 
                 // Not inserted here; the caller decides whether to save it.
-                DoCustomerInvoiceAccount cr = new DoCustomerInvoiceAccount
+                DoCustomerInvoiceAccount invoiceAccount = new DoCustomerInvoiceAccount
                 {
                     CustomerId = CurrentUser.CustomerId.Value,
                     CompanyName = customer.OrganizationName,
@@ -63,7 +63,7 @@ public class DoCustomerInvoiceAccountService : BaseApplicationService<DoCustomer
 
                 };
 
-                return ReturnResultModel<DoCustomerInvoiceAccount?>(cr);
+                return ReturnResultModel<DoCustomerInvoiceAccount?>(invoiceAccount);
 
             }
         }
@@ -77,13 +77,13 @@ public class DoCustomerInvoiceAccountService : BaseApplicationService<DoCustomer
     /// </summary>
     public ResultModel<List<DoCustomerInvoiceAccount>> SearchInvoiceAccount(string input)
     {
-        List<DoCustomerInvoiceAccount> arr = new List<DoCustomerInvoiceAccount>();
+        List<DoCustomerInvoiceAccount> invoiceAccounts = new List<DoCustomerInvoiceAccount>();
 
         // Inputs under three characters return an empty list without querying. A null input throws
         // here.
         if(input.Length < 3)
         {
-            return ReturnResultModel<List<DoCustomerInvoiceAccount>>(arr);
+            return ReturnResultModel<List<DoCustomerInvoiceAccount>>(invoiceAccounts);
 
         }
         var customers = _uow.Repository<DoCustomer>().TableNoTracking.Where(x => (x.TaxExemptNumber !=null && x.TaxExemptNumber.Contains(input))
@@ -97,7 +97,7 @@ public class DoCustomerInvoiceAccountService : BaseApplicationService<DoCustomer
                 // per match.
                 if (!_uow.Repository<DoCustomerInvoiceAccount>().TableNoTracking.Any(x => x.CustomerId == CurrentUser.CustomerId && x.TaxCode == customer.TaxExemptNumber))
                 {
-                    DoCustomerInvoiceAccount cr = new DoCustomerInvoiceAccount
+                    DoCustomerInvoiceAccount invoiceAccount = new DoCustomerInvoiceAccount
                     {
                         CustomerId = CurrentUser.CustomerId.Value,
                         CompanyName = customer.OrganizationName,
@@ -109,12 +109,12 @@ public class DoCustomerInvoiceAccountService : BaseApplicationService<DoCustomer
 
                     };
 
-                    arr.Add(cr);
+                    invoiceAccounts.Add(invoiceAccount);
 
                 }
 
             }
         }
-        return ReturnResultModel<List<DoCustomerInvoiceAccount>>(arr);
+        return ReturnResultModel<List<DoCustomerInvoiceAccount>>(invoiceAccounts);
     }
 }

@@ -801,17 +801,17 @@ namespace SelvoRio.Application.Bussiness
             // which each item first appeared, so the result follows the order of the sections
             // below.
             var groups = detailLine.GroupBy(x => x.ItemNumber);
-            var final2345 = new List<DoSaleOrderDetailLine>();
+            var mergedLines = new List<DoSaleOrderDetailLine>();
             foreach (var g in groups)
             {
                 var first = g.First();
                 // The first line's object is changed in place rather than copied, so the merge
                 // relies on CreateDetailLine returning a new instance on every call.
                 first.Quantity = g.Sum(x => x.Quantity);
-                final2345.Add(first);
+                mergedLines.Add(first);
             }
 
-            return ReturnResultModel(final2345);
+            return ReturnResultModel(mergedLines);
         }
 
     }

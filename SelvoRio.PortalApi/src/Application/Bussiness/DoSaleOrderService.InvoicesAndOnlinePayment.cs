@@ -84,9 +84,9 @@ public sealed partial class DoSaleOrderService : BaseApplicationService<DoSaleOr
         // stored invoice.
         if (model.IsCreatedOnD365)
         {
-            string by = $"{CurrentUser.Name} đã tạo hóa đơn";
-            string cr = GetSOStatusName(saleOrder.StatusId);
-            SytemLog(saleOrder.Id, SytemLogTypeEnum.SALEORDER, SytemLogActionEnum.Update, cr, by);
+            string contentLog = $"{CurrentUser.Name} đã tạo hóa đơn";
+            string state = GetSOStatusName(saleOrder.StatusId);
+            SytemLog(saleOrder.Id, SytemLogTypeEnum.SALEORDER, SytemLogActionEnum.Update, state, contentLog);
             if (!SOIsNeedApproval(saleOrder.Id))
             {
                 SendMailForSONoNeedApprovalCreateInvoiceSuccess(saleOrder.Id).GetAwaiter().GetResult();
@@ -123,9 +123,9 @@ public sealed partial class DoSaleOrderService : BaseApplicationService<DoSaleOr
             _uow.Repository<DoSaleOrderInvoice>().Update(saleOrderInvoice);
             _uow.SaveChange();
 
-            string by = $"{CurrentUser.Name} đã tạo hóa đơn";
-            string cr = GetSOStatusName(saleOrder.StatusId);
-            SytemLog(saleOrder.Id, SytemLogTypeEnum.SALEORDER, SytemLogActionEnum.Update, cr, by);
+            string contentLog = $"{CurrentUser.Name} đã tạo hóa đơn";
+            string state = GetSOStatusName(saleOrder.StatusId);
+            SytemLog(saleOrder.Id, SytemLogTypeEnum.SALEORDER, SytemLogActionEnum.Update, state, contentLog);
 
             if (!SOIsNeedApproval(saleOrder.Id))
             {
@@ -250,8 +250,8 @@ public sealed partial class DoSaleOrderService : BaseApplicationService<DoSaleOr
                 // Example: TotalAmountIncTax 1,000,000 and receipts of 1,200,000 give -200,000, which
                 // flags a refund request of 200,000. A balance of zero or less marks the order Paid. A
                 // null TotalAmountIncTax makes the comparisons false, so no refund is flagged.
-                decimal refundAmount = receipt.Amount + _uow.Repository<DoSaleOrderReceiption>().Table.Where(x => x.SaleOrderId == saleOrder.Id).Sum(x => x.Amount);
-                decimal? amountRemaining = saleOrder.TotalAmountIncTax - refundAmount;
+                decimal paidAmount = receipt.Amount + _uow.Repository<DoSaleOrderReceiption>().Table.Where(x => x.SaleOrderId == saleOrder.Id).Sum(x => x.Amount);
+                decimal? amountRemaining = saleOrder.TotalAmountIncTax - paidAmount;
                 saleOrder.StatusId = GetSOStatusId(amountRemaining <= 0 ? Status.Paid : Status.SOHadCreatedReceiepted);
                 if (amountRemaining < 0)
                 {

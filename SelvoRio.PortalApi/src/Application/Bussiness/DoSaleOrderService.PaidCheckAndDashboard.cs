@@ -47,25 +47,25 @@ namespace SelvoRio.Application.Bussiness
             }
             // Total received across all receipts on this order; an order with no receipts sums to
             // zero, so nothing is marked paid.
-            var so = saleOrder.DoSaleOrderReceiptions.Sum(x => x.Amount);
+            var paidAmount = saleOrder.DoSaleOrderReceiptions.Sum(x => x.Amount);
 
             // Outstanding balance: positive means still owed, zero means exactly paid, negative
             // means overpaid. E.g. total 1,000 with receipts 600 and 500 gives -100.
-            var add = saleOrder.TotalAmountIncTax - so;
+            var amountRemaining = saleOrder.TotalAmountIncTax - paidAmount;
 
             // Only a zero or negative balance closes the order; a partial payment leaves status
             // and flags untouched.
-            if (add <= 0)
+            if (amountRemaining <= 0)
             {
                 // Overpayment is flagged for a refund rather than rejected. With the -100 above,
                 // RefundRequestAmount becomes 100 and the order still moves to Paid.
-                if (add < 0)
+                if (amountRemaining < 0)
                 {
                     saleOrder.IsNeedCreateRefundRequest = true;
                     // Resetting this marks that no refund request exists yet for the new amount,
                     // so the order shows up again as needing one.
                     saleOrder.IsCreatedRefundRequest = false;
-                    saleOrder.RefundRequestAmount = Math.Abs((decimal)add);
+                    saleOrder.RefundRequestAmount = Math.Abs((decimal)amountRemaining);
                 }
                 var slApprovedStatusId = GetSOStatusId(Status.Paid);
                 saleOrder.StatusId = slApprovedStatusId;
@@ -73,9 +73,9 @@ namespace SelvoRio.Application.Bussiness
                 // Saved before logging and mailing so the log and email reflect the persisted Paid
                 // status.
                 await _uow.SaveChangeAsync();
-                var t1 = CurrentUser.Name + " đã thanh toán SO qua " + paymentMethod.GetDescription();
-                var t2 = GetSOStatusName(saleOrder.StatusId);
-                SytemLog(saleOrder.Id, SytemLogTypeEnum.Payonline, SytemLogActionEnum.Sale_Paid, t2, t1);
+                var contentLog = CurrentUser.Name + " đã thanh toán SO qua " + paymentMethod.GetDescription();
+                var state = GetSOStatusName(saleOrder.StatusId);
+                SytemLog(saleOrder.Id, SytemLogTypeEnum.Payonline, SytemLogActionEnum.Sale_Paid, state, contentLog);
                 // Blocks synchronously inside an async method; the mail send completes before this
                 // method returns.
                 SendMailForSONoNeedApprovalPaidSuccess(saleOrder.Id).GetAwaiter().GetResult();

@@ -26,10 +26,10 @@ namespace SelvoRio.Application.Bussiness
         {
             // A paid order is never deleted. Any other status first removes the order on D365 and
             // only then deletes the local row.
-            var paidOrderId = GetSOStatusId(Status.PAID);
+            var paidStatusId = GetSOStatusId(Status.PAID);
             var saleOerder = _uow.Repository<DoSaleOrder>().TableNoTracking.Single(x => x.Id == entity.Id);
 
-            if (saleOerder.StatusId != paidOrderId)
+            if (saleOerder.StatusId != paidStatusId)
             {
                 DeleteSaleOrderOnD365(saleOerder);
                 return base.Delete(entity);
@@ -106,8 +106,8 @@ namespace SelvoRio.Application.Bussiness
             var customer = _uow.Repository<DoCustomer>().Table.First(x => x.Id == saleOrder.CustomerId);
 
             // As on first creation, only EWALLET sets the flag passed to D365.
-            var isEwalletOrQRMethod = entity.PaymentMethod == (int)PaymentMethodEnum.EWALLET;
-            var receiptResponse = await CreateReceiptOnD365Async(entity.IntegrationKey, new List<DoSaleOrderReceiption>() { entity }, customer, saleOrder, isEwalletOrQRMethod);
+            var isEwalletMethod = entity.PaymentMethod == (int)PaymentMethodEnum.EWALLET;
+            var receiptResponse = await CreateReceiptOnD365Async(entity.IntegrationKey, new List<DoSaleOrderReceiption>() { entity }, customer, saleOrder, isEwalletMethod);
             entity.IsCreatedOnD365 = receiptResponse.Lines.Any(x => !string.IsNullOrEmpty(x.JournalNum));
 
             // The receipt was read without tracking, so Update attaches it and writes the new key
@@ -180,8 +180,8 @@ namespace SelvoRio.Application.Bussiness
             _uow.SaveChange();
 
             var sytemLog = this.CurrentUser.Name + " đã yêu cầu hủy SO với lý do: " + model.Reason;
-            var oldStatus = GetSOStatusName(record.StatusId);
-            SytemLog(record.Id, SytemLogTypeEnum.SALEORDER, SytemLogActionEnum.UPDATE, oldStatus, sytemLog);
+            var newStatus = GetSOStatusName(record.StatusId);
+            SytemLog(record.Id, SytemLogTypeEnum.SALEORDER, SytemLogActionEnum.UPDATE, newStatus, sytemLog);
             return ReturnResultModel();
         }
 
@@ -206,8 +206,8 @@ namespace SelvoRio.Application.Bussiness
             _uow.SaveChange();
 
             var sytemLog = this.CurrentUser.Name + " đã reject yêu cầu với lý do: " + model.Reason;
-            var oldStatus = GetSOStatusName(record.StatusId);
-            SytemLog(record.Id, SytemLogTypeEnum.SALEORDER, SytemLogActionEnum.UPDATE, oldStatus, sytemLog);
+            var newStatus = GetSOStatusName(record.StatusId);
+            SytemLog(record.Id, SytemLogTypeEnum.SALEORDER, SytemLogActionEnum.UPDATE, newStatus, sytemLog);
 
             //Check mail
             if (!SOIsNeedApproval(record.Id))
@@ -248,8 +248,8 @@ namespace SelvoRio.Application.Bussiness
             _uow.SaveChange();
 
             var sytemLog = this.CurrentUser.Name + " đã chấp nhận hủy SO";
-            var oldStatus = GetSOStatusName(record.StatusId);
-            SytemLog(record.Id, SytemLogTypeEnum.SALEORDER, SytemLogActionEnum.UPDATE, oldStatus, sytemLog);
+            var newStatus = GetSOStatusName(record.StatusId);
+            SytemLog(record.Id, SytemLogTypeEnum.SALEORDER, SytemLogActionEnum.UPDATE, newStatus, sytemLog);
             return ReturnResultModel();
         }
 
@@ -263,8 +263,8 @@ namespace SelvoRio.Application.Bussiness
             _uow.SaveChange();
 
             var sytemLog = this.CurrentUser.Name + " đã xác nhận SO";
-            var oldStatus = GetSOStatusName(record.StatusId);
-            SytemLog(record.Id, SytemLogTypeEnum.SALEORDER, SytemLogActionEnum.UPDATE, oldStatus, sytemLog);
+            var newStatus = GetSOStatusName(record.StatusId);
+            SytemLog(record.Id, SytemLogTypeEnum.SALEORDER, SytemLogActionEnum.UPDATE, newStatus, sytemLog);
 
             //Check mail
             if (SOIsNeedApproval(record.Id))
@@ -295,8 +295,8 @@ namespace SelvoRio.Application.Bussiness
             {
                 item.StatusId = verifyStatusId;
                 var sytemLog = this.CurrentUser.Name + " đã xác nhận SO";
-                var oldStatus = GetSOStatusName(item.StatusId);
-                SytemLog(item.Id, SytemLogTypeEnum.SALEORDER, SytemLogActionEnum.UPDATE, oldStatus, sytemLog);
+                var newStatus = GetSOStatusName(item.StatusId);
+                SytemLog(item.Id, SytemLogTypeEnum.SALEORDER, SytemLogActionEnum.UPDATE, newStatus, sytemLog);
             }
 
             // All verified orders are saved in one SaveChange. The log entries are written inside
@@ -316,8 +316,8 @@ namespace SelvoRio.Application.Bussiness
             _uow.SaveChange();
 
             var sytemLog = this.CurrentUser.Name + " thanh toán SO";
-            var oldStatus = GetSOStatusName(record.StatusId);
-            SytemLog(record.Id, SytemLogTypeEnum.SALEORDER, SytemLogActionEnum.UPDATE, oldStatus, sytemLog);
+            var newStatus = GetSOStatusName(record.StatusId);
+            SytemLog(record.Id, SytemLogTypeEnum.SALEORDER, SytemLogActionEnum.UPDATE, newStatus, sytemLog);
 
             //Check mail
             SendMailForSONoNeedApprovalPaidSuccess(record.Id).GetAwaiter().GetResult();
@@ -353,8 +353,8 @@ namespace SelvoRio.Application.Bussiness
             _uow.SaveChange();
 
             var sytemLog = this.CurrentUser.Name + " đã hoàn thành bổ sung thông tin";
-            var oldStatus = GetSOStatusName(record.StatusId);
-            SytemLog(record.Id, SytemLogTypeEnum.SALEORDER, SytemLogActionEnum.UPDATE, oldStatus, sytemLog);
+            var newStatus = GetSOStatusName(record.StatusId);
+            SytemLog(record.Id, SytemLogTypeEnum.SALEORDER, SytemLogActionEnum.UPDATE, newStatus, sytemLog);
             return ReturnResultModel();
         }
 
@@ -388,8 +388,8 @@ namespace SelvoRio.Application.Bussiness
             _uow.SaveChange();
 
             var sytemLog = this.CurrentUser.Name + " yêu cầu bổ sung thông tin: " + model.RequestDetails;
-            var oldStatus = GetSOStatusName(record.StatusId);
-            SytemLog(record.Id, SytemLogTypeEnum.SALEORDER, SytemLogActionEnum.UPDATE, oldStatus, sytemLog);
+            var newStatus = GetSOStatusName(record.StatusId);
+            SytemLog(record.Id, SytemLogTypeEnum.SALEORDER, SytemLogActionEnum.UPDATE, newStatus, sytemLog);
             return ReturnResultModel();
         }
 
@@ -419,8 +419,8 @@ namespace SelvoRio.Application.Bussiness
                 _uow.Repository<DoSaleOrderRequestInfoHistory>().Insert(requestInfoHistory);
 
                 var sytemLog = this.CurrentUser.Name + " yêu cầu bổ sung thông tin";
-                var oldStatus = GetSOStatusName(record.StatusId);
-                SytemLog(record.Id, SytemLogTypeEnum.SALEORDER, SytemLogActionEnum.UPDATE, oldStatus, sytemLog);
+                var newStatus = GetSOStatusName(record.StatusId);
+                SytemLog(record.Id, SytemLogTypeEnum.SALEORDER, SytemLogActionEnum.UPDATE, newStatus, sytemLog);
             }
 
             // Status changes and history rows for all orders are written in a single SaveChange.

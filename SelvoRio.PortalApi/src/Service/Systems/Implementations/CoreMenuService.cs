@@ -25,13 +25,13 @@ public sealed class CoreMenuService : BaseApplicationService<CoreMenu>, ICoreMen
 
     public ResultModel<IList<CoreMenu>> GetMenus()
     {
-        var sqlcmd = new SqlParameter()
+        var userIdParameter = new SqlParameter()
         {
             ParameterName = "userId",
             SqlDbType = SqlDbType.UniqueIdentifier,
             Value = CurrentUserId
         };
-        IList<CoreMenu> result = _uow.Repository<CoreMenu>().ExcuteStoreProcedure<CoreMenu>("sp_GetMenus", sqlcmd);
+        IList<CoreMenu> result = _uow.Repository<CoreMenu>().ExcuteStoreProcedure<CoreMenu>("sp_GetMenus", userIdParameter);
         return ReturnResultModel(result);
     }
 

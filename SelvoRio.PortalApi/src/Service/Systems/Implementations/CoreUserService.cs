@@ -95,9 +95,9 @@ public sealed class CoreUserService : BaseApplicationService<CoreUser>, ICoreUse
     public override ResultModel<CoreUser> GetById(Guid id)
     {
         var user = _uow.Repository<CoreUser>().Include(c => c.CoreCredentials, r => r.CoreUserRoles).Include(c => c.Customer).Include(c => c.CoreUserRoles).ThenInclude(t => t.Role).Single(s => s.Id == id);
-        foreach (var add in user.CoreCredentials)
+        foreach (var credential in user.CoreCredentials)
         {
-            add.Secret = string.Empty;
+            credential.Secret = string.Empty;
         }
 
         return ReturnResultModel(user);

@@ -117,7 +117,7 @@ namespace SelvoRio.Application.Bussiness
             entity.StatusId = newStatusId;
             var aa = this._uow.DbContext.Procedures.sp_GenerateSaleOrderCodeAsync().GetAwaiter().GetResult().ToList();
             entity.Code = aa.First().Code;
-            entity.Type ??= 0;
+            entity.Type ??= (int)SaleOrderTypeEnum.ORIGINAL;
             entity.EstimatedStartDate = this.GetEstimatedStartDate(entity);
             entity.BillOfLadingNumber = this.GetBillOfLadingNumber(entity);
             entity.BookingNumber = this.GetBookingNumber(entity);

@@ -223,7 +223,7 @@ public sealed partial class DoSaleOrderService : BaseApplicationService<DoSaleOr
                 {
                     ReceiptCode = sysCode ?? "",
                     Amount = model.TotalAmount,
-                    PaymentMethod = 1,
+                    PaymentMethod = (int)PaymentMethodEnum.EWALLET,
                     PaymentMethodName = "Payoo",
                     Note = "Payment online",
                     Reason = $"Payment SO {saleOrder.Code}",

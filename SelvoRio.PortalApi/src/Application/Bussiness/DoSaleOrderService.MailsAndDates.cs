@@ -194,7 +194,7 @@ namespace SelvoRio.Application.Bussiness
 
         private DateTime GetPaymentDate(DoSaleOrderReceiption entity)
         {
-            if (entity.PaymentMethod == 1)
+            if (entity.PaymentMethod == (int)PaymentMethodEnum.EWALLET)
             {
                 return DateTime.Now;
             }

@@ -41,7 +41,7 @@ namespace SelvoRio.Application.Bussiness
             if (rs <= intRs)
                 return intRs;
 
-            if (((double)rs) > intRs)
+            if (rs > intRs)
                 return intRs + 1;
 
             return intRs;

@@ -74,7 +74,7 @@ namespace SelvoRio.Application.Bussiness
             // Order creators and invoice creators are gathered together, so all names are fetched
             // in a single user query rather than one per row.
             var createdByIds = soDbs.Select(x => x.CreatedBy)
-                .Concat(soDbs.SelectMany(x => x.DoSaleOrderInvoices).Select(i => (Guid?)i.CreatedBy))
+                .Concat(soDbs.SelectMany(x => x.DoSaleOrderInvoices).Select(i => i.CreatedBy))
                 .Distinct().ToList();
             var users = _uow.Repository<CoreUser>().TableNoTracking.Where(x => createdByIds.Contains(x.Id)).ToList();
             // Invoice and invoice-information fields come from the first related record only, and

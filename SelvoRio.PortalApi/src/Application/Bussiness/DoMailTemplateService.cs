@@ -21,8 +21,7 @@ public sealed class DoMailTemplateService : BaseApplicationService<DoMailTemplat
     /// </summary>
     public DoMailTemplate?  GetMailTemplateByCode(string code)
     {
-        var result = _uow.Repository<DoMailTemplate>().TableNoTracking.FirstOrDefault(x => x.Code == code);
-        return result;
+        return _uow.Repository<DoMailTemplate>().TableNoTracking.FirstOrDefault(x => x.Code == code);
     }
 
     public ResultModel<List<MailTemplateReplacementDto>> GetMailTemplateReplacements()

@@ -109,7 +109,7 @@ namespace SelvoRio.Application.Bussiness
 
         private DoSaleOrder GetSaleOrderForSendMail(Guid id)
         {
-            var saleOrder = _uow.Repository<DoSaleOrder>()
+            return _uow.Repository<DoSaleOrder>()
                 .TableNoTracking
                 .Include(x => x.Customer)
                 .Include(x => x.DoSaleOrderInvoices)
@@ -118,20 +118,17 @@ namespace SelvoRio.Application.Bussiness
                 .Include(x => x.DoSaleOrderServices)
                 .ThenInclude(x => x.Service)
                 .First(x => x.Id == id);
-
-            return saleOrder;
         }
 
         private LinkedImage GetSOBarcode(Guid soId)
         {
             var generateSoBaseUrl = $"{_configuration.GetSection("SaleOrderBaseUrl").Value}/{soId}";
             var encodedBase64 = QRCodeHelper.GenerateQRCodeToBase64(generateSoBaseUrl);
-            var linkedImage = new LinkedImage
+            return new LinkedImage
             {
                 Image = encodedBase64,
                 ContentId = "SOBarcode"
             };
-            return linkedImage;
         }
 
         private List<MailTemplateReplacementValue> GetReplacementValues(DoSaleOrder saleOrder, string statusName)
@@ -178,7 +175,7 @@ namespace SelvoRio.Application.Bussiness
             }
 
 
-            var replacementValues = new List<MailTemplateReplacementValue>
+            return new List<MailTemplateReplacementValue>
             {
                 new MailTemplateReplacementValue(MailTemplateConstants.SONumber, soDetailLink),
                 new MailTemplateReplacementValue(MailTemplateConstants.SOAmount, $"{saleOrder.TotalAmountIncTax.GetValueOrDefault():n0}"),
@@ -189,7 +186,6 @@ namespace SelvoRio.Application.Bussiness
                 new MailTemplateReplacementValue(MailTemplateConstants.SOUrl, soBarcodeImage),
                 new MailTemplateReplacementValue(MailTemplateConstants.SONumberSubject, saleOrder.Code),
             };
-            return replacementValues;
         }
 
         private DateTime GetPaymentDate(DoSaleOrderReceiption entity)

@@ -67,8 +67,7 @@ namespace SelvoRio.Application.Bussiness
                     saleOrder.IsCreatedRefundRequest = false;
                     saleOrder.RefundRequestAmount = Math.Abs((decimal)amountRemaining);
                 }
-                var slApprovedStatusId = GetSOStatusId(Status.Paid);
-                saleOrder.StatusId = slApprovedStatusId;
+                saleOrder.StatusId = GetSOStatusId(Status.Paid);
                 _uow.Repository<DoSaleOrder>().Update(saleOrder);
                 // Saved before logging and mailing so the log and email reflect the persisted Paid
                 // status.

@@ -211,8 +211,7 @@ public sealed class CoreUserService : BaseApplicationService<CoreUser>, ICoreUse
 
     public ResultModel Register(UserRegisterRequestModel model)
     {
-        var result = new ResultModel { Messages = ValidateBeForRegister(model) };
-        return result;
+        return new ResultModel { Messages = ValidateBeForRegister(model) };
     }
 
     public ResultModel ResetPassword(Guid userId)

@@ -109,7 +109,7 @@ namespace SelvoRio.Application.Bussiness
 
         private DoSaleOrder GetSaleOrderForSendMail(Guid id)
         {
-            var saleOrder = _uow.Repository<DoSaleOrder>()
+            return _uow.Repository<DoSaleOrder>()
                 .TableNoTracking
                 .Include(x => x.Customer)
                 .Include(x => x.DoSaleOrderInvoices)
@@ -118,20 +118,17 @@ namespace SelvoRio.Application.Bussiness
                 .Include(x => x.DoSaleOrderServices)
                 .ThenInclude(x => x.Service)
                 .First(x => x.Id == id);
-
-            return saleOrder;
         }
 
         private LinkedImage GetSOBarcode(Guid soId)
         {
             var generateSoBaseUrl = $"{_configuration.GetSection("SaleOrderBaseUrl").Value}/{soId}";
             var encodedBase64 = QRCodeHelper.GenerateQRCodeToBase64(generateSoBaseUrl);
-            var linkedImage = new LinkedImage
+            return new LinkedImage
             {
                 Image = encodedBase64,
                 ContentId = "SOBarcode"
             };
-            return linkedImage;
         }
 
         private List<MailTemplateReplacementValue> GetReplacementValues(DoSaleOrder saleOrder, string statusName)
@@ -144,10 +141,10 @@ namespace SelvoRio.Application.Bussiness
             var invoiceNumberText = saleOrder.DoSaleOrderInvoices.FirstOrDefault()?.InvoiceNo ?? "";
             var statusNameHtml = WebUtility.HtmlEncode(statusName);
 
-            foreach (var so in saleOrder.DoSaleOrderDetailLines)
+            foreach (var line in saleOrder.DoSaleOrderDetailLines)
             {
-                var productDescriptionHtml = WebUtility.HtmlEncode(so.Product.ProductDescription);
-                bodyTableText += $"<tr style=\"mso-yfti-irow: 1; height: 15.0pt;\">\r\n<td style=\"width: 169.488px; border-top: none; border-left: 1pt solid windowtext; border-bottom: 1pt solid windowtext; border-right: 1pt solid windowtext; padding: 0in 5.4pt; height: 15pt;\" valign=\"bottom\" nowrap=\"nowrap\" width=\"112\">\r\n<p class=\"MsoNormal\"><span style=\"font-family: 'Times New Roman', serif;\">{productDescriptionHtml}</span></p>\r\n</td>\r\n<td style=\"width: 132.012px; border-top: none; border-left: none; border-bottom: 1pt solid windowtext; border-right: 1pt solid windowtext; padding: 0in 5.4pt; height: 15pt; text-align: right;\" valign=\"bottom\" nowrap=\"nowrap\" width=\"80\">\r\n<p class=\"MsoNormal\"><span style=\"font-family: 'Times New Roman', serif;\">{so.Quantity}</span></p>\r\n</td>\r\n<td style=\"width: 121.113px; border-top: none; border-left: none; border-bottom: 1pt solid windowtext; border-right: 1pt solid windowtext; padding: 0in 5.4pt; height: 15pt; text-align: right;\" valign=\"bottom\" nowrap=\"nowrap\" width=\"73\">\r\n<p class=\"MsoNormal\"><span style=\"font-family: 'Times New Roman', serif;\">{so.UnitPrice:n0}</span></p>\r\n</td>\r\n<td style=\"width: 153.938px; border-top: none; border-left: none; border-bottom: 1pt solid windowtext; border-right: 1pt solid windowtext; padding: 0in 5.4pt; height: 15pt; text-align: right;\" valign=\"bottom\" nowrap=\"nowrap\" width=\"93\">\r\n<p class=\"MsoNormal\"><span style=\"font-family: 'Times New Roman', serif;\">{so.TotalAmount:n0}</span></p>\r\n</td>\r\n<td style=\"width: 228.45px; border-top: none; border-left: none; border-bottom: 1pt solid windowtext; border-right: 1pt solid windowtext; padding: 0in 5.4pt; height: 15pt;\" valign=\"bottom\" nowrap=\"nowrap\" width=\"148\">\r\n<p class=\"MsoNormal\"><span style=\"font-family: 'Times New Roman', serif;\">{statusNameHtml}</span></p>\r\n</td>\r\n</tr>";
+                var productDescriptionHtml = WebUtility.HtmlEncode(line.Product.ProductDescription);
+                bodyTableText += $"<tr style=\"mso-yfti-irow: 1; height: 15.0pt;\">\r\n<td style=\"width: 169.488px; border-top: none; border-left: 1pt solid windowtext; border-bottom: 1pt solid windowtext; border-right: 1pt solid windowtext; padding: 0in 5.4pt; height: 15pt;\" valign=\"bottom\" nowrap=\"nowrap\" width=\"112\">\r\n<p class=\"MsoNormal\"><span style=\"font-family: 'Times New Roman', serif;\">{productDescriptionHtml}</span></p>\r\n</td>\r\n<td style=\"width: 132.012px; border-top: none; border-left: none; border-bottom: 1pt solid windowtext; border-right: 1pt solid windowtext; padding: 0in 5.4pt; height: 15pt; text-align: right;\" valign=\"bottom\" nowrap=\"nowrap\" width=\"80\">\r\n<p class=\"MsoNormal\"><span style=\"font-family: 'Times New Roman', serif;\">{line.Quantity}</span></p>\r\n</td>\r\n<td style=\"width: 121.113px; border-top: none; border-left: none; border-bottom: 1pt solid windowtext; border-right: 1pt solid windowtext; padding: 0in 5.4pt; height: 15pt; text-align: right;\" valign=\"bottom\" nowrap=\"nowrap\" width=\"73\">\r\n<p class=\"MsoNormal\"><span style=\"font-family: 'Times New Roman', serif;\">{line.UnitPrice:n0}</span></p>\r\n</td>\r\n<td style=\"width: 153.938px; border-top: none; border-left: none; border-bottom: 1pt solid windowtext; border-right: 1pt solid windowtext; padding: 0in 5.4pt; height: 15pt; text-align: right;\" valign=\"bottom\" nowrap=\"nowrap\" width=\"93\">\r\n<p class=\"MsoNormal\"><span style=\"font-family: 'Times New Roman', serif;\">{line.TotalAmount:n0}</span></p>\r\n</td>\r\n<td style=\"width: 228.45px; border-top: none; border-left: none; border-bottom: 1pt solid windowtext; border-right: 1pt solid windowtext; padding: 0in 5.4pt; height: 15pt;\" valign=\"bottom\" nowrap=\"nowrap\" width=\"148\">\r\n<p class=\"MsoNormal\"><span style=\"font-family: 'Times New Roman', serif;\">{statusNameHtml}</span></p>\r\n</td>\r\n</tr>";
             }
 
             var subTotalAmount = saleOrder.DoSaleOrderDetailLines.Sum(x => x.TotalAmount);
@@ -178,7 +175,7 @@ namespace SelvoRio.Application.Bussiness
             }
 
 
-            var replacementValues = new List<MailTemplateReplacementValue>
+            return new List<MailTemplateReplacementValue>
             {
                 new MailTemplateReplacementValue(MailTemplateConstants.SONumber, soDetailLink),
                 new MailTemplateReplacementValue(MailTemplateConstants.SOAmount, $"{saleOrder.TotalAmountIncTax.GetValueOrDefault():n0}"),
@@ -189,12 +186,11 @@ namespace SelvoRio.Application.Bussiness
                 new MailTemplateReplacementValue(MailTemplateConstants.SOUrl, soBarcodeImage),
                 new MailTemplateReplacementValue(MailTemplateConstants.SONumberSubject, saleOrder.Code),
             };
-            return replacementValues;
         }
 
         private DateTime GetPaymentDate(DoSaleOrderReceiption entity)
         {
-            if (entity.PaymentMethod == 1)
+            if (entity.PaymentMethod == (int)PaymentMethodEnum.EWALLET)
             {
                 return DateTime.Now;
             }
